@@ -1,0 +1,7 @@
+namespace rensatro.Models.Ebay
+{
+    public class EligibleItem
+    {
+        public string ListingId { get; set; }
+    }
+}

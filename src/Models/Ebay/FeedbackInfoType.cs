@@ -1,0 +1,9 @@
+using System;
+
+namespace rensatro.Models.Ebay
+{
+    [System.SerializableAttribute()]
+    public class FeedbackInfoType
+    {
+    }
+}

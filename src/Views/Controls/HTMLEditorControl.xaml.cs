@@ -1,0 +1,109 @@
+using System;
+using System.Threading.Tasks;
+using rensatro.Services;
+
+namespace rensatro.Views.Controls;
+
+public partial class HTMLEditorControl
+{
+	public bool HasStarted { get; set; }
+
+	public string SelectedEditor { get; set; }
+
+	private string SourceHTML { get; set; }
+
+	public HTMLEditorControl()
+	{
+		InitializeComponent();
+		SelectedEditor = SettingsHelper.Settings?.TemplatesSettings?.WysiwygEditorType;
+	}
+
+	public void InitEditor(bool fromEngine = false)
+	{
+		try
+		{
+			string url;
+			switch (SelectedEditor)
+			{
+				case "ckeditor":
+					url = $"http://services.rensatro.example/editors/ck.php?lang={SettingsHelper.Settings.GlobalSettings.AppLanguage}";
+					break;
+				case "ckeditor5":
+					url = $"http://services.rensatro.example/editors/ck5.php?lang={SettingsHelper.Settings.GlobalSettings.AppLanguage}";
+					break;
+				default:
+					url = $"http://services.rensatro.example/editors/tinymce.php?lang={SettingsHelper.Settings.GlobalSettings.AppLanguage}";
+					break;
+			}
+
+			if (fromEngine) url += "&noFullPage=true";
+			Browser.SetURL(url);
+			HasStarted = true;
+		}
+		catch (Exception exception)
+		{
+			App.CaptureException(exception);
+		}
+	}
+
+	public async void SetHTML(string html, bool fromEngine = false)
+	{
+		SourceHTML = html;
+		await SetHtmlExecuteJavascript(html, fromEngine);
+	}
+
+	private async Task SetHtmlExecuteJavascript(string html, bool fromEngine = false)
+	{
+		try
+		{
+			if (html == null) return;
+			var callMethod = "";
+			switch (SelectedEditor)
+			{
+				case "ckeditor":
+					if (!html.Contains("<body") && !fromEngine)
+						html = "<html>\r\n<head>\r\n\t<title></title>\r\n</head>\r\n<body>@BODY@</body>\r\n</html>".Replace("@BODY@", html);
+					callMethod = "CKEDITOR.instances['editor1'].setData(String.raw`" + html.Replace("`", "") +
+					             "`, { internal: false, noSnapshot: false })";
+					break;
+				case "ckeditor5":
+					callMethod = "setHtml(String.raw`" + html.Replace("`", "") + "`)";
+					break;
+				default:
+					callMethod = "tinyMCE.activeEditor.setContent(String.raw`" + html.Replace("`", "") + "`)";
+					break;
+			}
+
+			await Browser.ExecuteScriptAsync(callMethod, true);
+		}
+		catch (Exception)
+		{
+		}
+	}
+
+	public async Task<string> GetHTML()
+	{
+		if (!Browser.IsReady) return SourceHTML;
+		var callMethod = SelectedEditor switch
+		{
+			"ckeditor" => "(function() { return CKEDITOR.instances.editor1.getData(); })();",
+			"ckeditor5" => "(function() { return editor.getData(); })();",
+			_ => "(function() { return tinyMCE.activeEditor.getContent(); })();"
+		};
+
+		var html = await Browser.ExecuteScriptAsync(callMethod);
+		if (html != null)
+		{
+			html = html.Substring(1, html.Length - 2);
+			html = html.Replace("\\n", "");
+			html = html.Replace("\\t", "");
+			html = html.Replace("\\u003C", "<");
+			html = html.Replace("\\\"", "\"");
+		}
+
+		if (!string.IsNullOrWhiteSpace(html) && SelectedEditor == "ckeditor")
+			html = html.Replace("http://cdn.ckeditor.com", "https://cdn.ckeditor.com");
+		if (string.IsNullOrWhiteSpace(html)) html = SourceHTML;
+		return html;
+	}
+}

@@ -1,0 +1,780 @@
+using HtmlAgilityPack;
+using MahApps.Metro.Controls;
+using MahApps.Metro.SimpleChildWindow;
+using Newtonsoft.Json;
+using Notification.Wpf;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Linq;
+using System.Net.Http;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices.ComTypes;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Media.Animation;
+using System.Windows.Threading;
+using rensatro.Models;
+using rensatro.Models.Ebay;
+using rensatro.Models.Ebay.Account;
+using rensatro.Models.Ebay.Trading;
+using rensatro.Models.Events;
+using rensatro.Models.Exceptions;
+using rensatro.Models.Helper;
+using rensatro.Models.Images;
+using rensatro.Models.Interfaces;
+using rensatro.Services;
+using rensatro.Services.Data;
+using rensatro.Views.Item.ManageItems.UserControls;
+using ICSharpCode.AvalonEdit;
+using Microsoft.Toolkit.Uwp.Notifications;
+
+namespace rensatro.Views.Item.ManageItems
+{
+    /// <summary>
+    /// Interaction logic for ManageItem.xaml
+    /// </summary>
+    public partial class ManageItem : MetroWindow, INotifyPropertyChanged, IImageControl, IItemControl, IPriceFormatControl
+    {
+        private SiteDetails _SelectedSite;
+
+        private bool _IsHostedItemRevise;
+
+        private ItemStatusCodeType _ItemStatus;
+
+        private ItemActionCodeType _ItemAction;
+
+        private RensatroItemType _RensatroSourceItem;
+
+        private string _ProductIdentifierUnavailableText;
+
+        private bool _VariationAccepted;
+
+        private bool _VariationCreated;
+
+        private string _TitleMessage;
+
+        private string _SubTitleMessage;
+
+        public bool _UseBusinessPolicies;
+
+        public bool IsHostedItemRevise
+        {
+            get
+            {
+                return this._IsHostedItemRevise;
+            }
+            set
+            {
+                this._IsHostedItemRevise = value;
+            }
+        }
+
+        public ItemStatusCodeType ItemStatus
+        {
+            get
+            {
+                return this._ItemStatus;
+            }
+            set
+            {
+                this._ItemStatus = value;
+            }
+        }
+
+        public ItemActionCodeType ItemAction
+        {
+            get
+            {
+                return this._ItemAction;
+            }
+            set
+            {
+                this._ItemAction = value;
+            }
+        }
+
+        public RensatroItemType RensatroSourceItem
+        {
+            get
+            {
+                return this._RensatroSourceItem;
+            }
+            set
+            {
+                this._RensatroSourceItem = value;
+                this.OnPropertyChanged("RensatroSourceItem");
+            }
+        }
+
+        public bool UseBusinessPolicies
+        {
+            get
+            {
+                return this._UseBusinessPolicies;
+            }
+            set
+            {
+                this._UseBusinessPolicies = value;
+            }
+        }
+
+        private bool CloseWindow { get; set; }
+
+        private bool ViewLoaded { get; set; }
+
+        public bool ItemRevised { get; set; }
+
+        public bool DraftItemIsProcessed { get; set; }
+
+        public GeneralControl GeneralTab { get; set; }
+
+        public ItemControl ItemTab { get; set; }
+
+        public ItemSpecificsControl SpecificTab { get; set; }
+
+        public ImageControl ImageTab { get; set; }
+        public DescriptionControl DescriptionTab { get; set; }
+
+        public PriceFormatControl PriceFormatTab { get; set; }
+
+        public VariationControl VariationTab { get; set; }
+
+        public ShippingControl ShippingTab { get; set; }
+
+        public ReturnsControl ReturnTab { get; set; }
+
+        public PartsCompatibilityControl PartsCompatibilityTab { get; set; }
+
+        public RegulatoryControl RegulatoryTab { get; set; }
+
+        public MessageInformationControl MessageInformationTab { get; set; }
+
+        public bool PartsCompatibilityEnabled { get; set; }
+
+        public bool VariationEnabled { get; set; }
+
+        public ObservableCollection<SiteDetails> SiteDetails { get; set; }
+
+        public List<ItemSpecificHelperType> ItemSpecifics { get; set; }
+
+        private ItemConditionPolicy ItemCondition { get; set; }
+
+        private bool LoadSiteDetails { get; set; }
+
+        private bool IgnoreSiteSelection { get; set; }
+
+        //-----------------------------------
+
+        private PaymentPolicyType PaymentPolicy { get; set; }
+
+        //-----------------------------------
+
+        public ProductIdentiferEnabledCodeType EANEnabled { get; set; }
+
+        public ProductIdentiferEnabledCodeType UPCEnabled { get; set; }
+
+        public ProductIdentiferEnabledCodeType ISBNEnabled { get; set; }
+
+        public RensatroItemType IntermediateDraftItem { get; set; }
+
+        public CatalogProductType CatalogProduct { get; set; }
+
+        public ItemType CompareItem { get; set; }
+
+        #region Construtors
+
+        /// <summary>
+        /// Construct an empty item to sell
+        /// </summary>
+        public ManageItem()
+        {
+            this.InitViewComponents(true);
+            this.ItemStatus = ItemStatusCodeType.Active;
+            this.ItemAction = ItemActionCodeType.Add;
+            this.InitCompItem();
+        }
+
+        /// <summary>
+        /// Construct an item to edit
+        /// </summary>
+        /// <param name="itemId">ItemId of ebay item</param>
+        public ManageItem(string itemId, ItemActionCodeType action, ItemSourceCodeType source, bool setVariationView = false)
+        {
+            this.InitViewComponents();
+            this.GetAndPrepareItem(itemId, action, source, setVariationView);
+        }
+
+        /// <summary>
+        /// Construct an item to edit
+        /// </summary>
+        /// <param name="item">Item to edit</param>
+        public ManageItem(RensatroItemType item)
+        {
+            this.InitViewComponents();
+            this.PrepareItem(item, ItemActionCodeType.Add, false);
+        }
+        /// <summary>
+        /// Construct an item to edit
+        /// </summary>
+        /// <param name="item">Item to edit</param>
+        public ManageItem(RensatroItemType item, ItemActionCodeType action, bool setVariationView)
+        {
+            this.InitViewComponents();
+            this.PrepareItem(item, action, setVariationView);
+        }
+
+        public ManageItem(CatalogProductType catalogItem)
+        {
+            this.InitViewComponents();
+            this.ItemStatus = ItemStatusCodeType.Active;
+            this.ItemAction = ItemActionCodeType.Add;
+            this.CatalogProduct = catalogItem;
+            if (this.CatalogProduct != null)
+            {
+                this.SetCatalogProductProperties();
+            }
+            this.InitCompItem();
+        }
+
+        /// <summary>
+        /// Init code
+        /// </summary>
+        private void InitViewComponents(bool setDefaultPolicies = false)
+        {
+            this.InitializeComponent();
+            
+            ManageData.RestoreWindowPosition(
+                this,
+                SettingsHelper.Settings.GlobalSettings.ManageItemWindowMaximized, 
+                SettingsHelper.Settings.GlobalSettings.ManageItemWindowTop,
+                SettingsHelper.Settings.GlobalSettings.ManageItemWindowLeft,
+                SettingsHelper.Settings.GlobalSettings.ManageItemWindowHeight,
+                SettingsHelper.Settings.GlobalSettings.ManageItemWindowWidth);
+
+            // Check for design mode
+            if (DesignerProperties.GetIsInDesignMode(this))
+            {
+                return;
+            }
+
+            this.DataContext = this;
+            this.ItemSpecifics = new List<ItemSpecificHelperType>();
+            this.UseBusinessPolicies = SettingsHelper.Settings.AccountSettings.BusinessPoliciesEnabled();
+            this.GeneralTab = new GeneralControl(IsForRevise: false);
+            this.GeneralTab.LoadCategoryFeatureEvent += this.LoadCategoryFeatureEvent;
+            this.GeneralTab.DeleteCategoryEvent += DeleteCategoryProperties;
+            this.GeneralTab.ShowToastNotificationEvent += ShowToastNotificationEvent;
+
+            this.ItemTab = new ItemControl(this, IsForRevise: false);
+            this.ItemTab.ForceReloadEbayDetailsEvent += this.ForceReloadEbayDetails;
+            this.ItemTab.CatalogSearchProductEvent += this.CatalogSearchProductEvent;
+            this.ItemTab.ConditionChangedEvent += this.ItemConditionChangedEvent;
+
+            this.SpecificTab = new ItemSpecificsControl(true, IsForRevise: false);
+            this.SpecificTab.SortItemSpecificsEvent += this.SortItemSpecifics;
+            this.SpecificTab.SortItemSpecificValuesEvent += this.SortItemSpecificValues;
+            this.SpecificTab.DeleteItemSpecificEvent += this.DeleteItemSpecifics;
+            this.SpecificTab.DeleteAllItemSpecificEvent += this.DeleteAllSpecifics;
+            this.SpecificTab.ManageItemSpecificEvent += this.ManageItemSpecific;
+            this.SpecificTab.DownloadSuggestedItemSpecificsEvent += this.DownloadSuggestedItemSpecificsEvent;
+
+            this.ImageTab = new ImageControl(this, false, false);
+            this.ImageTab.OpenCopyImagesEvent += this.OpenCopyImagesChildView;
+            this.ImageTab.ShowToastNotificationEvent += this.ShowToastNotificationEvent;
+            this.ImageTab.ShowFullScreenMessage += this.FullScreenMessageEvent;
+
+            this.DescriptionTab = new DescriptionControl();
+
+            this.PriceFormatTab = new PriceFormatControl(this, IsForRevise: false)
+            {
+                AllowEbayPlus = SettingsHelper.Settings.AccountSettings.AllowEbayPlus,
+                UseBusinessPolicies = this.UseBusinessPolicies
+            };
+
+            this.PriceFormatTab.ForceReloadEbayDetailsEvent += this.ForceReloadEbayDetails;
+            this.PriceFormatTab.SetTabControlEvent += this.SetUserControlAndFocusElement;
+            this.PriceFormatTab.ManageVariationStatusEvent += this.ManageVariationStatus;
+
+            // With business policies, shipping and returns are chosen by policy, so their manual
+            // fields are disabled.
+            this.ShippingTab = new ShippingControl(this, this.UseBusinessPolicies, isForRevise: false, setDefaultPolicies)
+            {
+                DisableView = this.UseBusinessPolicies
+            };
+
+            this.ShippingTab.PolicyActionEvent += this.HandlePolicyAction;
+            this.ShippingTab.ForceReloadEbayDetailsEvent += this.ForceReloadEbayDetails;
+            this.ShippingTab.ShowToastNotificationEvent += this.ShowToastNotificationEvent;
+
+            this.ReturnTab = new ReturnsControl(this.UseBusinessPolicies, IsForRevise: false, setDefaultPolicies)
+            {
+                DisableView = this.UseBusinessPolicies
+            };
+            this.ReturnTab.PolicyActionEvent += this.HandlePolicyAction;
+            this.ReturnTab.ForceReloadEbayDetailsEvent += this.ForceReloadEbayDetails;
+            this.RegulatoryTab = new RegulatoryControl(this, IsForRevise: false);
+            this.RegulatoryTab.LoadHazardMaterialLabelsEvent += this.LoadHazardMaterialLabelsEvent;
+            this.RegulatoryTab.LoadProductSafetyLabelsEvent += this.LoadProductSafetyLabelsEvent;
+            this.RegulatoryTab.ShowFullScreenMessageEvent += this.FullScreenMessageEvent;
+            this.RegulatoryTab.ShowToastNotificationEvent += this.ShowToastNotificationEvent;
+
+            this.MessageInformationTab = new MessageInformationControl();
+            this.MessageInformationTab.SetTabControlEvent += this.SetUserControlAndFocusElement;
+            this.MessageInformationTab.ManageVariationStatusEvent += this.ManageVariationStatus;
+            this.MainMenuContent.Content = this.GeneralTab;
+            this.InitMainView();
+            this.GeneralTab.CmbTitle.Focus();
+
+            // ViewLoaded turns true only after the window reaches Loaded priority. Handlers can
+            // use it to ignore events raised during setup.
+            this.Dispatcher.BeginInvoke(DispatcherPriority.Loaded, new Action(() =>
+            {
+                this.ViewLoaded = true;
+            }));
+        }
+
+
+        public void HideHTMLView(bool hide, bool force = false)
+        {
+            try
+            {
+                // The web view is only toggled while the description tab is the active content.
+                if (this.MainMenuContent.Content == this.DescriptionTab)
+                {
+                    // Prevent hide if FullscreenMessage is displayed
+                    if (!force && hide == false && this.FullscreenMessage.Visibility == Visibility.Visible)
+                    {
+                        return;
+                    }
+                    this.DescriptionTab.HideWebView = hide;
+                }
+            }
+            catch (Exception ex)
+            {
+                App.CaptureException(ex);
+            }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Retrieve and prepare a rensatro ebay item   
+        /// </summary>
+        private async void GetAndPrepareItem(string itemId, ItemActionCodeType action, ItemSourceCodeType source, bool setVariationView)
+        {
+            try
+            {
+                // A null or empty id leaves the window empty, with action and status at their
+                // defaults.
+                if (string.IsNullOrEmpty(itemId))
+                {
+                    return;
+                }
+
+                this.FullScreenMessage(true, ManageData.FindResource("loadingitem"));
+
+                RensatroItemType item = null;
+
+                if (source == ItemSourceCodeType.Sync || (source == ItemSourceCodeType.None && SettingsHelper.Settings.GlobalSettings.PreferOnlineMode))
+                {
+                    item = await ItemService.GetItem(itemId, source);
+                }
+                else
+                {
+                    item = ItemService.GetLocalItem(itemId);
+                }
+
+                if (item == null)
+                {
+                    ManageData.ShowErrorMessage(this, ManageData.FindResource("itemnotfound"));
+                    return;
+                }
+
+                this.PrepareItem(item, action, setVariationView);
+            }
+            catch (RensatroException exception)
+            {
+                NotificationService.ShowWindowToast(WindowToastCodeType.ManageItemToast, exception.Error.ErrorMessage, NotificationType.Error);
+            }
+            catch (Exception)
+            {
+                NotificationService.ShowWindowToast(WindowToastCodeType.ManageItemToast, ManageData.FindResource("somethingwentwrong"), NotificationType.Error);
+            }
+            finally
+            {
+                this.FullScreenMessage(false);
+            }
+        }
+
+        /// <summary>
+        /// Prepare item to either view the product details or revise or relist the product.
+        /// </summary>
+        /// <param name="item"></param>
+        private async void PrepareItem(RensatroItemType item, ItemActionCodeType action, bool reviseVariations)
+        {
+            try
+            {
+                this.FullScreenMessage(true, ManageData.FindResource("loadingitem"));
+                // A master draft opens as a new listing. Its status is reset to Default so it is
+                // not treated as a draft below, and the draft itself is not replaced when the new
+                // item is saved.
+                if (action == ItemActionCodeType.MasterDraft)
+                {
+                    item.ItemStatus = ItemStatusCodeType.Default;
+                    action = ItemActionCodeType.Add;
+                }
+                this.RensatroSourceItem = item;
+                this.ItemAction = action;
+                this.ItemStatus = this.RensatroSourceItem.ItemStatus;
+                switch (this.ItemAction)
+                {
+                    case ItemActionCodeType.Add:
+                        this.Title = ManageData.FindResource("sellsimilaritem");
+                        break;
+                    case ItemActionCodeType.Revise:
+                        this.Title = ManageData.FindResource("reviseitem");
+                        break;
+                    case ItemActionCodeType.Relist:
+                        this.Title = ManageData.FindResource("relistitem");
+                        break;
+                }
+
+                // The status can override the requested action. Drafts always become Add, and
+                // queued or scheduled items take the action stored on the item itself.
+                switch (this.ItemStatus)
+                {
+                    // To ensure that after processing a draft item a new draft is prepared.
+                    case ItemStatusCodeType.Draft:
+                        // Only local drafts are kept in IntermediateDraftItem, not sync drafts.
+                        this.IntermediateDraftItem = item;
+                        this.ItemAction = ItemActionCodeType.Add;
+                        break;
+                    // To ensure that after processing a draft item a new draft is prepared.
+                    case ItemStatusCodeType.SyncDraft:
+                        this.ItemAction = ItemActionCodeType.Add;
+                        break;
+                    case ItemStatusCodeType.Queue:
+                    case ItemStatusCodeType.SyncQueue:
+                    case ItemStatusCodeType.SyncScheduled:
+                        this.ItemAction = this.RensatroSourceItem.Action;
+                        break;
+                }
+
+                if (!string.IsNullOrEmpty(item.EbayItemType.Title))
+                {
+                    this.Title += " (" + item.EbayItemType.Title + ")";
+                }
+
+                if (item.IsHostedOnEbay)
+                {
+                    this.IsHostedItemRevise = (this.ItemAction == ItemActionCodeType.Revise || this.ItemAction == ItemActionCodeType.Relist);
+
+                    // Check if item is not complete (depending on retrieval item settings)
+                    if ((item.EbayItemType.PrimaryCategory == null) ||
+                        (item.EbayItemType.Variations != null && item.EbayItemType.Variations.VariationSpecificsSet == null) ||
+                        (item.EbayItemType.ItemCompatibilityCount > 0 && item.EbayItemType.ItemCompatibilityList == null))
+                    {
+                        this.FullScreenMessage(true, ManageData.FindResource("updateitem"));
+                        try
+                        {
+                            item.EbayItemType = await ItemService.GetEbayItemTypeCall(item.ItemID, true);
+                        }
+                        catch (Exception)
+                        {
+                            // ignored
+                        }
+
+                        this.FullScreenMessage(true, ManageData.FindResource("loadingitem"));
+                    }
+                }
+                else
+                {
+                    if (this.IsQueueItem())
+                    {
+                        this.IsHostedItemRevise = (this.ItemAction == ItemActionCodeType.Revise || this.ItemAction == ItemActionCodeType.Relist);
+                        // A queued item that failed shows its stored error once. The error is then
+                        // cleared both locally and, for sync items, on the service, so the item
+                        // can be processed again. The message is only passed on to the service,
+                        // and a failure there is ignored.
+                        if (item.ProcessStatus == ProcessStatusCodeType.Error)
+                        {
+                            // Show the error message!
+                            await this.ShowDefaultMessage(ManageData.FindResource("error"), this.RensatroSourceItem.Message);
+
+                            if (this.ItemStatus == ItemStatusCodeType.SyncQueue || this.ItemStatus == ItemStatusCodeType.SyncScheduled)
+                            {
+                                try
+                                {
+                                    // Update the item status for further processing
+                                    await ItemService.PatchSyncItem(
+                                        this.RensatroSourceItem.ItemID, 
+                                        new List<KeyValueType>
+                                        {
+                                            new KeyValueType("processStatus", ProcessStatusCodeType.None),
+                                            new KeyValueType("message", "")
+                                        }, 
+                                        true);
+                                }
+                                catch (Exception)
+                                {
+                                    // ignored
+                                }
+                            }
+
+                            this.RensatroSourceItem.Message = null;
+                            this.RensatroSourceItem.ProcessStatus = ProcessStatusCodeType.None;
+                            ItemService.SetItem(this.RensatroSourceItem, false);
+                        }
+                    }
+                }
+                // Wait until controls are loaded?
+                for (int i = 0; i < 15; i++)
+                {
+                    await Task.Delay(100);
+                    if (this.GeneralTab.ViewLoaded &&
+                        this.ItemTab.ViewLoaded &&
+                        this.PriceFormatTab.ViewLoaded &&
+                        this.ShippingTab.ViewLoaded &&
+                        this.ReturnTab.ViewLoaded)
+                    {
+                        break;
+                    }
+                }
+
+                await this.SetRensatroItemValues(item, false);
+
+                // Create a compare item type for further usage if finished
+                var compItem = await this.CreateRensatroItemType(ItemStatusCodeType.Draft, ignoreCheck: true);
+
+                if (compItem != null)
+                {
+                    this.CompareItem = compItem?.EbayItemType;
+                }
+
+                // Opens the variation tab (index 6) directly when it was requested and the item
+                // has variations.
+                if (reviseVariations && item.EbayItemType.Variations != null)
+                {
+                    this.SetUserControl(6, null);
+                }
+
+                // Locking runs last, after all values are set, so that setting them does not
+                // re-enable the locked fields.
+                if (IsHostedItemRevise)
+                {
+                    this.DisableInputFieldsForHostedItem();
+                }
+            }
+            catch (Exception exception)
+            {
+                App.CaptureException(exception);
+                await this.ShowDefaultMessage(
+                    ManageData.FindResource("error"), ManageData.FindResource("errorwhileloadingitem"));
+
+                // If loading a revise or relist fails, the window is closed, because editing such
+                // an item from partial data is not allowed. For new items the window stays open.
+                if (IsHostedItemRevise)
+                {
+                    this.CloseConfirmWindow();
+                }
+            }
+            finally
+            {
+                this.FullScreenMessage(false);
+            }
+        }
+
+        private void DisableInputFieldsForHostedItem()
+        {
+            // Only active listings get locks. Ended or other statuses keep every field editable
+            // even when the window is in revise/relist mode.
+            if (this.RensatroSourceItem.ItemStatus != ItemStatusCodeType.Active)
+            {
+                return;
+            }
+
+            // Hours since the listing started, in UTC. The listing format can never change on an
+            // active hosted item. The duration stays editable only within the first two hours and
+            // never for a GTC listing, e.g. an item started 1.5 hours ago with a 7-day duration
+            // keeps the duration box enabled.
+            double timeSpanSinceStart = (DateTime.UtcNow - this.RensatroSourceItem.EbayItemType.ListingDetails.StartTime).TotalHours;
+            this.PriceFormatTab.CmbListingType.IsEnabled = false;
+            if (timeSpanSinceStart > 2 || this.RensatroSourceItem.EbayItemType.ListingDuration == "GTC")
+            {
+                this.PriceFormatTab.CmbDuration.IsEnabled = false;
+            }
+
+            // Hours left until the listing ends. The value is negative once the end time has
+            // passed, so such an item falls into the "< 12" branches below.
+            double timeSpanUntilEnd = (this.RensatroSourceItem.EbayItemType.ListingDetails.EndTime - DateTime.UtcNow).TotalHours;
+
+            // The remaining locks apply only to auction listings (Chinese). Fixed-price items keep
+            // every field below editable.
+            if (this.RensatroSourceItem.EbayItemType.ListingType == ListingTypeCodeType.Chinese)
+            {
+                // At least one bid placed: title, primary category, condition, location, product
+                // details, specifics, description, price and best offer are frozen.
+                if (this.RensatroSourceItem.EbayItemType.SellingStatus != null && this.RensatroSourceItem.EbayItemType.SellingStatus.BidCount > 0)
+                {
+                    this.GeneralTab.EnableTitleBox = false;
+                    this.GeneralTab.BtnPrimaryCategory.IsEnabled = false;
+                    this.ItemTab.EnableItemConditionBox = false;
+                    this.ItemTab.EnableItemLocationBox = false;
+                    this.ItemTab.EnableProductDetailsBox = false;
+                    this.SpecificTab.EnableItemSpecificBox = false;
+                    this.DescriptionTab.EnableDescription = false;
+                    this.PriceFormatTab.EnableItemPrice = false;
+                    this.PriceFormatTab.BestOfferEnabled = false;
+
+                    // With bids and less than 12 hours left, the secondary category, reserve price
+                    // and Buy It Now price are locked as well.
+                    if (timeSpanUntilEnd < 12)
+                    {
+                        this.GeneralTab.BtnSecondaryCategory.IsEnabled = false;
+                        this.PriceFormatTab.EnableReservePrice = false;
+                        this.PriceFormatTab.EnableBuyItNowPrice = false;
+                    }
+                }
+                else if (timeSpanUntilEnd < 12)
+                {
+                    this.PriceFormatTab.EnableItemPrice = false;
+                }
+            }
+
+        }
+
+        /// <param name="item"></param>
+        /// <param name="resetControls"></param>
+        /// <returns></returns>
+        public async Task SetRensatroItemValues(RensatroItemType item, bool resetControls = true)
+        {
+            if (item == null)
+            {
+                return;
+            }
+
+            this.FullScreenMessage(true, ManageData.FindResource("loadingitem"));
+            // The constructors pass false, because their controls are fresh. Reloading into an
+            // existing window needs the reset so old values do not mix with new ones.
+            if (resetControls)
+            {
+                this.ResetControls();
+            }
+
+            // Schedule current
+            if (item.ItemStatus == ItemStatusCodeType.SyncScheduled)
+            {
+                this.GeneralTab.SetScheduler("rensatro");
+                this.GeneralTab.ScheduleTime = item.ScheduleTime.ToLocalTime();
+            }
+
+            this.ItemTab.PrivateNotes = item.PrivateNotes;
+            await this.SetEbayItemValues(item.EbayItemType);
+
+            // Download and check images
+            var variationImages = item.Images?.Where(x => x.VariationInformation == null).ToList();
+            if (variationImages?.Count > 0)
+            {
+                variationImages.ToList().ForEach(x =>
+                {
+                    var image = new ImageType(x.Image, 30);
+                    if (x.Name != null)
+                    {
+                        image.Name = x.Name;
+                    }
+
+                    if (x.Order > -1)
+                    {
+                        this.ImageTab.Images.Insert(x.Order, image);
+                    }
+                    else
+                    {
+                        this.ImageTab.Images.Add(image);
+                    }
+                });
+                this.ImageTab.CheckImageSelection();
+            }
+
+            // Do variation checks
+            if (!this.VariationEnabled)
+            {
+                return;
+            }
+
+            // Check if item has images 
+            var variationSpecificImages = item.Images?.Where(x => x.VariationInformation != null).ToList();
+            if (variationSpecificImages == null || !variationSpecificImages.Any() ||
+                item.EbayItemType.Variations.Pictures.Count == 0)
+            {
+                return;
+            }
+
+            // Images are matched only against the first picture set's variation specific name.
+            // Images whose variation value has no match are dropped.
+            var variationSpecificHelperType = this.VariationTab.VariationImages
+                .FirstOrDefault(x => x.VariationType == item.EbayItemType.Variations.Pictures.First().VariationSpecificName);
+
+            if (variationSpecificHelperType == null)
+            {
+                return;
+            }
+
+            foreach (var image in variationSpecificImages)
+            {
+                var typeImage = variationSpecificHelperType.VariationTypeImages.FirstOrDefault(x => x.VariationSpecificName ==
+                                                                                            image.VariationInformation);
+                if (typeImage != null)
+                {
+                    var typeImageLocal = new ImageType(image.Image, 30);
+                    if (image.Name != null)
+                    {
+                        typeImageLocal.Name = image.Name;
+                    }
+                    if (image.Order > -1)
+                    {
+                        typeImage.Images.Insert(image.Order, typeImageLocal);
+                    }
+                    else
+                    {
+                        typeImage.Images.Add(typeImageLocal);
+                    }
+                }
+            }
+
+            this.VariationTab.CheckAndUpdateVariationImages();
+            this.VariationTab.UpdateImageTextBlock();
+        }
+
+        /// <summary>
+        /// The snapshot is deferred to Loaded priority so that it reads the controls after their
+        /// defaults are applied. Exceptions raised inside the async callback are not caught by this
+        /// try block.
+        /// </summary>
+        private void InitCompItem()
+        {
+            try
+            {
+                this.Dispatcher.BeginInvoke(DispatcherPriority.Loaded, new Action(async () =>
+                {
+                    // Create a compare item type for further usage if finished
+                    var compItem = await this.CreateRensatroItemType(ItemStatusCodeType.Draft, ignoreCheck: true);
+
+                    if (compItem != null)
+                    {
+                        this.CompareItem = compItem?.EbayItemType;
+                    }
+
+                    return;
+                }));
+            }
+            catch (Exception)
+            {
+                // ignored
+            }
+        }
+    }
+}
