@@ -1,31 +1,7 @@
-using rensatro.Models;
-using rensatro.Models.EventArguments;
-using rensatro.Resources.Languages;
-using rensatro.Services;
-using rensatro.Services.CSV;
-using rensatro.Services.Data;
-using rensatro.Services.DB;
-using rensatro.Services.DB.Item;
-using rensatro.Services.DB.Setting;
-using rensatro.Services.Helper;
-using rensatro.Services.Helpers;
-using rensatro.Services.Images;
-using rensatro.Services.Security;
 using rensatro.ViewModels;
-using rensatro.ViewModels.Settings;
-using rensatro.Views;
-using rensatro.Views.Browser;
-using ICSharpCode.AvalonEdit.Highlighting;
-using ICSharpCode.AvalonEdit.Highlighting.Xshd;
-using Microsoft.Web.WebView2.Core;
-using System.Data.Common;
+using Sentry;
 using System.Diagnostics;
-using System.Linq.Dynamic.Core;
-using System.Net.Http;
-using System.Runtime;
-using System.Runtime.Versioning;
-using System.Security.Cryptography.X509Certificates;
-using System.Timers;
+using System.Runtime.InteropServices;
 using System.Windows;
 
 namespace rensatro;
@@ -46,6 +22,45 @@ public partial class App : Application
         /// Flag read elsewhere to decide whether exception capture is active.
         /// </summary>
         public static bool ExceptionCaptureACtive { get; set; }
+
+        public const string ApplicationName = "rensatro";
+        public static ProductionCode Production { get; set; } = ProductionCode.PRODUCTION;
+        /// <summary>
+        /// The setup installs under Program Files; anywhere else the program runs as the portable exe.
+        /// </summary>
+        public static bool IsPortable { get; } = !AppContext.BaseDirectory.StartsWith(
+            Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), StringComparison.OrdinalIgnoreCase);
+        #endregion
+
+        #region Methods
+        public static bool IsARMCPU()
+        {
+            return RuntimeInformation.OSArchitecture == Architecture.Arm64;
+        }
+
+        /// <summary>
+        /// The error hook: writes the exception to the debug log and hands it to Sentry while
+        /// capture is active. With no DSN set Sentry sends nothing.
+        /// </summary>
+        public static void CaptureException(Exception ex)
+        {
+            Debug.WriteLine(ex);
+            if (ExceptionCaptureACtive)
+            {
+                SentrySdk.CaptureException(ex);
+            }
+        }
+
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            base.OnStartup(e);
+            ExceptionCaptureACtive = true;
+            DispatcherUnhandledException += (s, args) => CaptureException(args.Exception);
+
+            MainWindow = new MainWindow();
+            Current.MainWindow = MainWindow;
+            MainWindow.Show();
+        }
         #endregion
 
 

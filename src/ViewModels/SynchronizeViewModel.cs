@@ -1,0 +1,9 @@
+namespace rensatro.ViewModels
+{
+    /// <summary>
+    /// The state behind the synchronise window that App.SyncWindow holds.
+    /// </summary>
+    public class SynchronizeViewModel
+    {
+    }
+}
