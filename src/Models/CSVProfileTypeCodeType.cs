@@ -1,0 +1,14 @@
+namespace rensatro.Models
+{
+    public enum CSVProfileTypeCodeType
+    {
+        RensatroItem,
+        EbayCSVManagerFormat,
+        Inventory,
+        VehicleCompatibility,
+        RensatroOrder,
+        CompleteSale,
+        Shippinglabel,
+        Custom
+    }
+}

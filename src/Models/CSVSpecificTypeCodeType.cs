@@ -1,0 +1,9 @@
+namespace rensatro.Models
+{
+    public enum CSVSpecificTypeCodeType
+    {
+        Item,
+        Order,
+        Shippinglabel
+    }
+}

@@ -1,0 +1,11 @@
+namespace rensatro.Models
+{
+    public enum CustomItemFolderType
+    {
+        Favorites,
+        CustomFolderAccount,
+        CustomFolderActive,
+        CustomFolderDraft,
+        CustomFolderQueue
+    }
+}

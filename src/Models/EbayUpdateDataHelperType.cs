@@ -1,0 +1,9 @@
+using System;
+
+namespace rensatro.Models
+{
+    [Serializable]
+    public class EbayUpdateDataHelperType
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace rensatro.Models
+{
+    public enum RunnerStatusCodeType
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace rensatro.Models
+{
+    public enum ShippingTypeSelectionCodeType
+    {
+        None,
+        Flat,
+        Calculated,
+        PickupOnly
+    }
+}

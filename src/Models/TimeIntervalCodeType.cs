@@ -1,0 +1,9 @@
+namespace rensatro.Models
+{
+    public enum TimeIntervalCodeType
+    {
+        EveryMinute,
+        Hourly,
+        Daily
+    }
+}
