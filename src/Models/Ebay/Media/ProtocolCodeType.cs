@@ -1,0 +1,8 @@
+namespace rensatro.Models.Ebay.Media {
+  /// <summary>
+  /// The streaming protocol of a video play URL.
+  /// </summary>
+  public enum ProtocolCodeType {
+    HLS
+  }
+}

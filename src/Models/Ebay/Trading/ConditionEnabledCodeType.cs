@@ -1,0 +1,13 @@
+namespace rensatro.Models.Ebay.Trading
+{
+    /// <summary>
+    /// Disabled is 0, so an unset value reads as Disabled.
+    /// </summary>
+    public enum ConditionEnabledCodeType
+    {
+        Disabled,
+        Enabled,
+        Required
+    }
+
+}
