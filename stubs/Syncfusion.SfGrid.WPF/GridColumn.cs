@@ -37,6 +37,22 @@ namespace Syncfusion.UI.Xaml.Grid
 
         public ObservableCollection<FilterPredicate> FilterPredicates { get; } = new ObservableCollection<FilterPredicate>();
 
+        private bool isHidden;
+
+        /// <summary>Whether the column is hidden; the shown column follows.</summary>
+        public bool IsHidden
+        {
+            get => isHidden;
+            set
+            {
+                isHidden = value;
+                if (Shown != null)
+                {
+                    Shown.Visibility = value ? Visibility.Collapsed : Visibility.Visible;
+                }
+            }
+        }
+
         /// <summary>The grid the column belongs to.</summary>
         internal SfDataGrid Owner { get; set; }
 

@@ -4,6 +4,7 @@
 using System.Collections;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.IO;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
@@ -11,6 +12,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
+using System.Xml.Linq;
 using Syncfusion.Data;
 using Syncfusion.UI.Xaml.Grid.RowFilter;
 using Syncfusion.UI.Xaml.Grid.Helpers;
@@ -283,6 +285,52 @@ namespace Syncfusion.UI.Xaml.Grid
             }
             View?.EndInit();
         }
+
+        /// <summary>Writes the layout as XML: the columns in their order and, if asked, their filters.</summary>
+        public void Serialize(Stream stream, SerializationOptions options)
+        {
+            var layout = new XElement("Grid", Columns.Select(c => new XElement("Column",
+                new XAttribute("MappingName", c.MappingName ?? string.Empty),
+                options.SerializeFiltering
+                    ? c.FilterPredicates.Select(p => new XElement("Filter",
+                        new XAttribute("Type", p.FilterType), new XAttribute("Value", p.FilterValue ?? string.Empty),
+                        new XAttribute("Predicate", p.PredicateType), new XAttribute("Behavior", p.FilterBehavior)))
+                    : null)));
+            layout.Save(stream);
+        }
+
+        /// <summary>Reads a layout written by Serialize: the columns come back in that order with their filters.</summary>
+        public void Deserialize(Stream stream, DeserializationOptions options)
+        {
+            XElement layout = XElement.Load(stream);
+            if (options.DeserializeColumns)
+            {
+                Columns.Clear();
+                foreach (XElement element in layout.Elements("Column"))
+                {
+                    Columns.Add(new GridTextColumn { MappingName = (string)element.Attribute("MappingName") });
+                }
+            }
+            if (options.DeserializeFiltering)
+            {
+                foreach (XElement element in layout.Elements("Column"))
+                {
+                    GridColumn column = Columns[(string)element.Attribute("MappingName")];
+                    if (column == null) continue;
+                    column.FilterPredicates.Clear();
+                    foreach (XElement filter in element.Elements("Filter"))
+                    {
+                        column.FilterPredicates.Add(new FilterPredicate
+                        {
+                            FilterType = Enum.Parse<FilterType>((string)filter.Attribute("Type")),
+                            FilterValue = (string)filter.Attribute("Value"),
+                            PredicateType = Enum.Parse<PredicateType>((string)filter.Attribute("Predicate")),
+                            FilterBehavior = Enum.Parse<FilterBehavior>((string)filter.Attribute("Behavior"))
+                        });
+                    }
+                }
+            }
+        }
         #endregion
 
         #region Visual child
@@ -415,7 +463,8 @@ namespace Syncfusion.UI.Xaml.Grid
                     Binding = new Binding(column.MappingName),
                     SortMemberPath = column.MappingName,
                     IsReadOnly = !column.AllowEditing,
-                    Header = BuildHeader(column)
+                    Header = BuildHeader(column),
+                    Visibility = column.IsHidden ? Visibility.Collapsed : Visibility.Visible
                 };
                 column.Shown = shown;
                 container.Columns.Add(shown);
