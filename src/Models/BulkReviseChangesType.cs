@@ -2,7 +2,7 @@ using rensatro.Services.Data;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
-using System.Text.Json.Serialization;
+using Newtonsoft.Json;
 using System;
 
 namespace rensatro.Models
@@ -139,10 +139,6 @@ namespace rensatro.Models
         /// Landet unter SecondCategory als zweite Kategorie.
         /// </summary>
         private Ebay.CategoryType _SecondCategory;
-        /// <summary>
-        /// Uses the same "firstcategory" label as PrimaryCategory. When both are set, only the one
-        /// assigned first appears on the review list.
-        /// </summary>
         public Ebay.CategoryType SecondCategory
         {
             get { return _SecondCategory; }
@@ -150,7 +146,7 @@ namespace rensatro.Models
             {
                 _SecondCategory = value;
                 if (value != null)
-                    SetProperty("SecondCategory", ManageData.FindResource("firstcategory"), $"{value.CategoryName}");
+                    SetProperty("SecondCategory", ManageData.FindResource("secondcategory"), $"{value.CategoryName}");
             }
         }
 
@@ -358,9 +354,7 @@ namespace rensatro.Models
             set
             {
                 _DeleteProductSafety = value;
-                // Any value, including false, records the delete entry. The display text always
-                // says the entries will be deleted, even for false.
-                if (value.HasValue)
+                if (value == true)
                     SetProperty("DeleteProductSafety", ManageData.FindResource("productsafety"), $"{ManageData.FindResource("deleteentries")}");
             }
         }
@@ -384,9 +378,7 @@ namespace rensatro.Models
             set
             {
                 _DeleteHazmat = value;
-                // Shares the "hazmat" label with Hazmat. When both are set, only the first one
-                // assigned is listed.
-                if (value.HasValue)
+                if (value == true)
                     SetProperty("DeleteHazmat", ManageData.FindResource("hazmat"), $"{ManageData.FindResource("deleteentries")}");
             }
         }
@@ -525,9 +517,7 @@ namespace rensatro.Models
             set
             {
                 _DeleteVideo = value;
-                // The entry is recorded for false as well as true, with the same "will be deleted"
-                // text.
-                if (value.HasValue)
+                if (value == true)
                     SetProperty("DeleteVideo", ManageData.FindResource("deletevideo"), $"{ManageData.FindResource("videowillbedeleted")}");
             }
         }
@@ -600,10 +590,8 @@ namespace rensatro.Models
             set
             {
                 _ListingType = value;
-                // Only the exact string "Auction" shows as an auction. Any other value, including
-                // a different casing, shows as a fixed-price item.
                 if (value != null)
-                    SetProperty("ListingType", ManageData.FindResource("listingtype"), (value == "Auction" ? ManageData.FindResource("auction") : ManageData.FindResource("fixedpriceitem"))); //Chinese Auction or Auction or FixedPriceItem
+                    SetProperty("ListingType", ManageData.FindResource("listingtype"), (value == "Auction" || value == "Chinese" ? ManageData.FindResource("auction") : ManageData.FindResource("fixedpriceitem"))); //Chinese Auction or Auction or FixedPriceItem
             }
         }
 
@@ -1021,7 +1009,6 @@ namespace rensatro.Models
             set
             {
                 _DomesticRateTableEnabled = value;
-                // Shares its label with IntlRateTableEnabled. Only the switch set first is listed.
                 if (value.HasValue)
                     SetProperty("DomesticRateTableEnabled", ManageData.FindResource("useratetable"), $"{ConvertBooleanToDescription(value)}");
             }
@@ -1047,8 +1034,6 @@ namespace rensatro.Models
             set
             {
                 _IntlRateTableEnabled = value;
-                // Has the same label as the domestic rate-table switch, so this entry is dropped
-                // when the domestic switch was set first.
                 if (value.HasValue)
                     SetProperty("IntlRateTableEnabled", ManageData.FindResource("useratetable"), $"{ConvertBooleanToDescription(value)}");
             }
@@ -1199,19 +1184,17 @@ namespace rensatro.Models
 
         #region "public methods"
         /// <summary>
-        /// Records one review entry. Entries are keyed by displayName, not by property: if an entry
-        /// with the same label already exists, the call does nothing. Properties that share a label
-        /// therefore show only the first one set. Hazmat and DeleteHazmat share the "hazmat" label,
-        /// PrimaryCategory and SecondCategory share "firstcategory", and the domestic and
-        /// international rate-table switches share "useratetable".
+        /// Records one review entry per property. Setting a property again keeps its entry in place
+        /// and shows the new value.
         /// </summary>
         public void SetProperty(string property, string displayName, string displayValue = null)
         {
-            // Because of this early return, setting a property a second time keeps the first
-            // display value. For example, setting Title twice leaves the first title's text on the
-            // review list.
-            if((BulkReviseProperties.Any(p => p.Property == displayName)))
+            BulkRevisePropertyType entry = BulkReviseProperties.FirstOrDefault(p => p.Property == property);
+            if (entry != null)
+            {
+                entry.DisplayValue = displayValue;
                 return;
+            }
 
             // The property name is stored so that ResetDisabledProperties can map the entry back
             // to its setter through nameof.
@@ -1252,6 +1235,10 @@ namespace rensatro.Models
                     // leaves the other in place.
                     case nameof(ScheduleTime):
                         ScheduleTime = null;
+                        break;
+
+                    case nameof(ScheduleTimeEnabled):
+                        ScheduleTimeEnabled = null;
                         break;
 
                     case nameof(ScheduledInterval):

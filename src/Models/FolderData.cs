@@ -1,5 +1,3 @@
-using rensatro.Enums;
-using rensatro.Interfaces;
 using rensatro.Models.Ebay;
 using rensatro.Services.Data;
 using System.Collections.Generic;

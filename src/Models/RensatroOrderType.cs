@@ -207,7 +207,7 @@ namespace rensatro.Models
                 row.BuyerCheckoutMessage = this.EbayOrder.BuyerCheckoutMessage;
                 // CancelStatus, OrderStatus and the currency are stored as enum names, so grid
                 // filters compare against those strings.
-                row.CancelStatus = this.EbayOrder.CancelStatus.ToString();
+                row.CancelStatus = (this.EbayOrder.CancelStatusSpecified ? this.EbayOrder.CancelStatus : CancelStatusCodeType.NotApplicable).ToString();
                 row.BuyerUserID = this.EbayOrder.BuyerUserID;
                 row.TotalValue = this.EbayOrder.Total.Value;
                 row.TotalCurrencyID = this.EbayOrder.Total.CurrencyID.ToString();
@@ -298,7 +298,7 @@ namespace rensatro.Models
 
                 // A row counts as a problem when the order has any cancel status or any
                 // transaction carries an inquiry or return status.
-                if (this.EbayOrder.CancelStatus != CancelStatusCodeType.NotApplicable ||
+                if ((this.EbayOrder.CancelStatusSpecified && this.EbayOrder.CancelStatus != CancelStatusCodeType.NotApplicable) ||
                     eInquiry != InquiryStatusCodeType.NotApplicable ||
                     eReturn != ReturnStatusCodeType.NotApplicable)
                 {

@@ -1,9 +1,9 @@
 using rensatro.Models.Ebay;
 using rensatro.Services;
 using rensatro.Services.Data;
-using rensatro.Services.Data.ManageData;
-using rensatro.Services.Data.UserData;
-using rensatro.Services.SettingsHelper;
+using static rensatro.Services.Data.ManageData;
+using static rensatro.Services.Data.UserData;
+using static rensatro.Services.SettingsHelper;
 using System;
 using System.Threading.Tasks;
 
@@ -110,10 +110,10 @@ namespace rensatro.Models
 					this.User = user;
 					// The store-owner flag is saved to the settings before the store data is
 					// cleared, so the settings and the account data agree.
-					Settings.AccountSettings.StoreOwner = this.User.SellerInfo.StoreOwner;
-					Settings.Save();
+					SettingsHelper.Settings.AccountSettings.StoreOwner = this.User.SellerInfo.StoreOwner;
+					SettingsHelper.Settings.Save();
 					//Wenn der User umgestellt wurde, werden auch die store Daten gelöscht
-					if(!Settings.AccountSettings.StoreOwner)
+					if(!SettingsHelper.Settings.AccountSettings.StoreOwner)
 					{
 						this.Store = null;
 						this.StorePreferences = null;

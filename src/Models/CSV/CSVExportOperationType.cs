@@ -90,16 +90,13 @@ namespace rensatro.Models.CSV
             switch (TimeInterval)
             {
                 case TimeIntervalCodeType.EveryMinute:
-                    // This uses the Hours and Minutes parts of the span, not its totals. For
-                    // example, a last run at 10:00, a check at 10:04 and a TimeValue of 5 give 4 <
-                    // 5, so the job is not due.
-                    if (difference.Hours < 1 && difference.Minutes < TimeValue)
+                    if (difference.TotalMinutes < TimeValue)
                     {
                         return false;
                     }
                     break;
                 case TimeIntervalCodeType.Hourly:
-                    if (difference.Days < 1 && difference.Hours < TimeValue)
+                    if (difference.TotalHours < TimeValue)
                     {
                         return false;
                     }
@@ -123,7 +120,7 @@ namespace rensatro.Models.CSV
 
                     if (StartTime.HasValue)
                     {
-                        if (StartTime.Value.ToUniversalTime().Minute == now.Minute && StartTime.Value.ToUniversalTime().Hour == now.Hour)
+                        if (StartTime.Value.ToUniversalTime().Minute != now.Minute || StartTime.Value.ToUniversalTime().Hour != now.Hour)
                         {
                             return false;
                         }

@@ -1,7 +1,8 @@
 using System.Globalization;
+using System.IO;
 using System.Text;
 using rensatro.Services;
-using rensatro.Services.CSV.CSVEngine;
+using static rensatro.Services.CSV.CSVEngine;
 using Newtonsoft.Json;
 
 namespace rensatro.Models.CSV;

@@ -310,24 +310,23 @@ namespace rensatro.Models.Shippinglabel
 
 			Regex re = new Regex(regex);
 
-            // If neither line matches, this stays null and overwrites AddressAddition or FirstName
-            // below.
             String secondValue = null;
             
             if (!String.IsNullOrEmpty(address.Street1) && re.IsMatch(address.Street1))
             {
                 StreetNumber = re.Match(address.Street1).Value.Trim();
-                // Replace removes every occurrence of the number text in the line, not only the
-                // match.
-                Street = address.Street1.Replace(StreetNumber, "").Trim();
+                Street = re.Replace(address.Street1, "").Trim();
                 secondValue = address.Street2;
             }
             else if (!String.IsNullOrEmpty(address.Street2) && re.IsMatch(address.Street2))
             {
                 StreetNumber = re.Match(address.Street2).Value.Trim();
-                Street = address.Street2.Replace(StreetNumber, "").Trim();
+                Street = re.Replace(address.Street2, "").Trim();
                 secondValue = address.Street1;
             }
+            // Without a house number the lines stay unsplit and the other fields are kept.
+            else
+                return;
             
 			if (setAddressAddtion)
                 AddressAddition = secondValue;
@@ -387,9 +386,7 @@ namespace rensatro.Models.Shippinglabel
 					case "FirstName": return this._FirstName == "" ? ManageData.FindResource("informationrequired") : null;
 
 					case "LastName":
-                        // The indexer also exempts GLS here, although ValidateInput flags a
-                        // missing last name for GLS.
-                        return this._LastName == "" && CarrierCode != CarrierCodeType.DHL && CarrierCode.GetValueOrDefault() != CarrierCodeType.GLS ? ManageData.FindResource("informationrequired") : null;
+                        return this._LastName == "" && CarrierCode != CarrierCodeType.DHL ? ManageData.FindResource("informationrequired") : null;
 
 					case "City":
 						return this._City == "" ? ManageData.FindResource("informationrequired") : null;

@@ -12,7 +12,8 @@ namespace rensatro.Models.Shippinglabel
         HERMES,
         UPS,
         POST_AT,
-        DHL_EXPRESS
+        DHL_EXPRESS,
+        NONE
     }
 
 }

@@ -42,4 +42,22 @@ namespace rensatro.Models.Shippinglabel
 	{
 		public string Value { get; set; }
 	}
+
+	/// <summary>
+	/// The label data loaded from the server: addresses, carriers, parcels and metadata.
+	/// </summary>
+	[Serializable()]
+	public class ShippinglabelDetailsType
+	{
+		public ShippinglabelDetailsType()
+		{
+			this.Carriers = new List<CarrierType>();
+		}
+
+		public DateTime LastUpdate { get; set; }
+		public List<CarrierMetadataType> Metadata { get; set; }
+		public List<CarrierType> Carriers { get; set; }
+		public List<ParcelType> Parcels { get; set; }
+		public List<AddressModelType> Addresses { get; set; }
+	}
 }

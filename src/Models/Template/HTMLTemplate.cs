@@ -28,14 +28,14 @@ namespace rensatro.Models.Template {
 
         /// <summary>
         /// A null Template gives DefaultTemplate. For source "bull_media" the marker is prepended
-        /// on every call, so repeated calls stack it. Other templates become EngineTemplate only if
-        /// they contain the marker; otherwise TemplateType keeps its current value.
+        /// once. Templates that contain the marker become EngineTemplate; otherwise TemplateType
+        /// keeps its current value.
         /// </summary>
         public void CheckTemplateType()
         {
             if(this.Template!=null)
             {
-                if(Source == "bull_media")
+                if(Source == "bull_media" && !this.Template.Contains("rensatro_template"))
                 {
                     TemplateType = TemplateCodeType.EngineTemplate;
                     this.Template = "<!--rensatro_template-->\n" + this.Template;
