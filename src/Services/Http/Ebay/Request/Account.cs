@@ -26,7 +26,7 @@ namespace rensatro.Services.Http.Ebay.Request
             
             // UseBusinessPolicies stays false when the response is empty or has no "programs"
             // array.
-            if (jResponse.HasValues
+            if (jResponse != null && jResponse.HasValues
                 && jResponse["programs"] != null)
             {
                 foreach (JToken prog in jResponse["programs"])

@@ -1,5 +1,5 @@
 using rensatro.Models.Ebay;
-using rensatro.Services.Data.UserData;
+using static rensatro.Services.Data.UserData;
 
 namespace rensatro.Services.Http.Ebay.Request
 {

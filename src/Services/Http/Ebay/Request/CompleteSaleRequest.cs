@@ -1,5 +1,5 @@
 using rensatro.Models.Ebay;
-using rensatro.Services.Data.UserData;
+using static rensatro.Services.Data.UserData;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -1,4 +1,4 @@
-using rensatro.Services.Data.UserData;
+using static rensatro.Services.Data.UserData;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 

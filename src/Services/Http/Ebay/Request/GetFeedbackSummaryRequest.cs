@@ -1,6 +1,6 @@
 using rensatro.Models;
 using rensatro.Models.Ebay;
-using rensatro.Services.Data.UserData;
+using static rensatro.Services.Data.UserData;
 using System.Threading.Tasks;
 using User = rensatro.Models.Ebay.UserType;
 

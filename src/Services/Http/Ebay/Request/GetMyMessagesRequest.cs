@@ -1,5 +1,5 @@
 using rensatro.Models.Ebay;
-using rensatro.Services.Data.UserData;
+using static rensatro.Services.Data.UserData;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -23,11 +23,11 @@ namespace rensatro.Services.Http.Ebay.Request
             Context.SetApi(EbayAPICodeType.Trading, "GetMyMessages");
             Context.Content = new Dictionary<string, object> { { "messageIds", new List<string> { MessageId } } };
 
-            // Only the first matching message is used; the result is not null-checked before
-            // Any().
+            // Only the first matching message is used; an empty or missing list leaves
+            // MessageExists false.
             var messages = await this.RequestApi<List<MyMessagesMessageType>>();
             ApiResponse = new GetMyMessagesResponse { MessageId = messageId };
-            if (messages.Any())
+            if (messages != null && messages.Any())
             {
                 ApiResponse.Message = messages.FirstOrDefault();
                 // Content is cleared on the returned message, so callers must not expect message

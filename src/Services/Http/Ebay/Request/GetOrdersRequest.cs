@@ -1,5 +1,5 @@
 using rensatro.Models.Ebay;
-using rensatro.Services.Data.UserData;
+using static rensatro.Services.Data.UserData;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -21,11 +21,10 @@ namespace rensatro.Services.Http.Ebay.Request
             OrderID = orderId;
             Context.SetApi(EbayAPICodeType.Trading, "GetOrders");
             Context.Content = new Dictionary<string, string> { { "orderId", OrderID } };
-            // The order list is not null-checked before Any(); an empty list leaves OrderExists
-            // false and Order null.
+            // An empty or missing list leaves OrderExists false and Order null.
             var orders = await RequestApi<List<OrderType>>();
             ApiResponse = new GetOrdersResponse { OrderID = OrderID };
-            if (!orders.Any()) return ApiResponse;
+            if (orders == null || !orders.Any()) return ApiResponse;
             ApiResponse.Order = orders.FirstOrDefault();
             ApiResponse.OrderExists = true;
             return ApiResponse;

@@ -20,7 +20,7 @@ namespace rensatro.Services.Http.Ebay.Request
         public async Task<GetRateTableResponse> Execute()
         {
             Context.SetApi(EbayAPICodeType.Account, "GetRateTable");
-            ApiResponse = await RequestApi<GetRateTableResponse>();
+            ApiResponse = await RequestApi<GetRateTableResponse>() ?? new GetRateTableResponse();
 
             // Both flags default to false, so a null list or no matching table reads as "no rate
             // table".

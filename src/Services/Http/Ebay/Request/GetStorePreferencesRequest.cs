@@ -1,5 +1,5 @@
 using rensatro.Models.Ebay;
-using rensatro.Services.Data.UserData;
+using static rensatro.Services.Data.UserData;
 using System.Threading.Tasks;
 
 namespace rensatro.Services.Http.Ebay.Request
@@ -16,9 +16,8 @@ namespace rensatro.Services.Http.Ebay.Request
         public async Task<GetStorePreferencesResponse> Execute()
         {
             Context.SetApi(EbayAPICodeType.Trading, "GetStorePreferences");
-            ApiResponse = await RequestApi<GetStorePreferencesResponse>();
-            // Assumes RequestApi returned a non-null response; only the preferences inside it are
-            // defaulted to an empty object.
+            ApiResponse = await RequestApi<GetStorePreferencesResponse>() ?? new GetStorePreferencesResponse();
+            // Missing preferences are defaulted to an empty object.
             if (ApiResponse.StorePreferences == null)
             {
                 ApiResponse.StorePreferences = new StorePreferencesType();

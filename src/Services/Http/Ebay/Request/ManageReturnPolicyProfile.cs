@@ -56,8 +56,8 @@ namespace rensatro.Services.Http.Ebay.Request
             {
                 Context.Content = profile;
                 
-                // Only Create and Update select a marketplace call. Other actions leave the
-                // context's previously set API in place.
+                // Only Create and Update select a marketplace call. Other actions send nothing and
+                // return the built profile, as on the backend path.
                 switch (action)
                 {
                     case CRUDCodeType.Create:
@@ -68,7 +68,7 @@ namespace rensatro.Services.Http.Ebay.Request
                         break;
                 }
 
-                ApiResponse = await RequestApi<ManageReturnPolicyProfileResponse>();
+                ApiResponse = action is CRUDCodeType.Create or CRUDCodeType.Update ? await RequestApi<ManageReturnPolicyProfileResponse>() : new ManageReturnPolicyProfileResponse { ReturnPolicyProfile = profile };
             }
             else
             {
@@ -98,8 +98,8 @@ namespace rensatro.Services.Http.Ebay.Request
                 ApiResponse = new ManageReturnPolicyProfileResponse { ReturnPolicyProfile = profile };
             }
 
-            // Unlike the payment variant, this assumes the response carries a profile.
-            ApiResponse.ReturnPolicyProfile.InitDisplayName();
+            // The null-conditional call allows a marketplace reply without a profile.
+            ApiResponse.ReturnPolicyProfile?.InitDisplayName();
             // Success means only that no exception was raised on either path.
             ApiResponse.Success = true;
             return ApiResponse;

@@ -53,8 +53,8 @@ namespace rensatro.Services.Http.Ebay.Request
             {
                 Context.Content = profile;
 
-                // Only Create and Update map to a marketplace call. Any other action keeps the API
-                // that was set on the context earlier.
+                // Only Create and Update map to a marketplace call. Any other action sends nothing
+                // and returns the built profile, as on the backend path.
                 switch (action)
                 {
                     case CRUDCodeType.Create:
@@ -65,7 +65,7 @@ namespace rensatro.Services.Http.Ebay.Request
                         break;
                 }
 
-                ApiResponse = await RequestApi<ManageShippingProfileResponse>();
+                ApiResponse = action is CRUDCodeType.Create or CRUDCodeType.Update ? await RequestApi<ManageShippingProfileResponse>() : new ManageShippingProfileResponse { ShippingPolicyProfile = profile };
             }
             else
             {
@@ -95,8 +95,8 @@ namespace rensatro.Services.Http.Ebay.Request
                 ApiResponse = new ManageShippingProfileResponse { ShippingPolicyProfile = profile };
             }
 
-            // This assumes a profile is present in the response on both paths.
-            ApiResponse.ShippingPolicyProfile.InitDisplayName();
+            // The null-conditional call allows a marketplace reply without a profile.
+            ApiResponse.ShippingPolicyProfile?.InitDisplayName();
             // Success is set unconditionally after the call completes without an exception.
             ApiResponse.Success = true;
             return ApiResponse;

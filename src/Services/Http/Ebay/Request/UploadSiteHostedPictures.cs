@@ -61,7 +61,7 @@ public class UploadSiteHostedPicturesRequest : EbayApiRequest
                     // Context.Content is replaced for each image because dwbHostedReq was built on
                     // this context.
                     this.Context.Content = new { Url = image.Source.ToString() };
-                    Tuple<bool, UploadFileResponseType> resp = await ApiClient.SendRequest<UploadFileResponseType>(dwbHostedReq);
+                    Tuple<bool, UploadFileResponseType> resp = await ApiClient.SendRequest<UploadFileResponseType>(dwbHostedReq, CancelRequest?.Token ?? CancellationToken.None);
                     image.Source = resp.Item2.URL;
                 }
                 else
@@ -76,7 +76,7 @@ public class UploadSiteHostedPicturesRequest : EbayApiRequest
 
                     // One request object is reused, so each image replaces the previous bytes.
                     byteUploadReq.Content = bytes;
-                    Tuple<bool, UploadFileResponseType> resp = await ApiClient.SendRequest<UploadFileResponseType>(byteUploadReq);
+                    Tuple<bool, UploadFileResponseType> resp = await ApiClient.SendRequest<UploadFileResponseType>(byteUploadReq, CancelRequest?.Token ?? CancellationToken.None);
                     image.Source = resp.Item2.URL;
                 }
 
