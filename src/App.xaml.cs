@@ -1,4 +1,9 @@
+using rensatro.Models;
+using rensatro.Services;
+using rensatro.Services.Data;
+using rensatro.Services.DB;
 using rensatro.ViewModels;
+using rensatro.Views.Others;
 using Sentry;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
@@ -57,9 +62,77 @@ public partial class App : Application
             ExceptionCaptureACtive = true;
             DispatcherUnhandledException += (s, args) => CaptureException(args.Exception);
 
+            LoadStoredData();
+
             MainWindow = new MainWindow();
             Current.MainWindow = MainWindow;
+            MainWindow.Loaded += MainWindow_Loaded;
             MainWindow.Show();
+        }
+
+        /// <summary>
+        /// Once the main window is up: the listing templates of a signed-in user are loaded, and
+        /// a client update the back-end offers opens the update window.
+        /// </summary>
+        private async void MainWindow_Loaded(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                MainWindow.Loaded -= MainWindow_Loaded;
+
+                if (SettingsHelper.Settings.GlobalSettings.LoggedIn)
+                {
+                    await TemplateService.SynchronizeTemplates();
+                }
+
+                ClientUpdateType update = await ManageData.CheckClientUpdate();
+                if (!string.IsNullOrEmpty(update?.Version))
+                {
+                    new UpdateWindow(update) { Owner = MainWindow }.ShowDialog();
+                }
+            }
+            catch (Exception ex)
+            {
+                CaptureException(ex);
+            }
+        }
+
+        /// <summary>
+        /// Opens the databases (creating their tables on the first start) and loads the stored
+        /// settings, the stored user with the main eBay account and its settings, and the account's
+        /// local items. A failure leaves the defaults in place, so the program still starts.
+        /// </summary>
+        private static void LoadStoredData()
+        {
+            try
+            {
+                Database.NewConnection(DataBaseCodeType.Data).Dispose();
+                Database.NewConnection(DataBaseCodeType.Rensatro).Dispose();
+
+                SettingsHelper.Settings = ManageData.Core.GetSettings();
+
+                var user = ManageData.Core.GetUserInformation(SettingsHelper.Settings.GlobalSettings.LoggedIn);
+                if (user != null)
+                {
+                    UserData.UserInformation = user;
+                }
+
+                var (account, accountSettings) = ManageData.Core.GetAccountInformation(UserData.UserInformation.UserID);
+                if (account != null)
+                {
+                    UserData.AccountInformation = account;
+                }
+                if (accountSettings != null)
+                {
+                    SettingsHelper.Settings.AccountSettings = accountSettings;
+                }
+
+                ItemService.LoadItems();
+            }
+            catch (Exception ex)
+            {
+                CaptureException(ex);
+            }
         }
         #endregion
 

@@ -34,10 +34,15 @@ namespace rensatro.Services
                 var request = new GetCampaignsRequest(new RequestContext(SettingsHelper.Settings.AccountSettings.SiteID, UserData.AccountInformation.AccountID));
                 var response = await request.Execute();
 
-                // An empty response returns null and leaves the previous campaigns in the list,
-                // unlike the offer lists, which are cleared.
+                // An empty response clears the list, as the offer lists do, and returns null.
                 if(response.Campaigns?.Any() != true)
+                {
+                    lock (CampaignLock)
+                    {
+                        Campaigns.Clear();
+                    }
                     return null;
+                }
 
                 lock (CampaignLock)
                 {

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Security.Principal;
 using System.Windows;
 using rensatro.Services.Data;
-using rensatro.Services.Data.UserData;
+using static rensatro.Services.Data.UserData;
 using Newtonsoft.Json;
 using rensatro.Models;
 using System.Windows.Threading;
@@ -225,6 +225,8 @@ namespace rensatro.Services
                 ViewSettings = ViewSettings;
                 TemplatesSettings = TemplatesSettings;
                 ImportExportSettings = ImportExportSettings;
+                DataGridSettings = DataGridSettings;
+                RensatroBackupSettings = RensatroBackupSettings;
             }
 
             catch (Exception e)

@@ -589,7 +589,7 @@ namespace rensatro.Services.Converter
 
                             // The case label has to match the incoming code character for
                             // character.
-                            case "PORTUGESE":
+                            case "PORTUGUESE":
                                 return FindResource("portuguese");
 
                             case "FRENCH":

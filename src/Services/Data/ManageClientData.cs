@@ -174,10 +174,13 @@ public class ManageClientData
                 if (UserData.UserInformation.AppsStatus.Shippinglabel)
                 {
                     // Shipping-label data is refetched at most once every seven days unless
-                    // forceSLData is set; returning here also skips the AppStatus save below, so
-                    // the new Shippinglabel flag stays unsaved until a later save.
+                    // forceSLData is set; the new Shippinglabel flag is saved either way.
                     if (UserData.UserInformation.AppsStatus.ShippinglabelDetails.LastUpdate > DateTime.UtcNow.AddDays(-7) &&
-                        !forceSLData) return;
+                        !forceSLData)
+                    {
+                        UserInformation.Save(UserInformationSelectorCodeType.AppStatus);
+                        return;
+                    }
 
                     var slDetails = UserData.UserInformation.AppsStatus.ShippinglabelDetails;
 
@@ -187,19 +190,21 @@ public class ManageClientData
                     var carriers = await OrderService.ShippinglabelAPI.GetCarriers();
 
                     // Carriers are cleared before the list is fetched, so if the fetch returns
-                    // none the list stays empty and the method returns before saving AppStatus or
-                    // touching LastUpdate.
+                    // none the list stays empty; that empty list is saved, but LastUpdate is not
+                    // touched.
                     UserData.UserInformation.AppsStatus.ShippinglabelDetails.Carriers.Clear();
 
                     if (!carriers.Any())
+                    {
+                        UserInformation.Save(UserInformationSelectorCodeType.AppStatus);
                         return;
+                    }
 
                     foreach (var carrier in carriers)
                     {
-                        // Carriers with a code other than NONE are kept as listed; only NONE
-                        // entries trigger a separate GetCarrier call, whose result is stored in
-                        // place of the entry.
-                        if (carrier.CarrierCode != CarrierCodeType.NONE)
+                        // NONE entries are kept as listed; every carrier with a code triggers a
+                        // separate GetCarrier call, whose result is stored in place of the entry.
+                        if (carrier.CarrierCode == CarrierCodeType.NONE)
                         {
                             UserData.UserInformation.AppsStatus.ShippinglabelDetails.Carriers.Add(carrier);
                             continue;

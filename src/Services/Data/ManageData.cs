@@ -1,13 +1,7 @@
 using rensatro.Models;
-using rensatro.Models.EventArguments;
 using rensatro.Models.Images;
-using rensatro.Resources.Languages;
 using rensatro.Services.Http;
-using rensatro.Services.Images;
-using rensatro.ViewModels.Synchronization;
 using rensatro.Views;
-using rensatro.Views.ChildWindows.Nurich;
-using rensatro.Views.ChildWindows.Sync;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -21,9 +15,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using rensatro.Views.Item.ManageItems;
-using rensatro.Views.Item.Variations;
-using rensatro.Models.Statistic;
-using ControlzEx.Behaviors;
 using MahApps.Metro.Controls;
 using rensatro.Models.Ebay;
 using Sentry;
@@ -31,15 +22,12 @@ using MahApps.Metro.Controls.Dialogs;
 using Notification.Wpf;
 using MahApps.Metro.SimpleChildWindow;
 using rensatro.Services.DB;
-using rensatro.Services.Helper;
+using rensatro.Services.Templates;
 using rensatro.Services.Data;
 using Microsoft.Data.Sqlite;
 using rensatro.Services.Ebay;
 using rensatro.Models.Ebay.Media;
 using rensatro.ViewModels;
-using rensatro.Services.DB.Settings;
-using rensatro.Services.Helpers;
-using rensatro.Services.DB.Item;
 namespace rensatro.Services.Data;
 
     /// <summary>
@@ -75,7 +63,7 @@ namespace rensatro.Services.Data;
         /// <param name="images">The images to upload.</param>
         /// <param name="cancelRequest">The <see cref="CancellationTokenSource"/> that stops the upload request.</param>
         /// <returns>The uploaded image urls.</returns>
-        public static async Task<List<ImageType>> UploadImagesToEbayServer(List<ImageType> images, CancellationTokenSource cancelRequest = null)
+        public static async Task<List<Models.Images.ImageType>> UploadImagesToEbayServer(List<Models.Images.ImageType> images, CancellationTokenSource cancelRequest = null)
         {
             // The site and account ID are read at call time, so an upload goes to the account and
             // site active at that moment.
@@ -406,11 +394,11 @@ namespace rensatro.Services.Data;
                     SettingsHelper.Settings.MngItemSettings.LastImageDirectoryPath = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
                 }
 
-                // FilterIndex 2 points past the single filter entry. Multiselect is on, but only
-                // the first file name is returned.
+                // FilterIndex 2 points past the single filter entry. One file is picked, as only
+                // one file name is returned.
                 var fileDialog = new System.Windows.Forms.OpenFileDialog
                 {
-                    Multiselect = true,
+                    Multiselect = false,
                     InitialDirectory = SettingsHelper.Settings.MngItemSettings.LastImageDirectoryPath,
                     FilterIndex = 2,
                     RestoreDirectory = true,
@@ -541,7 +529,7 @@ namespace rensatro.Services.Data;
             {
                 if (window == App.MainWindow)
                 {
-                    App.MainWindow.HideHTMLPreview(false);
+                    App.MainWindow?.HideHTMLPreview(false);
                 }
                 else
                 {
@@ -636,9 +624,10 @@ namespace rensatro.Services.Data;
                             // Flips the accountFirstStart flag inside the stored JSON text by
                             // plain string replace. This only matches the exact unspaced form
                             // '"accountFirstStart":false'. The item time is reset to a fixed
-                            // earlier date.
-                            command.CommandText = "UPDATE ebay_account SET account_settings = REPLACE(account_settings, '\"accountFirstStart\":false', '\"accountFirstStart\":true'), item_time = @Time";
+                            // earlier date. Only the main account's row is changed.
+                            command.CommandText = "UPDATE ebay_account SET account_settings = REPLACE(account_settings, '\"accountFirstStart\":false', '\"accountFirstStart\":true'), item_time = @Time WHERE account_id = @AccountID";
                             command.Parameters.AddWithValue("@Time", new DateTime(2016, 9, 15));
+                            command.Parameters.AddWithValue("@AccountID", UserData.AccountInformation.AccountID);
                             command.ExecuteNonQuery();
 
                             rensatroTransaction.Commit();
@@ -705,7 +694,7 @@ namespace rensatro.Services.Data;
                 SettingsHelper.Settings.GlobalSettings.FirstStart = true;
                 SettingsHelper.Settings.AccountSettings = new AccountSettings();
                 UserData.UserInformation = new UserInformation();
-                UserData.AccountInformation.AccountData = new AccountData();
+                UserData.AccountInformation = new ConnectedAccountInformation();
                 SettingsHelper.Settings.Save();
                 TemplateService.ClearTemplates();
             }

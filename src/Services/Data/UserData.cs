@@ -1,5 +1,4 @@
 using rensatro.Models;
-using rensatro.Services.Helper;
 
 namespace rensatro.Services.Data
 {

@@ -99,7 +99,6 @@ namespace rensatro.Services.Utils
                 (true, "bids","BidCount"),
                 (true, "watches","WatchCount"),
                 (true, "variations","VariationStatus"),
-                (true, "lastupdate","LastUpdate"),
                 (true, "privatenotes","PrivateNotes"),
                 (false, "ebay Plus", "EbayPlus"),
                 (true, "partscompatibilitylist","HasCompatibilityList"),
