@@ -20,10 +20,9 @@ namespace rensatro.Services.CSV
                 csv.WriteField(item.ItemID);
                 csv.WriteField(item.EbayItemType.SKU);
                 // Remaining stock is quantity minus quantity sold, with a missing selling status
-                // counting as zero sold: 10 listed and 3 sold gives 7. The -= writes that result
-                // back into the listing's Quantity, so calling this twice on the same item
-                // subtracts the sold count again.
-                csv.WriteField(item.EbayItemType.Quantity -= item.EbayItemType.SellingStatus?.QuantitySold ?? 0);
+                // counting as zero sold: 10 listed and 3 sold gives 7. The listing's Quantity
+                // itself is left as it is.
+                csv.WriteField(item.EbayItemType.Quantity - (item.EbayItemType.SellingStatus?.QuantitySold ?? 0));
                 csv.WriteField(item.EbayItemType.StartPrice?.Value ?? 0);
                 csv.WriteField(item.EbayItemType.ProductListingDetails?.EAN);
                 csv.WriteField(item.EbayItemType.ProductListingDetails?.UPC);
@@ -37,9 +36,8 @@ namespace rensatro.Services.CSV
                     csv.WriteField(item.ItemStatus);
                     csv.WriteField(item.ItemID);
                     csv.WriteField(variation.SKU);
-                    // Same compound assignment per variation: each variation's Quantity is reduced
-                    // in place, not just the written value.
-                    csv.WriteField(variation.Quantity -= variation.SellingStatus?.QuantitySold ?? 0);
+                    // Same remaining stock per variation; the variation's Quantity is left as it is.
+                    csv.WriteField(variation.Quantity - (variation.SellingStatus?.QuantitySold ?? 0));
                     csv.WriteField(variation.StartPrice?.Value ?? 0);
                     csv.WriteField(variation.VariationProductListingDetails?.EAN);
                     csv.WriteField(variation.VariationProductListingDetails?.UPC);

@@ -666,16 +666,15 @@ public static partial class CSVEngine {
                 // Combining only happens when the setting is on and there are more than 30 values.
                 // Exactly 30 values still produce a single entry.
                 if (SettingsHelper.Settings.ImportExportSettings.CsvCombineItemSpecifics && caseProtection.Count > 30) {
-                    // The name is the header with the prefix removed. Replace removes every
-                    // occurrence, not only the leading one: with prefix "IS_", the header
-                    // "IS_Size" becomes "Size", but "IS_IS_X" becomes "X".
-                    item.ItemSpecifics.AddRange(CombineItemSpecifics(header.Replace(profile.ItemSpecificPrefix, ""), caseProtection));
+                    // The name is the header with the leading prefix removed: with prefix "IS_",
+                    // the header "IS_Size" becomes "Size" and "IS_IS_X" becomes "IS_X".
+                    item.ItemSpecifics.AddRange(CombineItemSpecifics(header.Substring(profile.ItemSpecificPrefix.Length), caseProtection));
                 }
                 else {
                     // Each prefixed header adds one entry. Two headers that reduce to the same
                     // name produce two entries with that name.
                     item.ItemSpecifics.Add(new NameValueListType {
-                        Name = header.Replace(profile.ItemSpecificPrefix, ""),
+                        Name = header.Substring(profile.ItemSpecificPrefix.Length),
                         Value = caseProtection
                     });
                 }

@@ -28,7 +28,7 @@ namespace rensatro.Services.CSV
                     var headers = new List<string>();
                     profile.Mapping.ForEach((mapping) =>
                     {
-                        headers.Add(mapping.Header);
+                        headers.Add(mapping.CSVHeaderField);
                     });
 
                     RensatroItemType firstItem = null;

@@ -253,6 +253,8 @@ namespace rensatro.Services.CSV
                 };
 
 
+                var started = new HashSet<CSVItemType>();
+
                 using (var reader = new CsvReader(sr, csvConfiguration, false))
                 {
                     reader.Read();
@@ -265,9 +267,10 @@ namespace rensatro.Services.CSV
 
                         if (item != null)
                         {
-                            // KTypes is replaced for every matching row, so when an article has
-                            // several parts rows only the last one is kept.
-                            item.KTypes = new List<ItemCompatibilityType>();
+                            // KTypes is replaced on the first matching row only, so the rows of
+                            // an article with several parts rows are all kept.
+                            if (started.Add(item))
+                                item.KTypes = new List<ItemCompatibilityType>();
 
                             var value = reader.GetField("Attributwert");
                             // A single field holds several entries separated by semicolons.

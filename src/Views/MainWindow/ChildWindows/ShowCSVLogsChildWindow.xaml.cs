@@ -18,6 +18,7 @@ namespace rensatro.Views.MainWindow.ChildWindows
         {
             InitializeComponent();
             DataContext = this;
+            DgLogs.ItemsSource = CSVService.CSVLogs;
         }
 
         /// <summary>
