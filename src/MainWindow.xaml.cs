@@ -1,6 +1,17 @@
 using MahApps.Metro.Controls;
+using rensatro.Models;
+using rensatro.Services;
+using rensatro.Services.Data;
+using rensatro.Views.CSV;
+using rensatro.Views.Item.ManageItems;
+using rensatro.Views.MainWindow.ChildWindows;
+using rensatro.Views.MainWindow.Controls;
+using rensatro.Views.MainWindow.Controls.ItemControls;
+using rensatro.Views.Others;
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 
 namespace rensatro
 {
@@ -9,20 +20,294 @@ namespace rensatro
     /// </summary>
     public partial class MainWindow : MetroWindow
     {
+        #region Properties
+        /// <summary>
+        /// The item lists, one per item status.
+        /// </summary>
+        public Items Items { get; private set; }
+
+        public Orders Orders { get; private set; }
+
+        public Messages Messages { get; private set; }
+
+        private Dashboard DashboardView { get; set; }
+
+        private Feedback FeedbackView { get; set; }
+
+        private AppsView AppsView { get; set; }
+
+        private HelpPages HelpView { get; set; }
+
+        /// <summary>
+        /// Panels that have no view of their own yet show their header as text.
+        /// </summary>
+        private TextBlock PlaceholderView { get; } = new TextBlock { Margin = new Thickness(10), FontSize = 16 };
+        #endregion
+
+        #region Constructor
         public MainWindow()
         {
             InitializeComponent();
+
+            Items = new Items();
+            Orders = new Orders();
+            Messages = new Messages();
+            DashboardView = new Dashboard();
+            FeedbackView = new Feedback();
+            AppsView = new AppsView();
+            HelpView = new HelpPages();
+
+            Navigation.NavigationTree.SelectedItemChanged += NavigationTree_SelectedItemChanged;
+        }
+        #endregion
+
+        #region Window
+        private void MainWindow_Loaded(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                BindingOperations.EnableCollectionSynchronization(FeedbackService.FeedbackList, FeedbackService.FeedbackLock);
+                OrderService.LoadOrders();
+                DashboardView.InitDashboard();
+                DashboardView.CalculateChartsAndOrders();
+            }
+            catch (System.Exception ex)
+            {
+                App.CaptureException(ex);
+            }
+
+            Navigation.TviDashboard.IsSelected = true;
         }
 
         /// <summary>
-        /// A navigation item carries the panel it shows in its Tag.
+        /// The grid layouts are kept for the next start.
+        /// </summary>
+        private void MainWindow_Closing(object sender, CancelEventArgs e)
+        {
+            try
+            {
+                SettingsHelper.Settings.SaveDataGridViews();
+            }
+            catch (System.Exception ex)
+            {
+                App.CaptureException(ex);
+            }
+        }
+        #endregion
+
+        #region Navigation
+        /// <summary>
+        /// Shows the panel named by the Tag of the selected navigation item.
         /// </summary>
         private void NavigationTree_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            if (e.NewValue is TreeViewItem { Tag: FrameworkElement panel })
+            if (e.NewValue is not TreeViewItem { Tag: string tag } item)
             {
-                MainContent.Content = panel;
+                return;
+            }
+
+            try
+            {
+                MainContent.Content = GetPanel(tag, item);
+            }
+            catch (System.Exception ex)
+            {
+                App.CaptureException(ex);
             }
         }
+
+        private FrameworkElement GetPanel(string tag, TreeViewItem item)
+        {
+            switch (tag)
+            {
+                case "Dashboard":
+                    DashboardView.UpdateTasks();
+                    DashboardView.CalculateChartsAndOrders();
+                    return DashboardView;
+                case "Items.Active":
+                    return Items.ActiveItems;
+                case "Items.Scheduled":
+                    return Items.ScheduledItems;
+                case "Items.Sold":
+                    return Items.SoldItems;
+                case "Items.Unsold":
+                    return Items.UnsoldItems;
+                case "Items.Local.Draft":
+                    return Items.DraftItems;
+                case "Items.Local.Queue":
+                case "Items.Local.Queue.WaitingForUpload":
+                case "Items.Local.Queue.Error":
+                case "Items.Local.Queue.Success":
+                    Items.QueueItems.HandleFolderChange(tag);
+                    return Items.QueueItems;
+                case "Items.Sync":
+                    return Items.SyncItemsDashboard;
+                case "Items.Sync.Draft":
+                    return Items.SyncDraftItems;
+                case "Items.Sync.Queue":
+                    return Items.SyncQueueItems;
+                case "Items.Sync.Scheduled":
+                    return Items.SyncScheduledItems;
+                case "Orders":
+                    Orders.RemoveFilters();
+                    return Orders;
+                case "Orders.AwaitingShipment":
+                    Orders.ShowAwaitingShipment();
+                    return Orders;
+                case "Messages":
+                    return Messages;
+                case "Administration.Feedback":
+                    FeedbackService.LoadFeedbackList();
+                    return FeedbackView;
+                case "Administration.Apps":
+                    return AppsView;
+                case "Help":
+                    HelpView.InitView();
+                    return HelpView;
+                default:
+                    PlaceholderView.Text = item.Header?.ToString();
+                    return PlaceholderView;
+            }
+        }
+        #endregion
+
+        #region Methods used by other views
+        /// <summary>
+        /// The web view of the help pages draws above every WPF element, so it is hidden while a
+        /// dialog is shown over the main window.
+        /// </summary>
+        public void HideHTMLPreview(bool hide)
+        {
+            HelpView.Visibility = hide ? Visibility.Hidden : Visibility.Visible;
+        }
+
+        /// <summary>
+        /// Shows the user's task list; ticking a task marks it done. The list is saved with the
+        /// settings when the window closes.
+        /// </summary>
+        public void ShowTasks()
+        {
+            SettingsHelper.Settings.GlobalSettings.Tasks ??= new List<UserTaskType>();
+
+            var tasks = new ListBox { Margin = new Thickness(10) };
+            var newTask = new TextBox { Margin = new Thickness(10, 0, 5, 10), MinWidth = 250 };
+            var addTask = new Button { Content = "+", Margin = new Thickness(0, 0, 10, 10), MinWidth = 30 };
+
+            void Refresh()
+            {
+                tasks.Items.Clear();
+                foreach (UserTaskType task in SettingsHelper.Settings.GlobalSettings.Tasks)
+                {
+                    var checkBox = new CheckBox { Content = task.Text, IsChecked = task.Done == true };
+                    checkBox.Click += (s, e) => task.Done = checkBox.IsChecked == true;
+                    tasks.Items.Add(checkBox);
+                }
+            }
+
+            addTask.Click += (s, e) =>
+            {
+                if (string.IsNullOrWhiteSpace(newTask.Text))
+                {
+                    return;
+                }
+
+                SettingsHelper.Settings.GlobalSettings.Tasks.Add(new UserTaskType { Text = newTask.Text.Trim(), Done = false });
+                newTask.Text = string.Empty;
+                Refresh();
+            };
+
+            Refresh();
+
+            var addPanel = new DockPanel();
+            DockPanel.SetDock(addTask, Dock.Right);
+            addPanel.Children.Add(addTask);
+            addPanel.Children.Add(newTask);
+
+            var content = new DockPanel();
+            DockPanel.SetDock(addPanel, Dock.Bottom);
+            content.Children.Add(addPanel);
+            content.Children.Add(tasks);
+
+            var window = new MetroWindow
+            {
+                Title = ManageData.FindResource("tasks"),
+                Owner = this,
+                Width = 400,
+                Height = 450,
+                WindowStartupLocation = WindowStartupLocation.CenterOwner,
+                Content = content
+            };
+
+            window.Closed += (s, e) =>
+            {
+                SettingsHelper.Settings.Save();
+                DashboardView.UpdateTasks();
+            };
+
+            window.ShowDialog();
+        }
+        #endregion
+
+        #region Menu
+        private void NewItem_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                new ManageItem { Owner = this }.ShowDialog();
+            }
+            catch (System.Exception ex)
+            {
+                App.CaptureException(ex);
+                ManageData.ShowErrorMessage(this, ex.Message);
+            }
+        }
+
+        private void Tasks_Click(object sender, RoutedEventArgs e)
+        {
+            ShowTasks();
+        }
+
+        private async void CsvLogs_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                await ManageData.ShowChildWindowAsync(this, new ShowCSVLogsChildWindow());
+            }
+            catch (System.Exception ex)
+            {
+                App.CaptureException(ex);
+            }
+        }
+
+        private void CsvImport_Click(object sender, RoutedEventArgs e)
+        {
+            new CsvImport { Owner = this }.ShowDialog();
+        }
+
+        private void Backup_Click(object sender, RoutedEventArgs e)
+        {
+            new BackupRestore(true, null) { Owner = this }.ShowDialog();
+        }
+
+        private void Restore_Click(object sender, RoutedEventArgs e)
+        {
+            new BackupRestore(false, null) { Owner = this }.ShowDialog();
+        }
+
+        private void HelpPages_Click(object sender, RoutedEventArgs e)
+        {
+            Navigation.TviHelp.IsSelected = true;
+        }
+
+        private void About_Click(object sender, RoutedEventArgs e)
+        {
+            new AboutWindow { Owner = this }.ShowDialog();
+        }
+
+        private void Exit_Click(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
+        #endregion
     }
 }

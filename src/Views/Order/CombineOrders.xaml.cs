@@ -97,7 +97,8 @@ namespace rensatro.Views.Order
 
             Orders = new List<RensatroOrderType>();
             // A local copy of the site's location list; the countries child window gets this list.
-            ShipToLocationList = new List<ShippingLocationDetailsType>(ManageData.EbayDetails.ShippingLocationCollection);
+            // Without loaded site details the list stays empty.
+            ShipToLocationList = new List<ShippingLocationDetailsType>(ManageData.EbayDetails.ShippingLocationCollection ?? new List<ShippingLocationDetailsType>());
 
             PaymentMethods = new ObservableCollection<AbstractCheckBoxHelper>();
             ShippingMethods = new ObservableCollection<ShippingServiceDatagridHelper>();
@@ -210,7 +211,7 @@ namespace rensatro.Views.Order
                                         ShippingCodeType = temp.ShippingServiceOption,
                                         ShippingCost = shippingService.ShippingServiceCost?.Value ?? 0.0,
                                         ShippingAdditionalCost = shippingService.ShippingServiceAdditionalCost?.Value ?? 0.0,
-                                        Currency = tempOrder.EbayOrder.Total.CurrencyID.ToString()
+                                        Currency = tempOrder.EbayOrder.Total?.CurrencyID.ToString()
                                     };
                                     ShippingMethods.Add(item);
                                 }
@@ -237,7 +238,7 @@ namespace rensatro.Views.Order
                                         ShippingCost = shippingService.ShippingServiceCost?.Value ?? 0.0,
                                         ShippingAdditionalCost = shippingService.ShippingServiceAdditionalCost?.Value ?? 0.0,
                                         ShipToLocations = shippingService.ShipToLocation?.ToArray().ToList(),
-                                        Currency = tempOrder.EbayOrder.Total.CurrencyID.ToString()
+                                        Currency = tempOrder.EbayOrder.Total?.CurrencyID.ToString()
                                     };
                                     ShippingMethods.Add(item);
                                 }

@@ -15,14 +15,13 @@ public partial class AppsView : UserControl {
     }
 
     private async void ReloadAppStatusClicked(object sender, RoutedEventArgs e) {
-        try {
-            // Guard against overlapping refreshes: a second click while Default is set returns
-            // here, and since the finally below also runs on this return, it clears the flag the
-            // running refresh set.
-            if (LoadingInformation.Instance.Default) {
-                return;
-            }
+        // Guard against overlapping refreshes: a second click while Default is set returns here,
+        // before the try, so the finally below clears only the flag this click set.
+        if (LoadingInformation.Instance.Default) {
+            return;
+        }
 
+        try {
             LoadingInformation.Instance.Default = true;
             await ManageData.Client.InitClientInformation(false, true, false);
             NotificationService.ShowWindowToast(WindowToastCodeType.MainToast, ManageData.FindResource("successfullysynchronised"), NotificationType.Success);

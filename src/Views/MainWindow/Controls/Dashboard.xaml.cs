@@ -88,8 +88,8 @@ namespace rensatro.Views.MainWindow.Controls
                 Values = Sellings,
                 GeometrySize = 0,
                 LineSmoothness = 0,
-                TooltipLabelFormatter = (chartPoint) =>
-                    $"{chartPoint.Context.Series.Name}: {chartPoint.PrimaryValue:C2}",
+                YToolTipLabelFormatter = (chartPoint) =>
+                    $"{chartPoint.Context.Series.Name}: {chartPoint.Coordinate.PrimaryValue:C2}",
                 Stroke = new SolidColorPaint(new SKColor(0, 110, 163))
                 {
                     StrokeThickness = 2
@@ -564,11 +564,11 @@ namespace rensatro.Views.MainWindow.Controls
 
         private async void ReloadSubscriptionStatus(object sender, MouseButtonEventArgs e)
         {
+            // The shared flag is set before the await, so a second click during a load returns
+            // here, before the try whose finally clears the flag.
+            if (LoadingInformation.Instance.Default) return;
             try
             {
-                // The shared flag is set before the await, so a second click during a load returns
-                // here.
-                if (LoadingInformation.Instance.Default) return;
                 LoadingInformation.Instance.Default = true;
 
                 await ManageData.Client.InitClientInformation(false, false, false);

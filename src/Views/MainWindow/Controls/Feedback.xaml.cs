@@ -31,13 +31,13 @@ namespace rensatro.Views.MainWindow.Controls
 
         private async void ForceFeedbackUpdate_Click(object sender, RoutedEventArgs e)
         {
+            // Sync and the summary reload share this one flag, so only one of them runs at a
+            // time; a second click while one is running does nothing.
+            if (LoadingInformation.Instance.Feedback)
+                return;
+
             try
             {
-                // Sync and the summary reload share this one flag, so only one of them runs at a
-                // time; a second click while one is running does nothing.
-                if (LoadingInformation.Instance.Feedback)
-                    return;
-
                 LoadingInformation.Instance.Feedback = true;
 
                 await FeedbackService.SynchronizeFeedbackList();
@@ -61,11 +61,11 @@ namespace rensatro.Views.MainWindow.Controls
 
         private async void ReloadFeedbackSummary(object sender, MouseButtonEventArgs e)
         {
+            if (LoadingInformation.Instance.Feedback)
+                return;
+
             try
             {
-                if (LoadingInformation.Instance.Feedback)
-                    return;
-
                 LoadingInformation.Instance.Feedback = true;
 
                 await ManageData.EbayDetails.GetServerEbayAccountData(AccountDataCodeType.GetFeedbackSummary,

@@ -1,11 +1,10 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using rensatro.Models.Enums;
 using rensatro.Models.Exceptions;
 using rensatro.Services;
 using rensatro.Services.Data;
-using rensatro.Services.Data.UserData;
+using static rensatro.Services.Data.UserData;
 using rensatro.Services.Http;
 using MahApps.Metro.Controls;
 using Notification.Wpf;
@@ -21,11 +20,11 @@ namespace rensatro.Views.MainWindow.Controls.ItemControls
 
         private async void ReloadSyncItems_Click(object sender, RoutedEventArgs e)
         {
+            // A click while a reload runs returns before the try, so the finally block below
+            // clears only the flag this click set.
+            if (LoadingInformation.Instance.SyncItems) return;
             try
             {
-                // The shared loading flag makes a click return early while it is set, and the
-                // finally block clears it on every exit path.
-                if (LoadingInformation.Instance.SyncItems) return;
                 LoadingInformation.Instance.SyncItems = true;
                 await ManageData.Client.InitClientInformation(false, false, false);
                 // The stored timestamp and the local items are both reset before

@@ -1,0 +1,417 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using MahApps.Metro.Controls;
+using MahApps.Metro.Controls.Dialogs;
+using MahApps.Metro.IconPacks;
+using Notification.Wpf;
+using rensatro.Models;
+using rensatro.Models.Ebay;
+using rensatro.Services;
+using rensatro.Services.Data;
+using rensatro.Services.Http;
+using rensatro.Services.Utils;
+using rensatro.Views.Item;
+using rensatro.Views.Item.ManageItems;
+using rensatro.Views.MainWindow.Controls.ItemControls;
+using Syncfusion.UI.Xaml.Grid;
+
+namespace rensatro.Views.MainWindow.Controls
+{
+    /// <summary>
+    /// The item lists of the main window, one control per item status, and the context-menu entries
+    /// that the item grids share.
+    /// </summary>
+    public class Items
+    {
+        #region Item lists
+        public ActiveItems ActiveItems { get; } = new ActiveItems();
+        public DraftItems DraftItems { get; } = new DraftItems();
+        public QueueItems QueueItems { get; } = new QueueItems();
+        public ScheduledItems ScheduledItems { get; } = new ScheduledItems();
+        public SoldItems SoldItems { get; } = new SoldItems();
+        public UnsoldItems UnsoldItems { get; } = new UnsoldItems();
+        public SyncDraftItems SyncDraftItems { get; } = new SyncDraftItems();
+        public SyncQueueItems SyncQueueItems { get; } = new SyncQueueItems();
+        public SyncScheduledItems SyncScheduledItems { get; } = new SyncScheduledItems();
+        public SyncItemsDashboard SyncItemsDashboard { get; } = new SyncItemsDashboard();
+        #endregion
+
+        #region Helpers
+        private static MenuItem CreateMenuItem(string resourceKey, PackIconMaterialKind? icon, RoutedEventHandler click)
+        {
+            var menuItem = new MenuItem { Header = ManageData.FindResource(resourceKey) };
+            if (icon != null)
+            {
+                menuItem.Icon = new PackIconMaterial { Kind = icon.Value, HorizontalAlignment = HorizontalAlignment.Center };
+            }
+
+            if (click != null)
+            {
+                menuItem.Click += click;
+            }
+
+            return menuItem;
+        }
+
+        private static List<ItemRowType> SelectedRows(SfDataGrid grid)
+        {
+            return grid.SelectedItems?.OfType<ItemRowType>().ToList() ?? new List<ItemRowType>();
+        }
+
+        /// <summary>
+        /// The full item of a grid row: local items from the database, the others through the item
+        /// service from their source.
+        /// </summary>
+        private static async Task<RensatroItemType> GetItemOfRow(ItemRowType row)
+        {
+            ItemSourceCodeType source = Utilities.ConvertItemStatusToSource(row.ItemStatus);
+            if (source == ItemSourceCodeType.Local)
+            {
+                return ItemService.GetLocalItem(row.ItemID);
+            }
+
+            return await ItemService.GetItem(row.ItemID, source);
+        }
+
+        /// <summary>
+        /// Opens the item in the item view. Items that are not stored locally are downloaded.
+        /// </summary>
+        public static async Task ShowItemOfRow(ItemRowType row)
+        {
+            try
+            {
+                ItemSourceCodeType source = Utilities.ConvertItemStatusToSource(row.ItemStatus);
+                RensatroItemType item = source == ItemSourceCodeType.Local ? ItemService.GetLocalItem(row.ItemID) : await ItemService.GetItem(row.ItemID, source);
+
+                if (item == null)
+                {
+                    item = new RensatroItemType(new ItemType { ItemID = row.EbayItemID ?? row.ItemID }, row.ItemStatus);
+                }
+
+                ShowItem.OpenWindow(item, source != ItemSourceCodeType.Local);
+            }
+            catch (Exception ex)
+            {
+                App.CaptureException(ex);
+                ManageData.ShowErrorMessage(App.MainWindow, ex.Message);
+            }
+        }
+
+        public static void ReviseItemOfRow(ItemRowType row, ItemActionCodeType action)
+        {
+            try
+            {
+                var manageItem = new ManageItem(row.ItemID, action, Utilities.ConvertItemStatusToSource(row.ItemStatus))
+                {
+                    Owner = App.MainWindow
+                };
+                manageItem.ShowDialog();
+            }
+            catch (Exception ex)
+            {
+                App.CaptureException(ex);
+                ManageData.ShowErrorMessage(App.MainWindow, ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Stores copies of the rows' items under new IDs with the target status, to be listed as
+        /// new items: local copies in the item store, sync copies on the server's sync items.
+        /// </summary>
+        public static async Task CopyItems(List<ItemRowType> rows, ItemStatusCodeType targetStatus)
+        {
+            int copied = 0;
+            bool toServer = Utilities.ConvertItemStatusToSource(targetStatus) == ItemSourceCodeType.Sync;
+
+            foreach (ItemRowType row in rows)
+            {
+                try
+                {
+                    RensatroItemType item = await GetItemOfRow(row);
+                    if (item?.EbayItemType == null)
+                    {
+                        continue;
+                    }
+
+                    item.ItemID = ManageData.GenerateUniqueID();
+                    item.ItemStatus = targetStatus;
+                    item.Action = ItemActionCodeType.Add;
+                    item.ProcessStatus = ProcessStatusCodeType.None;
+                    item.Message = null;
+                    item.Created = DateTime.UtcNow;
+                    item.LastUpdate = DateTime.UtcNow;
+
+                    if (toServer)
+                    {
+                        await ApiClient.Post("/v2/items/sync", item);
+                        copied++;
+                    }
+                    else if (ItemService.SetItem(item))
+                    {
+                        copied++;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    App.CaptureException(ex);
+                }
+            }
+
+            if (toServer && copied > 0)
+            {
+                await ItemService.SynchronizeSyncItems();
+            }
+
+            NotificationService.ShowWindowToast(WindowToastCodeType.MainToast,
+                $"{ManageData.FindResource("itemscopied")}: {copied} / {rows.Count}",
+                copied == rows.Count ? NotificationType.Success : NotificationType.Warning);
+        }
+        #endregion
+
+        #region Context menu: one item
+        public static MenuItem ShowItemDetailsButton(ItemRowType row)
+        {
+            return CreateMenuItem("showitemdetails", null, async (s, e) => await ShowItemOfRow(row));
+        }
+
+        public static MenuItem ReviseItemButton(ItemRowType row)
+        {
+            return CreateMenuItem("reviseitem", null, (s, e) => ReviseItemOfRow(row, ItemActionCodeType.Revise));
+        }
+
+        /// <summary>
+        /// Opens the item as a new listing.
+        /// </summary>
+        public static MenuItem SimilarItemButton(ItemRowType row)
+        {
+            return CreateMenuItem("sellsimilaritem", null, (s, e) => ReviseItemOfRow(row, ItemActionCodeType.Add));
+        }
+
+        public static MenuItem NewItemButton()
+        {
+            return CreateMenuItem("newitem", PackIconMaterialKind.Plus, (s, e) =>
+            {
+                try
+                {
+                    new ManageItem { Owner = App.MainWindow }.ShowDialog();
+                }
+                catch (Exception ex)
+                {
+                    App.CaptureException(ex);
+                    ManageData.ShowErrorMessage(App.MainWindow, ex.Message);
+                }
+            });
+        }
+
+        public static MenuItem CopyItemToDraftButton(ItemRowType row)
+        {
+            return CreateMenuItem("copytodraft", PackIconMaterialKind.ContentCopy, async (s, e) => await CopyItems(new List<ItemRowType> { row }, ItemStatusCodeType.Draft));
+        }
+        #endregion
+
+        #region Context menu: selected items
+        public static MenuItem CopyItemsToDraftButton(SfDataGrid grid)
+        {
+            return CreateMenuItem("copytodraft", PackIconMaterialKind.ContentCopy, async (s, e) => await CopyItems(SelectedRows(grid), ItemStatusCodeType.Draft));
+        }
+
+        public static MenuItem CopyItemsToSyncDraftButton(SfDataGrid grid)
+        {
+            return CreateMenuItem("copytosyncdraft", null, async (s, e) => await CopyItems(SelectedRows(grid), ItemStatusCodeType.SyncDraft));
+        }
+
+        public static MenuItem CopyItemsToSyncQueueButton(SfDataGrid grid)
+        {
+            return CreateMenuItem("copytosyncqueue", PackIconMaterialKind.CloudUploadOutline, async (s, e) => await CopyItems(SelectedRows(grid), ItemStatusCodeType.SyncQueue));
+        }
+
+        public static MenuItem CopyItemsToSyncSchedulerButton(SfDataGrid grid)
+        {
+            return CreateMenuItem("copytosyncscheduler", PackIconMaterialKind.CloudUploadClockOutline, async (s, e) => await CopyItems(SelectedRows(grid), ItemStatusCodeType.SyncScheduled));
+        }
+
+        public static MenuItem SyncItemsMenu(List<MenuItem> syncOptions)
+        {
+            MenuItem menu = CreateMenuItem("syncitems", null, null);
+            syncOptions.ForEach(x => menu.Items.Add(x));
+            return menu;
+        }
+
+        public static MenuItem ExportAsCSVButton(SfDataGrid grid)
+        {
+            return CreateMenuItem("exportascsv", null, (s, e) => DataGridHelper.ExportAsCSV(grid));
+        }
+
+        /// <summary>
+        /// The images are edited in the item window, which opens for the first selected item.
+        /// </summary>
+        public static MenuItem ManageImagesButton(SfDataGrid grid)
+        {
+            return CreateMenuItem("manageimages", null, (s, e) =>
+            {
+                ItemRowType row = SelectedRows(grid).FirstOrDefault() ?? grid.SelectedItem as ItemRowType;
+                if (row != null)
+                {
+                    ReviseItemOfRow(row, ItemActionCodeType.Revise);
+                }
+            });
+        }
+
+        public static MenuItem ShowItemsButton(SfDataGrid grid)
+        {
+            return CreateMenuItem("showitems", null, async (s, e) =>
+            {
+                foreach (ItemRowType row in SelectedRows(grid))
+                {
+                    await ShowItemOfRow(row);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Opens the item window for each selected item, one after another.
+        /// </summary>
+        public static MenuItem ReviseItemsButton(SfDataGrid grid)
+        {
+            return CreateMenuItem("reviseitems", null, (s, e) =>
+            {
+                foreach (ItemRowType row in SelectedRows(grid))
+                {
+                    ReviseItemOfRow(row, ItemActionCodeType.Revise);
+                }
+            });
+        }
+
+        public static MenuItem DeleteLocalItemsButton(SfDataGrid grid)
+        {
+            return CreateMenuItem("delete", PackIconMaterialKind.DeleteForeverOutline, async (s, e) =>
+            {
+                try
+                {
+                    List<ItemRowType> rows = SelectedRows(grid);
+                    if (!rows.Any())
+                    {
+                        return;
+                    }
+
+                    MessageDialogResult result = await DialogManager.ShowMessageAsync(App.MainWindow, ManageData.FindResource("areyousure"),
+                        ManageData.FindResource("deleteitemfromqueuetext"), MessageDialogStyle.AffirmativeAndNegative, new MetroDialogSettings
+                        {
+                            AffirmativeButtonText = ManageData.FindResource("delete"),
+                            NegativeButtonText = ManageData.FindResource("cancel"),
+                            ColorScheme = MetroDialogColorScheme.Accented,
+                            AnimateHide = false,
+                            AnimateShow = false
+                        });
+
+                    if (result != MessageDialogResult.Affirmative)
+                    {
+                        return;
+                    }
+
+                    foreach (var group in rows.GroupBy(x => x.ItemStatus))
+                    {
+                        ItemService.DeleteItems(group.Select(x => x.ItemID).ToList(), group.Key);
+                    }
+
+                    NotificationService.ShowWindowToast(WindowToastCodeType.MainToast, ManageData.FindResource("itemsdeleted"), NotificationType.Success);
+                }
+                catch (Exception ex)
+                {
+                    App.CaptureException(ex);
+                    ManageData.ShowErrorMessage(App.MainWindow, ex.Message);
+                }
+            });
+        }
+        #endregion
+
+        #region Context menu: grid
+        public static MenuItem ToggleInlineEditButton(ToggleSwitch editSwitch)
+        {
+            MenuItem menuItem = CreateMenuItem("toggleinlineedit", null, null);
+            menuItem.IsCheckable = true;
+            menuItem.IsChecked = editSwitch.IsOn;
+            menuItem.Click += (s, e) => editSwitch.IsOn = menuItem.IsChecked;
+            return menuItem;
+        }
+
+        public static MenuItem GridSettingsMenu(List<MenuItem> settings)
+        {
+            MenuItem menu = CreateMenuItem("gridsettings", null, null);
+            settings.ForEach(x => menu.Items.Add(x));
+            return menu;
+        }
+
+        /// <summary>
+        /// src holds no settings window to open, so the entry is shown disabled.
+        /// </summary>
+        public static MenuItem OpenSettingsButton()
+        {
+            MenuItem menuItem = CreateMenuItem("settings", null, null);
+            menuItem.IsEnabled = false;
+            return menuItem;
+        }
+
+        public static MenuItem RemoveGridFiltersButton(RoutedEventHandler resetFilters)
+        {
+            return CreateMenuItem("removegridfilters", null, resetFilters);
+        }
+
+        public static MenuItem RefreshGridViewButton(SfDataGrid grid)
+        {
+            return CreateMenuItem("refreshgridview", PackIconMaterialKind.Refresh, (s, e) => grid.View?.Refresh());
+        }
+
+        /// <summary>
+        /// One checkable entry per hideable column of the grid; unchecking hides the column.
+        /// </summary>
+        public static MenuItem ManageGridColumnsMenu(SfDataGrid grid)
+        {
+            MenuItem menu = CreateMenuItem("managecolumns", null, null);
+
+            foreach (var (_, value, key) in DataGridHelper.HideableColumnList)
+            {
+                GridColumn column = grid.Columns[key];
+                if (column == null)
+                {
+                    continue;
+                }
+
+                var columnItem = new MenuItem
+                {
+                    Header = ManageData.FindResource(value),
+                    IsCheckable = true,
+                    IsChecked = !column.IsHidden,
+                    StaysOpenOnClick = true
+                };
+                columnItem.Click += (s, e) => column.IsHidden = !columnItem.IsChecked;
+                menu.Items.Add(columnItem);
+            }
+
+            return menu;
+        }
+
+        public static MenuItem ResetGridColumnsButton(SfDataGrid grid, List<GridColumn> initialColumns)
+        {
+            return CreateMenuItem("resetcolumns", null, (s, e) =>
+            {
+                if (initialColumns == null)
+                {
+                    return;
+                }
+
+                grid.Columns.Clear();
+                foreach (GridColumn column in initialColumns)
+                {
+                    column.IsHidden = false;
+                    grid.Columns.Add(column);
+                }
+            });
+        }
+        #endregion
+    }
+}
