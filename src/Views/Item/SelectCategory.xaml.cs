@@ -206,7 +206,7 @@ namespace rensatro.Views.Item
 
                 // Only level-1 categories become nodes here; deeper levels are added per branch on
                 // double-click.
-                this.CategoryCollection = ManageData.EbayDetails.GetCategories();
+                this.CategoryCollection = ManageData.EbayDetails.GetCategories() ?? new();
                 if (this.CategoryCollection == null || !this.CategoryCollection.Any())
                 {
                     NotificationService.ShowWindowToast(WindowToastCodeType.SelectCategoryToast, ManageData.FindResource("nocategoriesfound"));
@@ -229,11 +229,13 @@ namespace rensatro.Views.Item
                         this.TvCategories.RegisterName(this.ConvertIntKeyToChars(category.CategoryID.ToString()), Node);
                     }
                 }
-
-                this.FullScreenMessage(false);
             }
             catch (Exception)
             {
+            }
+            finally
+            {
+                this.FullScreenMessage(false);
             }
         }
 

@@ -7,8 +7,6 @@ using rensatro.Models.Interfaces;
 using rensatro.Services;
 using rensatro.Services.Data;
 using rensatro.Services.Http.Ebay.Request;
-using rensatro.Services.Http.Service.Request;
-using rensatro.Services.SettingsHelper.Ebay.Trading.Products;
 using rensatro.Views.Item.ManageItems.UserControls;
 using rensatro.Views.Item.ManageItems.ChildWindows;
 using MahApps.Metro.Controls;
@@ -27,7 +25,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using System.Threading.Tasks;
-using rensatro.Models.Ebay.DataModels;
 using rensatro.Models.Images;
 
 namespace rensatro.Views.Item.ManageItems
@@ -282,6 +279,7 @@ namespace rensatro.Views.Item.ManageItems
             if (VariationEnabled)
             {
                 VariationEnabled = false;
+                PriceFormatTab.VariationEnabled = false;
                 VariationTab.ClearVariations(true);
             }
             UpdateSpecificsView(true, true);
@@ -318,7 +316,7 @@ namespace rensatro.Views.Item.ManageItems
             {
                 // Category features are awaited before the ID is set, so condition data is
                 // available when the category change takes effect.
-                await LoadCategoryFeature(CatalogProduct.PrimaryCategoryId);
+                await LoadCategoryFeatures(CatalogProduct.PrimaryCategoryId);
                 GeneralTab.PrimaryCategoryID = CatalogProduct.PrimaryCategoryId;
                 CategoryType category = ManageData.EbayDetails.GetCategoryById(CatalogProduct.PrimaryCategoryId);
                 if (category != null)
@@ -333,13 +331,13 @@ namespace rensatro.Views.Item.ManageItems
                 ItemSpecifics.Clear();
                 foreach (CatalogAspectType catalogAspect in CatalogProduct.Aspects)
                 {
-                    if (catalogAspect.LocalizedValues?.Count != 0)
+                    if (catalogAspect.LocalizedValues?.Count > 0)
                     {
                         ItemSpecifics.Add(new ItemSpecificHelperType()
                         {
                             Name = catalogAspect.LocalizedName,
                             SelectedValues = catalogAspect.LocalizedValues,
-                            Values = catalogAspect.LocalizedValues
+                            Values = new List<string>(catalogAspect.LocalizedValues)
                         });
                     }
                 }
@@ -566,12 +564,8 @@ namespace rensatro.Views.Item.ManageItems
             DoubleAnimation da = new DoubleAnimation();
             if (visible)
             {
-               // An already visible overlay is not faded in again, which avoids a flicker when
-               // nested loads show it twice.
-               if (FullscreenMessage.Visibility == Visibility.Visible)
-                {
-                    return;
-                }
+               // The fade-in starts from the current opacity, so an overlay that is already shown
+               // does not flicker, and a fade-out still running is replaced instead of collapsing it.
                 this.FullscreenMessage.Visibility = Visibility.Visible; 
                 // FillBehavior.Stop releases Opacity when the fade ends, so the Completed handler
                 // has to set the final value or the opacity would jump back.
@@ -713,7 +707,7 @@ namespace rensatro.Views.Item.ManageItems
         #region Category Property
         private async void LoadCategoryFeatureEvent(object sender, EventArgs e)
         {
-            await LoadCategoryFeature(GeneralTab.PrimaryCategoryID);
+            await LoadCategoryFeatures(GeneralTab.PrimaryCategoryID);
         }
 
         public async void DeleteCategoryProperties(object sender, EventArgs e)
@@ -799,7 +793,7 @@ namespace rensatro.Views.Item.ManageItems
                     {
                         foreach (ConditionDescriptor conditionDescriptor in itemCondition.ConditionDescriptors)
                         {
-                            ItemSpecificHelperType currentItemSpecificHelperType = ItemSpecifics.FirstOrDefault(item => item.Name == itemCondition.ConditionDescription);
+                            ItemSpecificHelperType currentItemSpecificHelperType = ItemSpecifics.FirstOrDefault(item => item.Name == conditionDescriptor.ConditionDescriptorName);
                             if (currentItemSpecificHelperType == null)
                             {
                                 currentItemSpecificHelperType = new ItemSpecificHelperType();

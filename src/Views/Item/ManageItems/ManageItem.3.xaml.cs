@@ -16,15 +16,13 @@ using rensatro.Models.Helper;
 using rensatro.Services;
 using rensatro.Services.Data;
 using rensatro.Services.Http.Ebay.Request;
-using rensatro.Services.SettingsHelper;
 using rensatro.Views.Item.ManageItems.ChildWindows;
 using rensatro.Views.Item.ManageItems.UserControls;
 using ItemCondition = rensatro.Models.Ebay.ItemCondition;
 using SiteDetails = rensatro.Models.Ebay.SiteDetails;
 using rensatro.Models.Ebay.Taxonomy;
 using rensatro.Models.Ebay.Account;
-using rensatro.Services.Http.Ebay.Response;
-using Settings=rensatro.Services.SettingsHelper.Settings;
+using VideoDetailsType = rensatro.Models.Ebay.Media.VideoDetailsType;
 
 namespace rensatro.Views.Item.ManageItems
 {
@@ -69,7 +67,7 @@ namespace rensatro.Views.Item.ManageItems
                 if (cond == null) return;
 
                 //Check for grade condition, if don't exists, we're done
-                if (!cond.ConditionDescription?.Any()??true) return;
+                if (!cond.ConditionDescriptors?.Any()??true) return;
 
                 //Get descriptors of ItemCondition
                 foreach (var descriptors in cond.ConditionDescriptors)
@@ -113,7 +111,7 @@ namespace rensatro.Views.Item.ManageItems
                 // blocked.
                 FullScreenMessage(true, ManageData.FindResource("requireddetailsloaded"));
 
-                HazardousMaterialsLabelsRequest request = new(new RequestContext(Settings.AccountSettings.SiteID,
+                HazardousMaterialsLabelsRequest request = new(new RequestContext(SettingsHelper.Settings.AccountSettings.SiteID,
                                                                                  UserData.AccountInformation.AccountID));
 
                 // If Execute throws, HazardLabels stays null and the next request tries again.
@@ -143,7 +141,7 @@ namespace rensatro.Views.Item.ManageItems
                 if (RegulatoryTab.ProductSafetyLabels != null) return;
                 FullScreenMessage(true, ManageData.FindResource("requireddetailsloaded"));
 
-                ProductSafetyLabelsRequest request = new(new RequestContext(Settings.AccountSettings.SiteID,
+                ProductSafetyLabelsRequest request = new(new RequestContext(SettingsHelper.Settings.AccountSettings.SiteID,
                                                                                    UserData.AccountInformation.AccountID));
 
                 // If Execute throws, ProductSafetyLabels stays null and the next request tries
@@ -228,7 +226,7 @@ namespace rensatro.Views.Item.ManageItems
             try
             {
                 var request =
-                    new GetVideoRequest(new RequestContext(Settings.AccountSettings.SiteID,
+                    new GetVideoRequest(new RequestContext(SettingsHelper.Settings.AccountSettings.SiteID,
                                                            UserData.AccountInformation.AccountID));
 
                 // A failed request returns null to the caller after the toast is shown, so callers
@@ -287,13 +285,12 @@ namespace rensatro.Views.Item.ManageItems
                 // A null result means the child window was closed without importing anything.
                 if (result == null) return;
                 FullScreenMessage(true, ManageData.FindResource("loadingitem"));
-                await SetEbayItemValues(result.ItemData, result);
-                // The overlay is hidden only on success. There is no finally here, so if
-                // SetEbayItemValues throws, it stays shown.
+                await ImportItem(result.ItemData, result);
                 FullScreenMessage(false);
             }
             catch(Exception ex)
             {
+                FullScreenMessage(false);
             }
         }
 
@@ -330,7 +327,7 @@ namespace rensatro.Views.Item.ManageItems
                 FullScreenMessage(true, ManageData.FindResource("loadsuggestedspecifics"));
 
                 var request =
-                    new GetItemAspectsForCategoryRequest(new RequestContext(Settings.AccountSettings.SiteID,
+                    new GetItemAspectsForCategoryRequest(new RequestContext(SettingsHelper.Settings.AccountSettings.SiteID,
                                                                             UserData.AccountInformation.AccountID));
 
                 var getSpecificResults = await request.Execute(categoryID);
@@ -460,7 +457,7 @@ namespace rensatro.Views.Item.ManageItems
 
         private async void DeleteItemSpecifics(object sender, ItemSpecificEventArgs e)
         {
-            if (!Settings.MngItemSettings.HideInformationMessages)
+            if (!SettingsHelper.Settings.MngItemSettings.HideInformationMessages)
             {
                 var dialogResult = await Application.Current.Dispatcher.Invoke(() => DialogManager.ShowMessageAsync(this, ManageData.FindResource("deletespecific"),
                                                                                                                     ManageData.FindResource("deletespecificswarning"),
@@ -501,7 +498,7 @@ namespace rensatro.Views.Item.ManageItems
 
         private async void DeleteAllSpecifics(object sender, ItemSpecificEventArgs e)
         {
-            if (!Settings.MngItemSettings.HideInformationMessages)
+            if (!SettingsHelper.Settings.MngItemSettings.HideInformationMessages)
             {
                 var dialogResult = await Application.Current.Dispatcher.Invoke(() => DialogManager.ShowMessageAsync(this, ManageData.FindResource("deletespecifics"),
                                                                                                                     ManageData.FindResource("deleteallspecificswarning"),
@@ -566,8 +563,8 @@ namespace rensatro.Views.Item.ManageItems
                         // its place in ItemSpecifics and moves from the specifics tab to the
                         // variation tab.
                         item.IsVariationSpecific = true;
-                        SpecificTab.DeleteSpecific(spec);
-                        VariationTab.AddSpecific(spec);
+                        SpecificTab.DeleteSpecific(item);
+                        VariationTab.AddSpecific(item);
                     }
                 }
             }
@@ -623,7 +620,7 @@ namespace rensatro.Views.Item.ManageItems
                 return;
             }
 
-            if (!Settings.MngItemSettings.HideInformationMessages)
+            if (!SettingsHelper.Settings.MngItemSettings.HideInformationMessages)
             {
                 var dialogResult = await Application.Current.Dispatcher.Invoke(() => DialogManager.ShowMessageAsync(this, ManageData.FindResource("deletevariations"),
                                                                                                                     ManageData.FindResource("deletevariationswarning"),
@@ -642,7 +639,7 @@ namespace rensatro.Views.Item.ManageItems
 
             // Variations are cleared before the flag is turned off, and only after the user
             // confirms or has messages hidden.
-            VariationTab.ClearVariations(true);
+            VariationTab?.ClearVariations(true);
             VariationEnabled = e.VariationEnabled;
             PriceFormatTab.VariationEnabled = VariationEnabled;
         }
@@ -681,10 +678,9 @@ namespace rensatro.Views.Item.ManageItems
                 policiesWindow.ShowDialog();
 
                 // Policies are synced after the modal window closes, so edits made in it appear on
-                // the tabs. The shipping and return tabs receive opposite values of
-                // IsHostedItemRevise.
+                // the tabs.
                 ShippingTab.SyncPolicies(!IsHostedItemRevise);
-                ReturnTab.SyncPolicies(IsHostedItemRevise);
+                ReturnTab.SyncPolicies(!IsHostedItemRevise);
             }
         }
 

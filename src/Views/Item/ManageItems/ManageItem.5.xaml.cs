@@ -20,24 +20,14 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using rensatro.Services.Http;
 using System.Windows.Documents;
-using rensatro.Models.Helper.TemplateEditor;
-using rensatro.Models.Helper.OtherItemUpdate;
-using rensatro.Models.Helper.Draft;
-using rensatro.Models.Ebay.Util;
 using rensatro.Models.Ebay.Media;
 using rensatro.Models.Events;
-using rensatro.Services.Utils.Wix;
 using Document = rensatro.Models.Ebay.Media.Document;
+using ImageType = rensatro.Models.Images.ImageType;
 using ItemCondition = rensatro.Models.Ebay.ItemCondition;
 using System.Windows.Documents.Serialization;
-using rensatro.Commands;
-using Missive = Notification.Wpf.Missive;
-using Placement = rensatro.Models.Events.Placement;
 using Point = System.Windows.Point;
 using Clipboard = System.Windows.Clipboard;
-using PaymentPolicy = rensatro.Models.Ebay.PaymentPolicy;
-using ReturnPolicy = rensatro.Models.Ebay.ReturnPolicy;
-using ShippingPolicy = rensatro.Models.Ebay.ShippingPolicy;
 using MessageBox = System.Windows.MessageBox;
 using Timer = System.Timers.Timer;
 
@@ -248,8 +238,8 @@ namespace rensatro.Views.Item.ManageItems
                 if (!string.IsNullOrWhiteSpace(ItemTab.EPID))
                 {
                     productListingDetails.ProductReferenceID = ItemTab.EPID;
-                    // Giving an ePID also asks eBay to fill in product details from its catalog.
-                    productListingDetails.IncludeeBayProductDetails = true;
+                    // With an ePID, eBay fills in product details from its catalog when the user asks for it.
+                    productListingDetails.IncludeeBayProductDetails = ItemTab.IncludeCatalogDetails;
                 }
 
                 ebayItem.ProductListingDetails = productListingDetails;
@@ -286,7 +276,7 @@ namespace rensatro.Views.Item.ManageItems
 
                             if (RegulatoryTab.EnergyEfficiencyLabel.ErrorMessage != null)
                             {
-                                SetUserControl(1, null);
+                                SetUserControl(10, null);
 
                                 ShowToastNotificationEvent(null, new ToastNotificationEventArgs()
                                 {
@@ -310,7 +300,7 @@ namespace rensatro.Views.Item.ManageItems
 
                             if (RegulatoryTab.ProductInformationSheet.ErrorMessage != null)
                             {
-                                SetUserControl(1, null);
+                                SetUserControl(10, null);
 
                                 ShowToastNotificationEvent(null, new ToastNotificationEventArgs()
                                 {
@@ -480,7 +470,7 @@ namespace rensatro.Views.Item.ManageItems
                             ConditionDescriptor = new()
                         };
 
-                        ItemCondition conditionDetail = ItemCondition.ItemConditions?.FirstOrDefault(x => x.ID == ebayItem.ConditionID);
+                        ItemCondition conditionDetail = ItemCondition.ItemConditions?.FirstOrDefault(x => x.ConditionId == ebayItem.ConditionID.ToString());
                         if (conditionDetail?.ConditionDescriptors?.Any() == true)
                         {
                             foreach (var descriptors in conditionDetail.ConditionDescriptors)
@@ -593,8 +583,8 @@ namespace rensatro.Views.Item.ManageItems
                     }
 
                     // ListingDetails, which holds the minimum and auto-accept prices, is attached
-                    // only when auto-decline is on and at least one of those prices is set.
-                    if (PriceFormatTab.BestOfferAutoDeclineEnabled == true)
+                    // when auto-decline or auto-accept is on and at least one of those prices is set.
+                    if (PriceFormatTab.BestOfferAutoDeclineEnabled == true || PriceFormatTab.BestOfferAutoAcceptEnabled == true)
                     {
                         if(listingDetails.BestOfferAutoAcceptPrice != null || listingDetails.MinimumBestOfferPrice != null)
                         {
@@ -936,15 +926,15 @@ namespace rensatro.Views.Item.ManageItems
                                 // empty, is placed in the first enabled field in the order EAN,
                                 // UPC, ISBN. This keeps the field present when the category
                                 // expects it.
-                                if (EANEnabled != ToggleCodeType.OFF)
+                                if (EANEnabled != ProductIdentiferEnabledCodeType.Disabled)
                                 {
                                     variationProductListingDetails.EAN = item.ProductIdentifierValue;
                                 }
-                                else if (UPCEnabled != ToggleCodeType.OFF)
+                                else if (UPCEnabled != ProductIdentiferEnabledCodeType.Disabled)
                                 {
                                     variationProductListingDetails.UPC = item.ProductIdentifierValue;
                                 }
-                                else if (ISBNEnabled != ToggleCodeType.OFF)
+                                else if (ISBNEnabled != ProductIdentiferEnabledCodeType.Disabled)
                                 {
                                     variationProductListingDetails.ISBN = item.ProductIdentifierValue;
                                 }
@@ -1284,7 +1274,7 @@ namespace rensatro.Views.Item.ManageItems
                 {
                     // A video still waiting on the video server is uploaded only for Local items.
                     // The response updates the tab, so the VideoID check below can see the new ID.
-                    if (source == ItemSourceCodeType.Local && ImageTab.VideoDetails.Status == VideoStatusCode.UploadedOnVideoServer && !string.IsNullOrWhiteSpace(ImageTab.VideoDetails.UploadPath))
+                    if (source == ItemSourceCodeType.Local && ImageTab.VideoDetails.Status == VideoStatusCodeType.PENDING_UPLOAD && !string.IsNullOrWhiteSpace(ImageTab.VideoDetails.UploadPath))
                     {
                         FullScreenMessage(true, ManageData.FindResource("uploadingvideo"));
 
@@ -1306,7 +1296,7 @@ namespace rensatro.Views.Item.ManageItems
                             ImageTab.VideoDetails.VideoID
                         };
                     }
-                    else if (ImageTab.VideoDetails.Status == VideoStatusCode.UploadedOnVideoServer && ImageTab.VideoDetails.UploadPath != null)
+                    else if (ImageTab.VideoDetails.Status == VideoStatusCodeType.PENDING_UPLOAD && ImageTab.VideoDetails.UploadPath != null)
                     {
                         ebayItem.VideoDetails.LocalPath = ImageTab.VideoDetails.UploadPath;
                     }

@@ -1,5 +1,3 @@
-using rensatro.Extensions;
-using rensatro.Login;
 using rensatro.Models;
 using rensatro.Models.Ebay;
 using rensatro.Services;
@@ -13,7 +11,6 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
 using rensatro.Models.Interfaces;
-using rensatro.Controls.Item;
 using rensatro.Models.Ebay.Trading;
 using rensatro.Models.Ebay.Media;
 

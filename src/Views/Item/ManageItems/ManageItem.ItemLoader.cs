@@ -9,6 +9,8 @@ using rensatro.Services;
 using rensatro.Services.Data;
 using rensatro.Services.Http.Ebay.Request;
 using rensatro.Services.Utils;
+using ImageType = rensatro.Models.Images.ImageType;
+using VideoDetailsType = rensatro.Models.Ebay.Media.VideoDetailsType;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,7 +25,7 @@ namespace rensatro.Views.Item.ManageItems
         /// Populates the editor fields from the given item.
         /// </summary>
         /// <param name="item">The <see cref="ItemType"/> you want to import into this editor.</param>
-        public async Task ImportItem(ItemType item)
+        public async Task ImportItem(ItemType item, ItemDataImportType importSelection = null)
         {
             try
             {
@@ -33,7 +35,7 @@ namespace rensatro.Views.Item.ManageItems
                 if (item.Site != SettingsHelper.Settings.AccountSettings.Site)
                 {
                     FullScreenMessage(true, "ebay-" + item.Site.ToString(), ManageData.FindResource("loadingebaydetails"));
-                    var siteDetails = SiteDetails.FirstOrDefault(x => x.SiteID == item.Site);
+                    var siteDetails = SiteDetails.FirstOrDefault(x => x.SiteName == item.Site);
                     if (siteDetails != null)
                     {
                         ManageData.EbayDetails.SetDefaultEbayMarket(siteDetails.SiteID, siteDetails.SiteName);
@@ -46,7 +48,7 @@ namespace rensatro.Views.Item.ManageItems
                             return ManageData.EbayDetails.InitEbayDetails();
                         });
 
-                        IgnoreSiteSelection = true; //Hacky fix to stop the below data reset from loading money type details on each site switch
+                        IgnoreSiteSelection = cmbSiteDetails.SelectedItem != siteDetails; //Hacky fix to stop the below data reset from loading money type details on each site switch
 
                         cmbSiteDetails.SelectedItem = siteDetails;
                         // The reset is skipped when the import selection asks to keep existing
@@ -68,7 +70,7 @@ namespace rensatro.Views.Item.ManageItems
                         // The category features are loaded before the rest of the form, because
                         // conditions, durations and specifics later in this method depend on the
                         // primary category.
-                        await LoadCategoryFeature(item.PrimaryCategory.CategoryID);
+                        await LoadCategoryFeatures(item.PrimaryCategory.CategoryID);
 
                         // Category names from the item use ":" as the path separator and are shown
                         // with " > ". When the name is missing, it is looked up by id in the
@@ -189,9 +191,9 @@ namespace rensatro.Views.Item.ManageItems
                     ItemTab.SelectConditionByID(item.ConditionID);
                     ItemTab.ConditionDescription = item.ConditionDescription;
 
-                    // The country is matched by its enum name. If nothing matches, CountryProperty
+                    // The country is matched by its code. If nothing matches, CountryProperty
                     // becomes null.
-                    ItemTab.CountryProperty = ItemTab.CountryCollection.FirstOrDefault(x => x.Country == item.Country.ToString());
+                    ItemTab.CountryProperty = ItemTab.CountryCollection.FirstOrDefault(x => x.Country == item.Country);
                     ItemTab.PostalCode = item.PostalCode;
                     ItemTab.ItemLocation = item.Location;
                     ItemTab.SKU = item.SKU;
@@ -259,7 +261,7 @@ namespace rensatro.Views.Item.ManageItems
                         {
                             if (ItemCondition != null)
                             {
-                                var condtnionItem = ItemCondition.ItemConditions?.FirstOrDefault(x => x.ConditionID == item.ConditionID);
+                                var condtnionItem = ItemCondition.ItemConditions?.FirstOrDefault(x => x.ConditionId == item.ConditionID.ToString());
                                 if (condtnionItem != null)
                                 {
                                     foreach (var descriptor in item.ConditionDescriptors.ConditionDescriptor)
@@ -300,7 +302,7 @@ namespace rensatro.Views.Item.ManageItems
 
                     // The specifics view is refreshed once after all rows are added or changed,
                     // not once per row.
-                    UpdateSpecificsView(true);
+                    UpdateSpecificsView(true, true);
                 }
 
                 if (importSelection == null || importSelection.Images)
@@ -508,7 +510,7 @@ namespace rensatro.Views.Item.ManageItems
                     if (UseBusinessPolicies)
                     {
                         if (item.SellerProfiles?.SellerPaymentProfile != null)
-                            PaymentPolicy = PolicyService.PaymentPolicies.FirstOrDefault(x => x.PaymentPolicyId == item.SellerProfiles.SellerPaymentProfile.SellerPaymentProfileID);
+                            PaymentPolicy = PolicyService.PaymentPolicies.FirstOrDefault(x => x.LongID() == item.SellerProfiles.SellerPaymentProfile.PaymentProfileID);
                     }
                 }
 
@@ -523,7 +525,7 @@ namespace rensatro.Views.Item.ManageItems
 
                         if (item.SellerProfiles?.SellerShippingProfile != null && ShippingTab.FulfillmentPolicies.Any())
                         {
-                            var shippingProfile = ShippingTab.FulfillmentPolicies.FirstOrDefault(x => x.FulfillmentPolicyId == item.SellerProfiles.SellerShippingProfile.SellerShippingProfileID);
+                            var shippingProfile = ShippingTab.FulfillmentPolicies.FirstOrDefault(x => x.LongID() == item.SellerProfiles.SellerShippingProfile.ShippingProfileID);
                             if (shippingProfile != null)
                             {
                                 ShippingTab.SelectedPolicy = shippingProfile;
@@ -741,7 +743,7 @@ namespace rensatro.Views.Item.ManageItems
                         // matching return policy, a warning is shown and the default is applied.
                         if (item.SellerProfiles?.SellerReturnProfile != null && ReturnTab.ReturnPolicies.Any())
                         {
-                            var policy = ReturnTab.ReturnPolicies.FirstOrDefault(x => x.ReturnPolicyId == item.SellerProfiles.SellerReturnProfile.SellerReturnProfileID);
+                            var policy = ReturnTab.ReturnPolicies.FirstOrDefault(x => x.LongID() == item.SellerProfiles.SellerReturnProfile.ReturnProfileID);
                             if (policy != null)
                             {
                                 ReturnTab.SelectedPolicy = policy;
@@ -765,9 +767,7 @@ namespace rensatro.Views.Item.ManageItems
                             ReturnTab.DomesticReturnsEnabled = item.ReturnPolicy.ReturnsAcceptedOption == "ReturnsAccepted";
                             if (ReturnTab.DomesticReturnsEnabled == true)
                             {
-                                // The returns-within value is looked up with RefundOption, the
-                                // same key that is used for the refund selection.
-                                ReturnTab.SelectedDomesticReturnsWithin = ReturnTab.ReturnsWithinValues.FirstOrDefault(x => x.Key == item.ReturnPolicy.RefundOption);
+                                ReturnTab.SelectedDomesticReturnsWithin = ReturnTab.ReturnsWithinValues.FirstOrDefault(x => x.Key == item.ReturnPolicy.ReturnsWithinOption);
                                 ReturnTab.SelectedDomesticShippingCostPaidBy = ReturnTab.ShippingCostPaidByValues.FirstOrDefault(x => x.Key == item.ReturnPolicy.ShippingCostPaidByOption);
                                 ReturnTab.SelectedDomesticRefund = ReturnTab.RefundValues.FirstOrDefault(x => x.Key == item.ReturnPolicy.RefundOption);
                             }
@@ -775,7 +775,7 @@ namespace rensatro.Views.Item.ManageItems
                             ReturnTab.IntlReturnsEnabled = item.ReturnPolicy.InternationalReturnsAcceptedOption == "ReturnsAccepted";
                             if (ReturnTab.IntlReturnsEnabled == true)
                             {
-                                ReturnTab.SelectedIntlReturnsWithin = ReturnTab.ReturnsWithinValues.FirstOrDefault(x => x.Key == item.ReturnPolicy.InternationalRefundOption);
+                                ReturnTab.SelectedIntlReturnsWithin = ReturnTab.ReturnsWithinValues.FirstOrDefault(x => x.Key == item.ReturnPolicy.InternationalReturnsWithinOption);
                                 ReturnTab.SelectedIntlShippingCostPaidBy = ReturnTab.ShippingCostPaidByValues.FirstOrDefault(x => x.Key == item.ReturnPolicy.InternationalShippingCostPaidByOption);
                                 ReturnTab.SelectedIntlRefund = ReturnTab.RefundValues.FirstOrDefault(x => x.Key == item.ReturnPolicy.InternationalRefundOption);
                             }

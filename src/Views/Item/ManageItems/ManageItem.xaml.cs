@@ -1,5 +1,6 @@
 using HtmlAgilityPack;
 using MahApps.Metro.Controls;
+using MahApps.Metro.Controls.Dialogs;
 using MahApps.Metro.SimpleChildWindow;
 using Newtonsoft.Json;
 using Notification.Wpf;
@@ -28,9 +29,9 @@ using rensatro.Models.Images;
 using rensatro.Models.Interfaces;
 using rensatro.Services;
 using rensatro.Services.Data;
+using rensatro.Views.Item.ManageItems.ChildWindows;
 using rensatro.Views.Item.ManageItems.UserControls;
 using ICSharpCode.AvalonEdit;
-using Microsoft.Toolkit.Uwp.Notifications;
 
 namespace rensatro.Views.Item.ManageItems
 {
@@ -60,6 +61,90 @@ namespace rensatro.Views.Item.ManageItems
         private string _SubTitleMessage;
 
         public bool _UseBusinessPolicies;
+
+        private ObservableCollection<SiteDetails> _SiteDetails;
+
+        private bool _VariationEnabled;
+
+        private bool _PartsCompatibilityEnabled;
+
+        public SiteDetails SelectedSite
+        {
+            get
+            {
+                return this._SelectedSite;
+            }
+            set
+            {
+                this._SelectedSite = value;
+                this.OnPropertyChanged("SelectedSite");
+            }
+        }
+
+        public string ProductIdentifierUnavailableText
+        {
+            get
+            {
+                return this._ProductIdentifierUnavailableText;
+            }
+            set
+            {
+                this._ProductIdentifierUnavailableText = value;
+                this.OnPropertyChanged("ProductIdentifierUnavailableText");
+            }
+        }
+
+        public bool VariationAccepted
+        {
+            get
+            {
+                return this._VariationAccepted;
+            }
+            set
+            {
+                this._VariationAccepted = value;
+                this.OnPropertyChanged("VariationAccepted");
+            }
+        }
+
+        public bool VariationCreated
+        {
+            get
+            {
+                return this._VariationCreated;
+            }
+            set
+            {
+                this._VariationCreated = value;
+                this.OnPropertyChanged("VariationCreated");
+            }
+        }
+
+        public string TitleMessage
+        {
+            get
+            {
+                return this._TitleMessage;
+            }
+            set
+            {
+                this._TitleMessage = value;
+                this.OnPropertyChanged("TitleMessage");
+            }
+        }
+
+        public string SubTitleMessage
+        {
+            get
+            {
+                return this._SubTitleMessage;
+            }
+            set
+            {
+                this._SubTitleMessage = value;
+                this.OnPropertyChanged("SubTitleMessage");
+            }
+        }
 
         public bool IsHostedItemRevise
         {
@@ -153,11 +238,11 @@ namespace rensatro.Views.Item.ManageItems
 
         public MessageInformationControl MessageInformationTab { get; set; }
 
-        public bool PartsCompatibilityEnabled { get; set; }
+        public bool PartsCompatibilityEnabled { get => this._PartsCompatibilityEnabled; set { this._PartsCompatibilityEnabled = value; this.OnPropertyChanged(); } }
 
-        public bool VariationEnabled { get; set; }
+        public bool VariationEnabled { get => this._VariationEnabled; set { this._VariationEnabled = value; this.OnPropertyChanged(); } }
 
-        public ObservableCollection<SiteDetails> SiteDetails { get; set; }
+        public ObservableCollection<SiteDetails> SiteDetails { get => this._SiteDetails; set { this._SiteDetails = value; this.OnPropertyChanged(); } }
 
         public List<ItemSpecificHelperType> ItemSpecifics { get; set; }
 
@@ -394,7 +479,7 @@ namespace rensatro.Views.Item.ManageItems
                     return;
                 }
 
-                this.PrepareItem(item, action, setVariationView);
+                await this.PrepareItem(item, action, setVariationView);
             }
             catch (RensatroException exception)
             {
@@ -414,7 +499,7 @@ namespace rensatro.Views.Item.ManageItems
         /// Prepare item to either view the product details or revise or relist the product.
         /// </summary>
         /// <param name="item"></param>
-        private async void PrepareItem(RensatroItemType item, ItemActionCodeType action, bool reviseVariations)
+        private async Task PrepareItem(RensatroItemType item, ItemActionCodeType action, bool reviseVariations)
         {
             try
             {
@@ -548,7 +633,7 @@ namespace rensatro.Views.Item.ManageItems
                 await this.SetRensatroItemValues(item, false);
 
                 // Create a compare item type for further usage if finished
-                var compItem = await this.CreateRensatroItemType(ItemStatusCodeType.Draft, ignoreCheck: true);
+                var compItem = await this.AssembleRensatroItemType(ItemStatusCodeType.Draft, comp: true);
 
                 if (compItem != null)
                 {
@@ -673,7 +758,7 @@ namespace rensatro.Views.Item.ManageItems
             }
 
             this.ItemTab.PrivateNotes = item.PrivateNotes;
-            await this.SetEbayItemValues(item.EbayItemType);
+            await this.ImportItem(item.EbayItemType);
 
             // Download and check images
             var variationImages = item.Images?.Where(x => x.VariationInformation == null).ToList();
@@ -689,7 +774,7 @@ namespace rensatro.Views.Item.ManageItems
 
                     if (x.Order > -1)
                     {
-                        this.ImageTab.Images.Insert(x.Order, image);
+                        this.ImageTab.Images.Insert(Math.Min(x.Order, this.ImageTab.Images.Count), image);
                     }
                     else
                     {
@@ -708,7 +793,7 @@ namespace rensatro.Views.Item.ManageItems
             // Check if item has images 
             var variationSpecificImages = item.Images?.Where(x => x.VariationInformation != null).ToList();
             if (variationSpecificImages == null || !variationSpecificImages.Any() ||
-                item.EbayItemType.Variations.Pictures.Count == 0)
+                (item.EbayItemType.Variations.Pictures?.Count ?? 0) == 0)
             {
                 return;
             }
@@ -736,7 +821,7 @@ namespace rensatro.Views.Item.ManageItems
                     }
                     if (image.Order > -1)
                     {
-                        typeImage.Images.Insert(image.Order, typeImageLocal);
+                        typeImage.Images.Insert(Math.Min(image.Order, typeImage.Images.Count), typeImageLocal);
                     }
                     else
                     {
@@ -761,7 +846,7 @@ namespace rensatro.Views.Item.ManageItems
                 this.Dispatcher.BeginInvoke(DispatcherPriority.Loaded, new Action(async () =>
                 {
                     // Create a compare item type for further usage if finished
-                    var compItem = await this.CreateRensatroItemType(ItemStatusCodeType.Draft, ignoreCheck: true);
+                    var compItem = await this.AssembleRensatroItemType(ItemStatusCodeType.Draft, comp: true);
 
                     if (compItem != null)
                     {
@@ -776,5 +861,385 @@ namespace rensatro.Views.Item.ManageItems
                 // ignored
             }
         }
+
+        #region Window
+
+        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        /// <summary>
+        /// The tab shown for an index. The order is the order of the navigation entries in
+        /// ManageItem.xaml; variations (6) and parts compatibility (9) are null until created.
+        /// </summary>
+        private UserControl GetTabControl(int tabIndex)
+        {
+            switch (tabIndex)
+            {
+                case 0: return this.GeneralTab;
+                case 1: return this.ItemTab;
+                case 2: return this.SpecificTab;
+                case 3: return this.ImageTab;
+                case 4: return this.DescriptionTab;
+                case 5: return this.PriceFormatTab;
+                case 6: return this.VariationTab;
+                case 7: return this.ShippingTab;
+                case 8: return this.ReturnTab;
+                case 9: return this.PartsCompatibilityTab;
+                case 10: return this.RegulatoryTab;
+                case 11: return this.MessageInformationTab;
+                default: return null;
+            }
+        }
+
+        /// <summary>
+        /// Shows the tab of the given index and, once it is loaded, focuses the given element.
+        /// </summary>
+        public void SetUserControl(int tabIndex, UIElement focus = null)
+        {
+            this.LbxNavigation.SelectedIndex = tabIndex;
+            this.MainMenuContent.Content = this.GetTabControl(tabIndex);
+
+            if (focus != null)
+            {
+                this.Dispatcher.BeginInvoke(DispatcherPriority.Loaded, new Action(() => focus.Focus()));
+            }
+        }
+
+        private void SetUserControlAndFocusElement(object sender, SetTabControlEventArgs e)
+        {
+            this.SetUserControl(e.SelectionIndex);
+        }
+
+        private void Navigation_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            // Raised once while the XAML loads, before the content control exists.
+            if (this.MainMenuContent == null || this.LbxNavigation.SelectedIndex < 0)
+            {
+                return;
+            }
+
+            this.MainMenuContent.Content = this.GetTabControl(this.LbxNavigation.SelectedIndex);
+        }
+
+        /// <summary>
+        /// Loads the eBay details again when a tab finds them incomplete. The first load of the
+        /// window runs in MetroWindow_Loaded, and no second load starts while one is running.
+        /// </summary>
+        private async void ForceReloadEbayDetails(object sender, EventArgs e)
+        {
+            if (!this.IsLoaded || this.LoadSiteDetails)
+            {
+                return;
+            }
+
+            this.LoadSiteDetails = true;
+            try
+            {
+                this.FullScreenMessage(true, ManageData.FindResource("loadingebaydetails"));
+                bool loaded = await Task.Run(() => ManageData.EbayDetails.InitEbayDetails());
+                this.FullScreenMessage(false);
+
+                if (!loaded)
+                {
+                    NotificationService.ShowWindowToast(WindowToastCodeType.ManageItemToast, ManageData.FindResource("errorloadingebaydetailstryagain"), NotificationType.Error);
+                    return;
+                }
+
+                this.InitMainView();
+                this.ItemTab.InitControl();
+                this.PriceFormatTab.InitControl();
+                this.ShippingTab.InitControl();
+                this.ReturnTab.InitControl();
+            }
+            catch (Exception ex)
+            {
+                this.FullScreenMessage(false);
+                App.CaptureException(ex);
+            }
+            finally
+            {
+                this.LoadSiteDetails = false;
+            }
+        }
+
+        /// <summary>
+        /// Fills the editor from the catalog product of the ePID typed into the item tab.
+        /// </summary>
+        private void CatalogSearchProductEvent(object sender, EventArgs e)
+        {
+            if (string.IsNullOrWhiteSpace(this.ItemTab.EPID))
+            {
+                NotificationService.ShowWindowToast(WindowToastCodeType.ManageItemToast, ManageData.FindResource("youhavetotypeinkeywords"), NotificationType.Warning);
+                return;
+            }
+
+            // A product loaded before would win over the typed ePID.
+            this.CatalogProduct = null;
+            this.SetCatalogProductProperties();
+        }
+
+        /// <summary>
+        /// Copies pictures between the item and the values of the variation picture set.
+        /// </summary>
+        private async void OpenCopyImagesChildView(object sender, EventArgs e)
+        {
+            try
+            {
+                string itemImageKey = ManageData.FindResource("itemimages");
+                List<VariationTypeImageType> variationTypeImages = new List<VariationTypeImageType>
+                {
+                    new VariationTypeImageType
+                    {
+                        VariationSpecificName = itemImageKey,
+                        Images = this.ImageTab.Images.ToList()
+                    }
+                };
+
+                List<VariationTypeImageType> valueImages = this.VariationTab?.SelectedVariationImageType?.VariationTypeImages;
+                if (valueImages != null)
+                {
+                    variationTypeImages.AddRange(valueImages);
+                }
+
+                var updatedKeys = await ManageData.ShowChildWindowAsync<List<VariationTypeImageType>>(this, new CopyImagesChildWindow(variationTypeImages));
+                if (updatedKeys == null)
+                {
+                    return;
+                }
+
+                var itemImages = updatedKeys.FirstOrDefault(x => x.VariationSpecificName == itemImageKey);
+                if (itemImages != null)
+                {
+                    this.ImageTab.SetImageCollection(itemImages.Images);
+                    updatedKeys.Remove(itemImages);
+                }
+
+                if (valueImages != null)
+                {
+                    foreach (var images in valueImages)
+                    {
+                        var keyImages = updatedKeys.FirstOrDefault(x => x.VariationSpecificName == images.VariationSpecificName);
+                        if (keyImages != null)
+                        {
+                            images.Images = keyImages.Images;
+                        }
+                    }
+
+                    this.VariationTab.CheckAndUpdateVariationImages();
+                    this.VariationTab.UpdateImageTextBlock();
+                }
+            }
+            catch (Exception ex)
+            {
+                App.CaptureException(ex);
+            }
+        }
+
+        private async void OpenPartsCompatibilitySetNodesChildView(object sender, EventArgs e)
+        {
+            try
+            {
+                var notes = await ManageData.ShowChildWindowAsync<string>(this, new CompatibilityNotesChildWindow());
+                if (notes == null)
+                {
+                    return;
+                }
+
+                this.PartsCompatibilityTab.SetNotes(notes);
+            }
+            catch (Exception ex)
+            {
+                App.CaptureException(ex);
+            }
+        }
+
+        private async void OpenPartsCompatibilityKTypeImportsChildView(object sender, EventArgs e)
+        {
+            try
+            {
+                var kTypes = await ManageData.ShowChildWindowAsync<List<string>>(this, new KTypeImportChildWindow());
+                if (kTypes == null || !kTypes.Any())
+                {
+                    return;
+                }
+
+                // Each KType becomes a row of its own, as when one is typed into the tab.
+                this.PartsCompatibilityTab.AddCompatibilities(kTypes.Select(x =>
+                {
+                    var row = new PartsCompatibilityType { KType = x };
+                    row.Values["KType"] = x;
+                    return row;
+                }).ToList());
+            }
+            catch (Exception ex)
+            {
+                App.CaptureException(ex);
+            }
+        }
+
+        private async void OpenPartsCompatibilityDeleteMessageChildView(object sender, EventArgs e)
+        {
+            try
+            {
+                var result = await ManageData.ShowMessageDialogAsync(this, ManageData.FindResource("deleteentries"),
+                    ManageData.FindResource("areyousure"), ManageData.FindResource("delete"), ManageData.FindResource("cancel"));
+
+                if (result == MessageDialogResult.Affirmative)
+                {
+                    this.PartsCompatibilityTab.RemoveSelectedCompatibilities();
+                }
+            }
+            catch (Exception ex)
+            {
+                App.CaptureException(ex);
+            }
+        }
+
+        #endregion
+
+        #region Save and close
+
+        private async void SaveDraft_Click(object sender, RoutedEventArgs e)
+        {
+            await this.SaveItem(this.RensatroSourceItem?.IsSyncItem == true ? ItemStatusCodeType.SyncDraft : ItemStatusCodeType.Draft);
+        }
+
+        private async void AddToQueue_Click(object sender, RoutedEventArgs e)
+        {
+            // Items timed with the program's own scheduler are queued on the server for that time.
+            if (this.GeneralTab.SchedulerEnabled("rensatro"))
+            {
+                await this.SaveItem(ItemStatusCodeType.SyncScheduled);
+                return;
+            }
+
+            await this.SaveItem(this.RensatroSourceItem?.IsSyncItem == true ? ItemStatusCodeType.SyncQueue : ItemStatusCodeType.Queue);
+        }
+
+        private void Cancel_Click(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
+
+        /// <summary>
+        /// Builds the item from the tabs and stores it as a draft or in the upload queue. A draft or
+        /// queue record opened in this window is replaced; anything else becomes a new record. The
+        /// builder shows the failing tab when a required field is missing.
+        /// </summary>
+        private async Task SaveItem(ItemStatusCodeType status)
+        {
+            try
+            {
+                RensatroItemType item = await this.AssembleRensatroItemType(status);
+                if (item == null)
+                {
+                    return;
+                }
+
+                item.Action = this.ItemAction;
+
+                bool toDraft = status == ItemStatusCodeType.Draft || status == ItemStatusCodeType.SyncDraft;
+                bool sameRecord = toDraft ? this.IsDraftItem() : this.IsQueueItem();
+                item.ItemID = sameRecord && this.RensatroSourceItem != null ? this.RensatroSourceItem.ItemID : ManageData.GenerateUniqueID();
+
+                if (!ItemService.SetItem(item))
+                {
+                    NotificationService.ShowWindowToast(WindowToastCodeType.ManageItemToast, ManageData.FindResource("somethingwentwrong"), NotificationType.Error);
+                    return;
+                }
+
+                this.UpdateSuggestedTitles();
+                this.ItemRevised = true;
+                if (!toDraft && this.IsDraftItem())
+                {
+                    this.DraftItemIsProcessed = true;
+                }
+
+                this.CloseConfirmWindow();
+            }
+            catch (Exception ex)
+            {
+                NotificationService.ShowWindowToast(WindowToastCodeType.ManageItemToast, ManageData.FindResource("somethingwentwrong"), NotificationType.Error);
+                App.CaptureException(ex);
+            }
+            finally
+            {
+                // The builder shows the overlay while it uploads pictures, video and documents.
+                this.FullScreenMessage(false);
+            }
+        }
+
+        /// <summary>
+        /// Closes the window without asking about unsaved changes.
+        /// </summary>
+        private void CloseConfirmWindow()
+        {
+            this.CloseWindow = true;
+            this.Close();
+        }
+
+        /// <summary>
+        /// Asks before changes are dropped: the form is built again and compared with the snapshot
+        /// taken when the item was loaded (CompareItem).
+        /// </summary>
+        private async void ConfirmCloseWindow()
+        {
+            bool changed = true;
+            try
+            {
+                var current = await this.AssembleRensatroItemType(ItemStatusCodeType.Draft, comp: true);
+                if (current != null && this.CompareItem != null)
+                {
+                    changed = JsonConvert.SerializeObject(current.EbayItemType) != JsonConvert.SerializeObject(this.CompareItem);
+                }
+            }
+            catch (Exception ex)
+            {
+                App.CaptureException(ex);
+            }
+
+            if (changed)
+            {
+                var result = await ManageData.ShowMessageDialogAsync(this, ManageData.FindResource("warning"), ManageData.FindResource("areyousure"),
+                    ManageData.FindResource("closewindow"), ManageData.FindResource("cancel"));
+                if (result != MessageDialogResult.Affirmative)
+                {
+                    return;
+                }
+            }
+
+            this.CloseConfirmWindow();
+        }
+
+        private void MetroWindow_Closing(object sender, CancelEventArgs e)
+        {
+            if (!this.CloseWindow)
+            {
+                e.Cancel = true;
+                this.ConfirmCloseWindow();
+                return;
+            }
+
+            try
+            {
+                SettingsHelper.Settings.GlobalSettings.ManageItemWindowMaximized = this.WindowState == WindowState.Maximized;
+                if (this.WindowState == WindowState.Normal)
+                {
+                    SettingsHelper.Settings.GlobalSettings.ManageItemWindowTop = this.Top;
+                    SettingsHelper.Settings.GlobalSettings.ManageItemWindowLeft = this.Left;
+                    SettingsHelper.Settings.GlobalSettings.ManageItemWindowHeight = this.Height;
+                    SettingsHelper.Settings.GlobalSettings.ManageItemWindowWidth = this.Width;
+                }
+                SettingsHelper.Settings.Save();
+            }
+            catch (Exception ex)
+            {
+                App.CaptureException(ex);
+            }
+        }
+
+        #endregion
     }
 }

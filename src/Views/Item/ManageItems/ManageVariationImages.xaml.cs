@@ -13,7 +13,6 @@ using rensatro.Models.Helper;
 using rensatro.Models.Images;
 using rensatro.Services;
 using rensatro.Services.Data;
-using rensatro.Services.SettingsHelper;
 using rensatro.Views.Item.ManageItems.ChildWindows;
 using rensatro.Views.Item.ManageItems.UserControls;
 
@@ -53,19 +52,20 @@ public partial class ManageVariationImages : MetroWindow, INotifyPropertyChanged
 	public ManageVariationImages(VariationImageType images, List<ImageType> itemImages)
 	{
 		InitializeComponent();
-		base.DataContext = this;
 		VariationImageType = images;
 		ItemImages = itemImages;
 		VariationCreated = true;
 		// Must exist before the first selection below, since the setter saves through ImageTab.
-		ImageTab = new ImageControl(this, StoreAsJpeg: false, AllowEdit: true);
+		ImageTab = new ImageControl(this, false, true);
 		ImageTab.OpenCopyImagesEvent += OpenCopyImagesChildView;
 		ImageTab.ShowToastNotificationEvent += ShowToastNotificationEvent;
 		ImageContent.Content = ImageTab;
 		VariationTypeImages = new ObservableCollection<VariationTypeImageType>(images.VariationTypeImages);
+		base.DataContext = this;
 		if (VariationTypeImages.Any())
 		{
 			SelectedVariationTypeImage = VariationTypeImages[0];
+			ImageTab.SetImageCollection(SelectedVariationTypeImage.Images);
 		}
 	}
 
@@ -180,7 +180,7 @@ public partial class ManageVariationImages : MetroWindow, INotifyPropertyChanged
 
 	private void ShowToastNotificationEvent(object sender, ToastNotificationEventArgs e)
 	{
-		NotificationService.ShowWindowToast(WindowToastCodeType.MainToast, e.Message, e.NotificationType);
+		NotificationService.ShowWindowToast(WindowToastCodeType.ManageItemToast, e.Message, e.NotificationType);
 	}
 
 	public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;

@@ -22,10 +22,8 @@ using rensatro.Services.Utils;
 using System.Windows.Threading;
 using rensatro.Models.Ebay.Media;
 using rensatro.Models;
-using rensatro.Models.Ebay.ItemType;
 using System.Drawing.Imaging;
 using System.Net.Mime;
-using Syncfusion.SfGrid.WPF;
 using rensatro.Services.Ebay;
 using Syncfusion.Data.Extensions;
 using GongSolutions.Wpf.DragDrop;
@@ -33,7 +31,6 @@ using Notification.Wpf;
 using System.Windows.Documents;
 using rensatro.Services;
 using MahApps.Metro.Controls;
-using rensatro.Services.SettingsHelper;
 
 
 namespace rensatro.Views.Item.ManageItems.UserControls
@@ -43,7 +40,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
     /// </summary>
     public partial class ImageControl : UserControl, INotifyPropertyChanged, IDropTarget
     {
-        private ImageType _SelectedImage;
+        private Models.Images.ImageType _SelectedImage;
         private bool _VariationMode;
         private bool _DeleteVideo;
         private bool? _GalleryPlus;
@@ -57,9 +54,9 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         #region Properties
 
         public MetroWindow ParentWindow { get; set; }
-        public ObservableCollection<ImageType> Images { get; set; }
+        public ObservableCollection<Models.Images.ImageType> Images { get; set; }
         private List<string> ValidFormats { get; set; }
-        public ImageType SelectedImage { get => _SelectedImage; set => SetField(ref _SelectedImage, value); }
+        public Models.Images.ImageType SelectedImage { get => _SelectedImage; set => SetField(ref _SelectedImage, value); }
         public int MaxImageCount { get; set; }
         public bool ViewLoaded { get; set; }
 
@@ -81,7 +78,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
             if (DesignerProperties.GetIsInDesignMode(this))
                 return;
 
-            Images = new ObservableCollection<ImageType>();
+            Images = new ObservableCollection<Models.Images.ImageType>();
             // Entries are lower case with a leading dot, matching the lower-cased result of
             // Path.GetExtension in Images_Drop.
             ValidFormats = new List<string>(); //Valid file formats
@@ -121,7 +118,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         /// <summary>
         /// A null or empty list leaves the panel empty with no preview.
         /// </summary>
-        public void SetImageCollection(List<ImageType> newImages)
+        public void SetImageCollection(List<Models.Images.ImageType> newImages)
         {
             SelectedImage = null;
             Images.Clear();
@@ -165,7 +162,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         {
             try
             {
-                var img = new ImageType(source);
+                var img = new Models.Images.ImageType(source);
 
                 if (img.BitmapImageSource == null)
                     return;
@@ -281,13 +278,13 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         /// </summary>
         private void Images_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (!Images.Any() || LbxImages.SelectedItem is not ImageType image)
+            if (!Images.Any() || LbxImages.SelectedItem is not Models.Images.ImageType image)
                 return;
 
             if (image.SourceType == ImageSourceTypeCode.String)
-                SelectedImage = new ImageType(image.Source.ToString(), imgWidth: 700);
+                SelectedImage = new Models.Images.ImageType(image.Source.ToString(), imgWidth: 700);
             else
-                SelectedImage = new ImageType((byte[])image.Source, imgWidth: 700);
+                SelectedImage = new Models.Images.ImageType((byte[])image.Source, imgWidth: 700);
         }
 
         private void Images_KeyUp(object sender, KeyEventArgs e)
@@ -297,10 +294,10 @@ namespace rensatro.Views.Item.ManageItems.UserControls
 
             switch (e.Key)
             {
-                case Key.Enter:
+                case Key.Enter when Images[LbxImages.SelectedIndex].SourceType == ImageSourceTypeCode.String:
                     try
                     {
-                        // Enter opens the image source with the system's default handler.
+                        // Enter opens a path or URL source with the system's default handler.
                         ManageData.StartProcess(Images[LbxImages.SelectedIndex].Source.ToString());
                     }
                     catch (Exception ex)
@@ -416,8 +413,8 @@ namespace rensatro.Views.Item.ManageItems.UserControls
                 // SetImageCollection then selects from the first.
                 if (linkExportedImages && exportedImages.Any())
                 {
-                    var images = new List<ImageType>();
-                    exportedImages.ForEach(x => images.Add(new ImageType(x)));
+                    var images = new List<Models.Images.ImageType>();
+                    exportedImages.ForEach(x => images.Add(new Models.Images.ImageType(x)));
 
                     SetImageCollection(images);
                 }
@@ -481,7 +478,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         {
             var selIndex = LbxImages.SelectedIndex + 1;
 
-            if (selIndex >= LbxImages.Items.Count)
+            if (LbxImages.SelectedIndex < 0 || selIndex >= LbxImages.Items.Count)
                 return;
 
             var selectedItem = Images[LbxImages.SelectedIndex];
@@ -497,7 +494,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         /// </summary>
         private void ImageDelete_Click(object sender, MouseButtonEventArgs e)
         {
-            if (sender is FrameworkElement fe && fe.DataContext is ImageType it)
+            if (sender is FrameworkElement fe && fe.DataContext is Models.Images.ImageType it)
                 Images.Remove(it);
             else if (LbxImages.SelectedIndex >= 0)
                 Images.RemoveAt(LbxImages.SelectedIndex);
@@ -514,7 +511,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
             {
                 // The confirmation is skipped when information messages are hidden in settings,
                 // and everything is cleared at once.
-                if (!Settings.MngItemSettings.HideInformationMessages)
+                if (!SettingsHelper.Settings.MngItemSettings.HideInformationMessages)
                 {
                     var deleteResult = await Application.Current.Dispatcher.Invoke(async () =>
                     {
@@ -581,13 +578,13 @@ namespace rensatro.Views.Item.ManageItems.UserControls
             {
                 // A remembered folder that no longer exists falls back to the desktop before the
                 // dialog opens.
-                if (!Directory.Exists(Settings.MngItemSettings.LastImageDirectoryPath))
-                    Settings.MngItemSettings.LastImageDirectoryPath = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
+                if (!Directory.Exists(SettingsHelper.Settings.MngItemSettings.LastImageDirectoryPath))
+                    SettingsHelper.Settings.MngItemSettings.LastImageDirectoryPath = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
 
                 OpenFileDialog dlgOpenFile = new()
                 {
                     Multiselect = true,
-                    InitialDirectory = Settings.MngItemSettings.LastImageDirectoryPath,
+                    InitialDirectory = SettingsHelper.Settings.MngItemSettings.LastImageDirectoryPath,
                     FilterIndex = 2,
                     Filter = "MPEG-4 Video(*.mp4;*.m4a;*.m4b;*.mov)|*.mp4;*.m4a;*.m4b;*.mov",
                     RestoreDirectory = true
@@ -604,16 +601,16 @@ namespace rensatro.Views.Item.ManageItems.UserControls
 
                     SetVideoDetails(videoDetails);
 
-                    if (Settings.MngItemSettings.LastImageDirectoryPath != Path.GetDirectoryName(dlgOpenFile.FileName))
+                    if (SettingsHelper.Settings.MngItemSettings.LastImageDirectoryPath != Path.GetDirectoryName(dlgOpenFile.FileName))
                     {
-                        Settings.MngItemSettings.LastImageDirectoryPath = Path.GetDirectoryName(dlgOpenFile.FileName);
-                        Settings.Save();
+                        SettingsHelper.Settings.MngItemSettings.LastImageDirectoryPath = Path.GetDirectoryName(dlgOpenFile.FileName);
+                        SettingsHelper.Settings.Save();
                     }
                 }
             }
             catch (FileNotFoundException ex)
             {
-                Settings.MngItemSettings.LastImageDirectoryPath = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
+                SettingsHelper.Settings.MngItemSettings.LastImageDirectoryPath = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
                 ShowToastNotification(ManageData.FindResource("somethingwentwrong"));
             }
             catch (Exception ex)
@@ -640,13 +637,13 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         {
             try
             {
-                if (!Directory.Exists(Settings.MngItemSettings.LastImageDirectoryPath))
-                    Settings.MngItemSettings.LastImageDirectoryPath = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
+                if (!Directory.Exists(SettingsHelper.Settings.MngItemSettings.LastImageDirectoryPath))
+                    SettingsHelper.Settings.MngItemSettings.LastImageDirectoryPath = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
 
                 OpenFileDialog dlgOpenFile = new()
                 {
                     Multiselect = true,
-                    InitialDirectory = Settings.MngItemSettings.LastImageDirectoryPath,
+                    InitialDirectory = SettingsHelper.Settings.MngItemSettings.LastImageDirectoryPath,
                     FilterIndex = 2,
                     Filter = "Image Files(*.BMP;*.JPG;*.GIF;*.PNG;*.TIF;*.JPEG,*.WEBP)|*.BMP;*.JPG;*.GIF;*.PNG;*.TIF;*.JPEG;*.WEBP",
                     RestoreDirectory = true
@@ -666,10 +663,10 @@ namespace rensatro.Views.Item.ManageItems.UserControls
 
                     // All files from one dialog share a folder, so the first file's folder is
                     // remembered.
-                    if (Settings.MngItemSettings.LastImageDirectoryPath != Path.GetDirectoryName(dlgOpenFile.FileName))
+                    if (SettingsHelper.Settings.MngItemSettings.LastImageDirectoryPath != Path.GetDirectoryName(dlgOpenFile.FileName))
                     {
-                        Settings.MngItemSettings.LastImageDirectoryPath = Path.GetDirectoryName(dlgOpenFile.FileName);
-                        Settings.Save();
+                        SettingsHelper.Settings.MngItemSettings.LastImageDirectoryPath = Path.GetDirectoryName(dlgOpenFile.FileName);
+                        SettingsHelper.Settings.Save();
                     }
                 }
 
@@ -678,7 +675,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
             }
             catch (FileNotFoundException ex)
             {
-                Settings.MngItemSettings.LastImageDirectoryPath = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
+                SettingsHelper.Settings.MngItemSettings.LastImageDirectoryPath = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
                 ShowToastNotification(ManageData.FindResource("somethingwentwrong"));
             }
             catch (Exception ex)
@@ -723,7 +720,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
                 }
 
                 // Remove old hosted images
-                Images.ToList().Where(x => !images.Any(y => y.Key == x.Id || y.Key is null) && x.IsHosted)?.All(i => Images.Remove(i));
+                Images.ToList().Where(x => !images.Any(y => y.Key == x.Id) && x.IsHosted)?.All(i => Images.Remove(i));
 
                 // Redraws rows whose Source was changed in place rather than replaced.
                 LbxImages.Items.Refresh();
@@ -767,7 +764,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         /// path source is rotated by ImageService at that path, and a byte source gets new bytes in
         /// Source.
         /// </summary>
-        private void RotateImage(float degrees, ImageType image)
+        private void RotateImage(float degrees, Models.Images.ImageType image)
         {
             try
             {
@@ -804,7 +801,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
                 // the preview, so they skip this step.
                 if (SelectedImage == image)
                 {
-                    if (LbxImages.SelectedItem is ImageType selItem)
+                    if (LbxImages.SelectedItem is Models.Images.ImageType selItem)
                     {
                         selItem.Source = image.Source;
                     }
@@ -836,7 +833,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         /// </summary>
         void IDropTarget.DragOver(IDropInfo dropInfo)
         {
-            if (dropInfo.Data is not ImageType || dropInfo.TargetItem is not ImageType)
+            if (dropInfo.Data is not Models.Images.ImageType || dropInfo.TargetItem is not Models.Images.ImageType)
                 return;
 
             dropInfo.DropTargetAdorner = DropTargetAdorners.Insert;
@@ -844,20 +841,20 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         }
 
         /// <summary>
-        /// Moves an image within the list. The source item is removed before inserting, so the
-        /// insert position is capped to the shortened list. With three images, dragging the first
-        /// to the end gives InsertIndex 3; after removal Count is 2, so it goes in at 2.
+        /// Moves an image within the list. The source item is removed before inserting, so an
+        /// insert position behind the source moves up by one. With three images, dragging the
+        /// first to the end gives InsertIndex 3; after removal it goes in at 2.
         /// </summary>
         void IDropTarget.Drop(IDropInfo dropInfo)
         {
-            if (dropInfo.Data is ImageType image)
+            if (dropInfo.Data is Models.Images.ImageType image)
             {
                 var insertIndex = dropInfo.InsertIndex;
                 if (insertIndex >= 0)
                 {
                     Images.RemoveAt(dropInfo.DragInfo.SourceIndex);
 
-                    if (insertIndex > Images.Count)
+                    if (dropInfo.DragInfo.SourceIndex < insertIndex)
                         insertIndex--;
 
                     Images.Insert(insertIndex, image);
