@@ -118,7 +118,7 @@ public partial class WebViewControl
 		{
 			if (WebView == null) return;
 			if (url == null) return;
-			await InitWebView();
+			if (!await InitWebView() && InstallWarning.Visibility == Visibility.Visible) return;
 			WebView.Source = new Uri(url);
 		}
 		catch (Exception exception)
@@ -201,7 +201,7 @@ public partial class WebViewControl
 		try
 		{
 			if (zoomFactor <= 0) zoomFactor = 0.1;
-			else if (zoomFactor >= 1.5) zoomFactor = 1;
+			else if (zoomFactor >= 1.5) zoomFactor = 1.5;
 			if (WebView == null) return;
 			if (zoomFactor == ZoomFactor) return;
 			ZoomFactor = zoomFactor;
@@ -242,6 +242,7 @@ public partial class WebViewControl
 		if (string.IsNullOrEmpty(AllowedHost)) return false;
 		if (!Uri.TryCreate(uriString, UriKind.Absolute, out var uri)) return false;
 		var allowed = AllowedHost.Trim().TrimEnd('.');
+		if (allowed.Contains("://") && Uri.TryCreate(allowed, UriKind.Absolute, out var allowedUri)) allowed = allowedUri.Authority;
 		var host = uri.Host.TrimEnd('.');
 		if (string.Equals(uri.Authority, allowed, StringComparison.OrdinalIgnoreCase)) return true;
 		if (string.Equals(host, allowed, StringComparison.OrdinalIgnoreCase)) return true;

@@ -22,9 +22,6 @@ namespace rensatro.Views.Others
             // Initialize Komponen
             // ---------------------------------------------------------
             InitializeComponent();
-            // The window is its own binding source, so the grid's ItemsSource resolves to
-            // Libraries.
-            DataContext = this;
             // If the assembly has no version, the interpolation yields an empty string.
             TbVersion.Text = $"{Assembly.GetExecutingAssembly().GetName().Version}";
 
@@ -45,6 +42,9 @@ namespace rensatro.Views.Others
                 new("Sentry .NET", "Sentry Team and Contributors"),
                 new("StackExchange.Redis", "Stack Exchange, Inc.,marc.gravell"),
             };
+            // The window is its own binding source, so the grid's ItemsSource resolves to
+            // Libraries.
+            DataContext = this;
         }
 
         /// <summary>

@@ -55,8 +55,7 @@ public partial class UpdateWindow : INotifyPropertyChanged {
     private void InitView(ClientUpdateType updateInfo) {
         try {
             Version version = Assembly.GetExecutingAssembly().GetName().Version;
-            string currentVersion = version.ToString();
-            CurrentVersion = currentVersion.Remove(currentVersion.Length - 2);
+            CurrentVersion = version.ToString(3);
             UpdateInfo = updateInfo;
 
             // Prepare the html and the changelog with it
@@ -119,8 +118,10 @@ public partial class UpdateWindow : INotifyPropertyChanged {
             string fileName = Path.GetFileName(downloadUrl);
             SavePath = Path.Combine(Path.GetTempPath(), fileName);
 
-            if (!await ApiClient.DownloadFile(downloadUrl, SavePath, Progress, CancellationToken.None))
+            if (!await ApiClient.DownloadFile(downloadUrl, SavePath, Progress, CancellationToken.None)) {
+                Loading = false;
                 return;
+            }
 
             UpdateCancelled = false;
 
@@ -145,6 +146,7 @@ public partial class UpdateWindow : INotifyPropertyChanged {
             Loading = false;
             Close();
         } catch (Exception ex) {
+            Loading = false;
             Browser.Visibility = Visibility.Collapsed;
             await ManageData.ShowErrorMessageAsync(this, ex.Message);
             Browser.Visibility = Visibility.Visible;

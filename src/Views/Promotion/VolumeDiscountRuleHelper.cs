@@ -1,8 +1,3 @@
-using static ICSharpCode.AvalonEdit.Document.TextDocumentWeakEventManager;
-using rensatro.Classes;
-using rensatro.Entities.ProductsTableEntities;
-using rensatro.Controllers;
-
 namespace rensatro.Views.Promotion
 {
     /// <summary>

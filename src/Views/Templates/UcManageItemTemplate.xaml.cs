@@ -452,6 +452,7 @@ public partial class UcManageItemTemplate : UserControl
         }
         catch (Exception)
         {
+            (Window.GetWindow(this) as ManageItem)?.HideHTMLView(false);
         }
     }
 
