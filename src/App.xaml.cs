@@ -3,6 +3,7 @@ using rensatro.Services;
 using rensatro.Services.Data;
 using rensatro.Services.DB;
 using rensatro.ViewModels;
+using rensatro.Views.Login;
 using rensatro.Views.Others;
 using Sentry;
 using System.Diagnostics;
@@ -71,8 +72,9 @@ public partial class App : Application
         }
 
         /// <summary>
-        /// Once the main window is up: the listing templates of a signed-in user are loaded, and
-        /// a client update the back-end offers opens the update window.
+        /// Once the main window is up: the user signs in (or renews an expired session), then the
+        /// session, subscription, accounts and listing templates are refreshed, and a client update
+        /// the back-end offers opens the update window.
         /// </summary>
         private async void MainWindow_Loaded(object sender, RoutedEventArgs e)
         {
@@ -80,10 +82,7 @@ public partial class App : Application
             {
                 MainWindow.Loaded -= MainWindow_Loaded;
 
-                if (SettingsHelper.Settings.GlobalSettings.LoggedIn)
-                {
-                    await TemplateService.SynchronizeTemplates();
-                }
+                await SignIn();
 
                 ClientUpdateType update = await ManageData.CheckClientUpdate();
                 if (!string.IsNullOrEmpty(update?.Version))
@@ -95,6 +94,37 @@ public partial class App : Application
             {
                 CaptureException(ex);
             }
+        }
+
+        /// <summary>
+        /// Opens the sign-in when no user is signed in or the back-end session has expired; then a
+        /// signed-in user's subscription (with the client version), client information, connected
+        /// accounts, eBay token state and templates are fetched again. After a first sign-in the
+        /// user's main account and its items are loaded and the main window shows them.
+        /// </summary>
+        public static async Task SignIn()
+        {
+            bool firstSignIn = !SettingsHelper.Settings.GlobalSettings.LoggedIn;
+            if (firstSignIn || UserData.UserInformation.RensatroTokenExpirationTime < DateTime.Now)
+            {
+                new SignInWindow { Owner = MainWindow }.ShowDialog();
+            }
+
+            if (!SettingsHelper.Settings.GlobalSettings.LoggedIn)
+            {
+                return;
+            }
+
+            await ManageData.Client.InitUserSubscription(true);
+            await ManageData.Client.InitClientInformation(false, false, true);
+            await ManageData.Client.UpdateConnectedAccounts();
+            if (firstSignIn)
+            {
+                LoadAccount();
+                MainWindow.ShowAccount();
+            }
+            await ManageData.Client.UpdateEbayTokenDetails();
+            await TemplateService.SynchronizeTemplates();
         }
 
         /// <summary>
@@ -117,21 +147,29 @@ public partial class App : Application
                     UserData.UserInformation = user;
                 }
 
-                var (account, accountSettings) = ManageData.Core.GetAccountInformation(UserData.UserInformation.UserID);
-                if (account != null)
-                {
-                    UserData.AccountInformation = account;
-                }
-                if (accountSettings != null)
-                {
-                    SettingsHelper.Settings.AccountSettings = accountSettings;
-                }
+                LoadAccount();
 
                 ItemService.LoadItems();
             }
             catch (Exception ex)
             {
                 CaptureException(ex);
+            }
+        }
+
+        /// <summary>
+        /// Loads the stored user's main eBay account and its settings.
+        /// </summary>
+        private static void LoadAccount()
+        {
+            var (account, accountSettings) = ManageData.Core.GetAccountInformation(UserData.UserInformation.UserID);
+            if (account != null)
+            {
+                UserData.AccountInformation = account;
+            }
+            if (accountSettings != null)
+            {
+                SettingsHelper.Settings.AccountSettings = accountSettings;
             }
         }
         #endregion

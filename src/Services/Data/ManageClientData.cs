@@ -65,7 +65,7 @@ public class ManageClientData
         }
     }
 
-    public async Task<bool> UpdateRensatroToken(string email, string password)
+    public async Task<bool> UpdateRensatroToken(string email, string password, bool firstSignIn = false)
     {
         try
         {
@@ -77,6 +77,13 @@ public class ManageClientData
             };
 
             var (_, result) = await ApiClient.Post<LoginResponseType>("/v2/auth/session", requestData);
+
+            // A first sign-in (no user signed in yet) makes the returned user the stored,
+            // signed-in one.
+            if (firstSignIn)
+            {
+                UserData.UserInformation.UserID = result.UserId;
+            }
 
             // A session for a different user is rejected, and the stored token stays unchanged.
             if (result.UserId != UserData.UserInformation.UserID)
@@ -90,6 +97,12 @@ public class ManageClientData
             UserData.UserInformation.RensatroTokenExpirationTime = Utilities.UnixTimeStampToDateTime(result.Access.Expires.ToString(), true);
 
             UserInformation.Save(UserInformationSelectorCodeType.RensatroToken);
+
+            if (firstSignIn)
+            {
+                SettingsHelper.Settings.GlobalSettings.LoggedIn = true;
+                SettingsHelper.Settings.Save();
+            }
 
             return true;
         }
