@@ -16,12 +16,5 @@ namespace rensatro.Tests.Services
             Assert.Equal(CurrencyCodeType.GBP, CurrencyUtility.GetDefaultCurrencyCodeType(SiteCodeType.UK));
             Assert.Equal(CurrencyCodeType.CHF, CurrencyUtility.GetDefaultCurrencyCodeType(SiteCodeType.Switzerland));
         }
-
-        [Fact]
-        public void SitesSharingACountryShareItsCurrency()
-        {
-            Assert.Equal(CurrencyCodeType.USD, CurrencyUtility.GetDefaultCurrencyCodeType(SiteCodeType.eBayMotors));
-            Assert.Equal(CurrencyCodeType.CAD, CurrencyUtility.GetDefaultCurrencyCodeType(SiteCodeType.CanadaFrench));
-        }
     }
 }

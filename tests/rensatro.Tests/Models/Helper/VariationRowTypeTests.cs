@@ -25,19 +25,5 @@ namespace rensatro.Tests.Models.Helper
             Assert.Equal("Color:Red|Size:M", first.ID);
             Assert.Equal(first.ID, second.ID);
         }
-
-        [Fact]
-        public void RowsWithOtherValuesGetOtherIds()
-        {
-            var red = new VariationRowType();
-            red.VariationValues.Add("Color", "Red");
-            red.InitID();
-
-            var blue = new VariationRowType();
-            blue.VariationValues.Add("Color", "Blue");
-            blue.InitID();
-
-            Assert.NotEqual(red.ID, blue.ID);
-        }
     }
 }

@@ -1,5 +1,4 @@
 using rensatro.Models.Ebay;
-using rensatro.Models.Events;
 using rensatro.Services;
 using rensatro.Services.Data;
 using System;
@@ -7,7 +6,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -17,7 +15,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
     /// <summary>
     /// Interaction logic for GeneralControl.xaml: title, categories, shop categories and scheduling.
     /// </summary>
-    public partial class GeneralControl : UserControl, INotifyPropertyChanged
+    public partial class GeneralControl : TabControlBase
     {
         private string _TitleProperty;
         private string _SubTitleProperty;
@@ -31,11 +29,8 @@ namespace rensatro.Views.Item.ManageItems.UserControls
 
         public event EventHandler LoadCategoryFeatureEvent;
         public event EventHandler DeleteCategoryEvent;
-        public event EventHandler<ToastNotificationEventArgs> ShowToastNotificationEvent;
 
         #region Properties
-
-        public bool IsForRevise { get; set; }
 
         public bool ViewLoaded { get; set; }
 
@@ -82,7 +77,6 @@ namespace rensatro.Views.Item.ManageItems.UserControls
             InitializeComponent();
 
             DataContext = this;
-            this.IsForRevise = IsForRevise;
 
             if (DesignerProperties.GetIsInDesignMode(this))
                 return;
@@ -206,11 +200,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
             catch (Exception ex)
             {
                 App.CaptureException(ex);
-                ShowToastNotificationEvent?.Invoke(this, new ToastNotificationEventArgs
-                {
-                    Message = ManageData.FindResource("somethingwentwrong"),
-                    NotificationType = Notification.Wpf.NotificationType.Error
-                });
+                ShowToast(ManageData.FindResource("somethingwentwrong"));
             }
         }
 
@@ -229,11 +219,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
             catch (Exception ex)
             {
                 App.CaptureException(ex);
-                ShowToastNotificationEvent?.Invoke(this, new ToastNotificationEventArgs
-                {
-                    Message = ManageData.FindResource("somethingwentwrong"),
-                    NotificationType = Notification.Wpf.NotificationType.Error
-                });
+                ShowToast(ManageData.FindResource("somethingwentwrong"));
             }
         }
 
@@ -264,23 +250,5 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         }
 
         #endregion Event Handlers
-
-        #region INotifyPropertyChanged
-
-        public event PropertyChangedEventHandler PropertyChanged;
-        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
-        {
-            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        }
-
-        protected bool SetField<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
-        {
-            if (EqualityComparer<T>.Default.Equals(field, value)) return false;
-            field = value;
-            OnPropertyChanged(propertyName);
-            return true;
-        }
-
-        #endregion INotifyPropertyChanged
     }
 }

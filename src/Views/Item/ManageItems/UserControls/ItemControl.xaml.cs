@@ -8,7 +8,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -18,7 +17,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
     /// Interaction logic for ItemControl.xaml: condition, location, SKU, product identifiers and
     /// private notes.
     /// </summary>
-    public partial class ItemControl : UserControl, INotifyPropertyChanged
+    public partial class ItemControl : TabControlBase
     {
         private string _PrivateNotes;
         private string _EPID;
@@ -48,8 +47,6 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         /// its own), its ProductIdentifierUnavailableText is the site's "does not apply" text.
         /// </summary>
         public IItemControl ParentControl { get; set; }
-
-        public bool IsForRevise { get; set; }
 
         public bool ViewLoaded { get; set; }
 
@@ -126,7 +123,6 @@ namespace rensatro.Views.Item.ManageItems.UserControls
 
             DataContext = this;
             ParentControl = parent;
-            this.IsForRevise = IsForRevise;
 
             if (parent is INotifyPropertyChanged notify)
             {
@@ -233,23 +229,5 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         }
 
         #endregion Event Handlers
-
-        #region INotifyPropertyChanged
-
-        public event PropertyChangedEventHandler PropertyChanged;
-        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
-        {
-            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        }
-
-        protected bool SetField<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
-        {
-            if (EqualityComparer<T>.Default.Equals(field, value)) return false;
-            field = value;
-            OnPropertyChanged(propertyName);
-            return true;
-        }
-
-        #endregion INotifyPropertyChanged
     }
 }

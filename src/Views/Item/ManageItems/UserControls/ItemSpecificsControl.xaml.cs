@@ -3,9 +3,7 @@ using rensatro.Models.Helper;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.ComponentModel;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -16,7 +14,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
     /// Interaction logic for ItemSpecificsControl.xaml: the item specifics that are not variation
     /// specifics. Adding, editing, sorting and deleting is done by the window through the events.
     /// </summary>
-    public partial class ItemSpecificsControl : UserControl, INotifyPropertyChanged
+    public partial class ItemSpecificsControl : TabControlBase
     {
         private bool _EnableItemSpecificBox = true;
         private bool _EnableDownloadSuggestedSpecifics;
@@ -35,8 +33,6 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         /// False shows the specifics read-only (no add/edit/delete).
         /// </summary>
         public bool AllowEdit { get; set; }
-
-        public bool IsForRevise { get; set; }
 
         public ObservableCollection<ItemSpecificHelperType> Specifics { get; set; } = new ObservableCollection<ItemSpecificHelperType>();
 
@@ -61,7 +57,6 @@ namespace rensatro.Views.Item.ManageItems.UserControls
 
             DataContext = this;
             AllowEdit = allowEdit;
-            this.IsForRevise = IsForRevise;
         }
 
         #region Methods
@@ -143,23 +138,5 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         }
 
         #endregion Event Handlers
-
-        #region INotifyPropertyChanged
-
-        public event PropertyChangedEventHandler PropertyChanged;
-        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
-        {
-            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        }
-
-        protected bool SetField<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
-        {
-            if (EqualityComparer<T>.Default.Equals(field, value)) return false;
-            field = value;
-            OnPropertyChanged(propertyName);
-            return true;
-        }
-
-        #endregion INotifyPropertyChanged
     }
 }

@@ -4,9 +4,7 @@ using rensatro.Services.Data;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.ComponentModel;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -17,14 +15,13 @@ namespace rensatro.Views.Item.ManageItems.UserControls
     /// Interaction logic for PartsCompatibilityControl.xaml: the vehicles a part fits, one row per
     /// compatibility (its name/value pairs, e.g. KType, and a note).
     /// </summary>
-    public partial class PartsCompatibilityControl : UserControl, INotifyPropertyChanged
+    public partial class PartsCompatibilityControl : TabControlBase
     {
         private string _NewKType;
 
         public event EventHandler ReviseNotesEvent;
         public event EventHandler ImportKTypeEvent;
         public event EventHandler RemoveSelectionEvent;
-        public event EventHandler<ToastNotificationEventArgs> ShowToastNotificationEvent;
         public event EventHandler<SetFullScreenMessageEventArgs> ShowFullScreenMessageEvent;
 
         #region Properties
@@ -171,11 +168,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
 
             if (string.IsNullOrEmpty(kType) || !kType.All(char.IsDigit))
             {
-                ShowToastNotificationEvent?.Invoke(this, new ToastNotificationEventArgs
-                {
-                    Message = ManageData.FindResource("valuecannotbedisplayed"),
-                    NotificationType = Notification.Wpf.NotificationType.Warning
-                });
+                ShowToast(ManageData.FindResource("valuecannotbedisplayed"), Notification.Wpf.NotificationType.Warning);
                 return;
             }
 
@@ -203,23 +196,5 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         }
 
         #endregion Event Handlers
-
-        #region INotifyPropertyChanged
-
-        public event PropertyChangedEventHandler PropertyChanged;
-        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
-        {
-            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        }
-
-        protected bool SetField<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
-        {
-            if (EqualityComparer<T>.Default.Equals(field, value)) return false;
-            field = value;
-            OnPropertyChanged(propertyName);
-            return true;
-        }
-
-        #endregion INotifyPropertyChanged
     }
 }

@@ -2,11 +2,8 @@ using rensatro.Models.Events;
 using rensatro.Models.Interfaces;
 using rensatro.Services.Data;
 using System;
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.ComponentModel;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -16,7 +13,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
     /// Interaction logic for PriceFormatControl.xaml: listing type (0 auction, 1 fixed price,
     /// 2 fixed price with variations), duration, prices, quantity, best offer, VAT and options.
     /// </summary>
-    public partial class PriceFormatControl : UserControl, INotifyPropertyChanged
+    public partial class PriceFormatControl : TabControlBase
     {
         private ListingDurationType _SelectedDuration;
         private double? _ItemPrice;
@@ -54,8 +51,6 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         /// The item window, holding whether the category accepts variations and whether they are on.
         /// </summary>
         public IPriceFormatControl ParentControl { get; set; }
-
-        public bool IsForRevise { get; set; }
 
         public bool ViewLoaded { get; set; }
 
@@ -173,7 +168,6 @@ namespace rensatro.Views.Item.ManageItems.UserControls
 
             DataContext = this;
             ParentControl = parent;
-            this.IsForRevise = IsForRevise;
 
             CmbListingType.SelectedIndex = 1;
 
@@ -293,23 +287,5 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         }
 
         #endregion Event Handlers
-
-        #region INotifyPropertyChanged
-
-        public event PropertyChangedEventHandler PropertyChanged;
-        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
-        {
-            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        }
-
-        protected bool SetField<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
-        {
-            if (EqualityComparer<T>.Default.Equals(field, value)) return false;
-            field = value;
-            OnPropertyChanged(propertyName);
-            return true;
-        }
-
-        #endregion INotifyPropertyChanged
     }
 }

@@ -9,9 +9,7 @@ using rensatro.Services.Http.Ebay.Request;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.ComponentModel;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -22,7 +20,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
     /// Interaction logic for RegulatoryControl.xaml: energy label, product safety and hazmat
     /// labels, manufacturer, EU responsible persons and product documents.
     /// </summary>
-    public partial class RegulatoryControl : UserControl, INotifyPropertyChanged
+    public partial class RegulatoryControl : TabControlBase
     {
         private Models.Images.ImageType _EnergyEfficiencyLabel;
         private Models.Images.ImageType _ProductInformationSheet;
@@ -37,13 +35,8 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         public event EventHandler LoadHazardMaterialLabelsEvent;
         public event EventHandler LoadProductSafetyLabelsEvent;
         public event EventHandler<SetFullScreenMessageEventArgs> ShowFullScreenMessageEvent;
-        public event EventHandler<ToastNotificationEventArgs> ShowToastNotificationEvent;
 
         #region Properties
-
-        public MetroWindow ParentWindow { get; set; }
-
-        public bool IsForRevise { get; set; }
 
         public Models.Images.ImageType EnergyEfficiencyLabel { get => _EnergyEfficiencyLabel; set => SetField(ref _EnergyEfficiencyLabel, value); }
         public Models.Images.ImageType ProductInformationSheet { get => _ProductInformationSheet; set => SetField(ref _ProductInformationSheet, value); }
@@ -105,8 +98,6 @@ namespace rensatro.Views.Item.ManageItems.UserControls
             InitializeComponent();
 
             DataContext = this;
-            ParentWindow = owner;
-            this.IsForRevise = IsForRevise;
         }
 
         #region Public Methods
@@ -237,15 +228,6 @@ namespace rensatro.Views.Item.ManageItems.UserControls
             if (statements != null) System.Windows.Data.CollectionViewSource.GetDefaultView(statements)?.Refresh();
         }
 
-        private void ShowToast(string message)
-        {
-            ShowToastNotificationEvent?.Invoke(this, new ToastNotificationEventArgs
-            {
-                Message = message,
-                NotificationType = Notification.Wpf.NotificationType.Error
-            });
-        }
-
         #endregion Private Methods
 
         #region Event Handlers
@@ -352,23 +334,5 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         }
 
         #endregion Event Handlers
-
-        #region INotifyPropertyChanged
-
-        public event PropertyChangedEventHandler PropertyChanged;
-        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
-        {
-            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        }
-
-        protected bool SetField<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
-        {
-            if (EqualityComparer<T>.Default.Equals(field, value)) return false;
-            field = value;
-            OnPropertyChanged(propertyName);
-            return true;
-        }
-
-        #endregion INotifyPropertyChanged
     }
 }

@@ -1,16 +1,11 @@
 using rensatro.Models;
 using rensatro.Models.Ebay.Account;
-using rensatro.Models.Events;
 using rensatro.Services;
 using rensatro.Services.Data;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.ComponentModel;
 using System.Linq;
-using System.Runtime.CompilerServices;
-using System.Windows;
-using System.Windows.Controls;
 using TradingReturnPolicyType = rensatro.Models.Ebay.ReturnPolicyType;
 
 namespace rensatro.Views.Item.ManageItems.UserControls
@@ -19,7 +14,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
     /// Interaction logic for ReturnsControl.xaml: the return policy and the return terms built
     /// from it (domestic and international).
     /// </summary>
-    public partial class ReturnsControl : UserControl, INotifyPropertyChanged
+    public partial class ReturnsControl : PolicyTabControl
     {
         private ReturnPolicyType _SelectedPolicy;
         private bool? _DomesticReturnsEnabled = false;
@@ -31,31 +26,10 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         private KeyStringValueType _SelectedIntlShippingCostPaidBy;
         private KeyStringValueType _SelectedIntlRefund;
         private string _ReturnInstructions;
-        private bool _DisableView;
 
-        public event EventHandler<PolicyActionEventArgs> PolicyActionEvent;
         public event EventHandler ForceReloadEbayDetailsEvent;
 
         #region Properties
-
-        public bool UseBusinessPolicies { get; set; }
-
-        public bool IsForRevise { get; set; }
-
-        public bool SetDefaultPolicies { get; set; }
-
-        public bool ViewLoaded { get; set; }
-
-        /// <summary>
-        /// With business policies the terms come from the policy and are shown read-only.
-        /// </summary>
-        public bool DisableView
-        {
-            get => _DisableView;
-            set { if (SetField(ref _DisableView, value)) OnPropertyChanged(nameof(InlineEnabled)); }
-        }
-
-        public bool InlineEnabled => !DisableView;
 
         public ObservableCollection<ReturnPolicyType> ReturnPolicies { get; set; } = new ObservableCollection<ReturnPolicyType>();
 
@@ -105,6 +79,8 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         public KeyStringValueType SelectedIntlRefund { get => _SelectedIntlRefund; set => SetField(ref _SelectedIntlRefund, value); }
         public string ReturnInstructions { get => _ReturnInstructions; set => SetField(ref _ReturnInstructions, value); }
 
+        protected override PolicyTypeCodeType PolicyType => PolicyTypeCodeType.RETURN;
+
         #endregion Properties
 
         public ReturnsControl(bool bizPolicies, bool IsForRevise, bool setDefaultPolicies)
@@ -112,11 +88,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
             InitializeComponent();
 
             DataContext = this;
-            UseBusinessPolicies = bizPolicies;
-            this.IsForRevise = IsForRevise;
             SetDefaultPolicies = setDefaultPolicies;
-
-            Loaded += (s, e) => ViewLoaded = true;
         }
 
         #region Public Methods
@@ -157,32 +129,12 @@ namespace rensatro.Views.Item.ManageItems.UserControls
             OnPropertyChanged(nameof(SelectedPolicy));
         }
 
-        public void SetDefaultPolicy()
+        public override void SetDefaultPolicy()
         {
             SelectedPolicy = PolicyService.DefaultReturnPolicy();
         }
 
-        /// <summary>
-        /// Reloads the policies (after they were edited). The chosen policy stays when it still
-        /// exists; otherwise the default is chosen only with setDefaultPolicy.
-        /// </summary>
-        public async void SyncPolicies(bool setDefaultPolicy)
-        {
-            try
-            {
-                await PolicyService.LoadPolicies();
-                await LoadPolicies(false);
-
-                if (SelectedPolicy == null && setDefaultPolicy)
-                    SetDefaultPolicy();
-            }
-            catch (Exception ex)
-            {
-                App.CaptureException(ex);
-            }
-        }
-
-        public AbstractPolicyType GetPolicyDetailsType()
+        public override AbstractPolicyType GetPolicyDetailsType()
         {
             return SelectedPolicy;
         }
@@ -229,23 +181,19 @@ namespace rensatro.Views.Item.ManageItems.UserControls
 
         #region Private Methods
 
-        private async System.Threading.Tasks.Task LoadPolicies(bool setDefault)
+        protected override void RefillPolicies(string currentId)
         {
-            if (!PolicyService.PoliciesLoaded)
-                await PolicyService.LoadPolicies();
-
-            var currentId = SelectedPolicy?.ReturnPolicyID;
-
             ReturnPolicies.Clear();
             foreach (var policy in PolicyService.ReturnPolicies)
                 ReturnPolicies.Add(policy);
 
-            // The list holds new objects after a reload, so the choice is found again by ID.
             _SelectedPolicy = ReturnPolicies.FirstOrDefault(x => currentId != null && x.ReturnPolicyID == currentId);
             OnPropertyChanged(nameof(SelectedPolicy));
+        }
 
-            if (SelectedPolicy == null && setDefault)
-                SetDefaultPolicy();
+        protected override string PolicyId(AbstractPolicyType policy)
+        {
+            return (policy as ReturnPolicyType)?.ReturnPolicyID;
         }
 
         /// <summary>
@@ -288,50 +236,5 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         }
 
         #endregion Private Methods
-
-        #region Event Handlers
-
-        private void PolicyDetails_Click(object sender, RoutedEventArgs e)
-        {
-            if (SelectedPolicy == null)
-                return;
-
-            PolicyActionEvent?.Invoke(this, new PolicyActionEventArgs
-            {
-                PolicyId = SelectedPolicy.ReturnPolicyID,
-                Type = PolicyTypeCodeType.RETURN,
-                Action = ActionCodeType.Details
-            });
-        }
-
-        private void ManagePolicies_Click(object sender, RoutedEventArgs e)
-        {
-            PolicyActionEvent?.Invoke(this, new PolicyActionEventArgs
-            {
-                PolicyId = SelectedPolicy?.ReturnPolicyID,
-                Type = PolicyTypeCodeType.RETURN,
-                Action = ActionCodeType.Manage
-            });
-        }
-
-        #endregion Event Handlers
-
-        #region INotifyPropertyChanged
-
-        public event PropertyChangedEventHandler PropertyChanged;
-        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
-        {
-            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        }
-
-        protected bool SetField<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
-        {
-            if (EqualityComparer<T>.Default.Equals(field, value)) return false;
-            field = value;
-            OnPropertyChanged(propertyName);
-            return true;
-        }
-
-        #endregion INotifyPropertyChanged
     }
 }

@@ -3,7 +3,6 @@ using rensatro.Models;
 using rensatro.Models.Ebay;
 using rensatro.Models.Ebay.Account;
 using rensatro.Models.Ebay.Trading;
-using rensatro.Models.Events;
 using rensatro.Models.Helper;
 using rensatro.Services;
 using rensatro.Services.Data;
@@ -11,11 +10,8 @@ using rensatro.Services.Http.Ebay.Request;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.ComponentModel;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Input;
 
 namespace rensatro.Views.Item.ManageItems.UserControls
@@ -24,7 +20,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
     /// Interaction logic for ShippingControl.xaml: the shipping policy and the shipping details
     /// built from it (services, rate tables, discounts, locations, handling time, package).
     /// </summary>
-    public partial class ShippingControl : UserControl, INotifyPropertyChanged
+    public partial class ShippingControl : PolicyTabControl
     {
         /// <summary>
         /// A location that can be ticked (ship-to or excluded).
@@ -62,37 +58,12 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         private double? _PackageLength;
         private double? _PackageWidth;
         private double? _PackageDepth;
-        private bool _DisableView;
 
-        public event EventHandler<PolicyActionEventArgs> PolicyActionEvent;
         public event EventHandler ForceReloadEbayDetailsEvent;
-        public event EventHandler<ToastNotificationEventArgs> ShowToastNotificationEvent;
 
         #region Properties
 
         public MetroWindow ParentWindow { get; set; }
-
-        public bool UseBusinessPolicies { get; set; }
-
-        public bool IsForRevise { get; set; }
-
-        /// <summary>
-        /// Select the default policy when the control is initialised without one.
-        /// </summary>
-        public bool SetDefaultPolicies { get; set; }
-
-        public bool ViewLoaded { get; set; }
-
-        /// <summary>
-        /// With business policies the details come from the policy and are shown read-only.
-        /// </summary>
-        public bool DisableView
-        {
-            get => _DisableView;
-            set { if (SetField(ref _DisableView, value)) OnPropertyChanged(nameof(InlineEnabled)); }
-        }
-
-        public bool InlineEnabled => !DisableView;
 
         public ObservableCollection<FulfillmentPolicyType> FulfillmentPolicies { get; set; } = new ObservableCollection<FulfillmentPolicyType>();
 
@@ -189,6 +160,8 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         public double? PackageWidth { get => _PackageWidth; set => SetField(ref _PackageWidth, value); }
         public double? PackageDepth { get => _PackageDepth; set => SetField(ref _PackageDepth, value); }
 
+        protected override PolicyTypeCodeType PolicyType => PolicyTypeCodeType.FULFILLMENT;
+
         #endregion Properties
 
         public ShippingControl(MetroWindow owner, bool bizPolicies, bool isForRevise, bool setDefaultPolicies)
@@ -197,16 +170,12 @@ namespace rensatro.Views.Item.ManageItems.UserControls
 
             DataContext = this;
             ParentWindow = owner;
-            UseBusinessPolicies = bizPolicies;
-            IsForRevise = isForRevise;
             SetDefaultPolicies = setDefaultPolicies;
 
             foreach (var days in new[] { 0, 1, 2, 3, 4, 5, 10, 15, 20, 30 })
                 HandleTimeValues.Add(new KeyValueType(days.ToString(), days));
 
             DomesticShippingServices.Add(new ShippingServiceDisplayType());
-
-            Loaded += (s, e) => ViewLoaded = true;
         }
 
         #region Public Methods
@@ -283,33 +252,12 @@ namespace rensatro.Views.Item.ManageItems.UserControls
             OnPropertyChanged(nameof(SelectedPolicy));
         }
 
-        public void SetDefaultPolicy()
+        public override void SetDefaultPolicy()
         {
             SelectedPolicy = PolicyService.DefaultFulfillmentPolicy();
         }
 
-        /// <summary>
-        /// Reloads the policies (after they were edited). The chosen policy stays when it still
-        /// exists; otherwise the default is chosen only with setDefaultPolicy.
-        /// </summary>
-        public async void SyncPolicies(bool setDefaultPolicy)
-        {
-            try
-            {
-                await PolicyService.LoadPolicies();
-                await LoadPolicies(false);
-
-                if (SelectedPolicy == null && setDefaultPolicy)
-                    SetDefaultPolicy();
-            }
-            catch (Exception ex)
-            {
-                App.CaptureException(ex);
-                ShowToast(ManageData.FindResource("somethingwentwrong"));
-            }
-        }
-
-        public AbstractPolicyType GetPolicyDetailsType()
+        public override AbstractPolicyType GetPolicyDetailsType()
         {
             return SelectedPolicy;
         }
@@ -514,23 +462,19 @@ namespace rensatro.Views.Item.ManageItems.UserControls
 
         #region Private Methods
 
-        private async System.Threading.Tasks.Task LoadPolicies(bool setDefault)
+        protected override void RefillPolicies(string currentId)
         {
-            if (!PolicyService.PoliciesLoaded)
-                await PolicyService.LoadPolicies();
-
-            var currentId = SelectedPolicy?.FulfillmentPolicyID;
-
             FulfillmentPolicies.Clear();
             foreach (var policy in PolicyService.FulfillmentPolicies)
                 FulfillmentPolicies.Add(policy);
 
-            // The list holds new objects after a reload, so the choice is found again by ID.
             _SelectedPolicy = FulfillmentPolicies.FirstOrDefault(x => currentId != null && x.FulfillmentPolicyID == currentId);
             OnPropertyChanged(nameof(SelectedPolicy));
+        }
 
-            if (SelectedPolicy == null && setDefault)
-                SetDefaultPolicy();
+        protected override string PolicyId(AbstractPolicyType policy)
+        {
+            return (policy as FulfillmentPolicyType)?.FulfillmentPolicyID;
         }
 
         /// <summary>
@@ -727,15 +671,6 @@ namespace rensatro.Views.Item.ManageItems.UserControls
             copy.ForEach(options.Add);
         }
 
-        private void ShowToast(string message)
-        {
-            ShowToastNotificationEvent?.Invoke(this, new ToastNotificationEventArgs
-            {
-                Message = message,
-                NotificationType = Notification.Wpf.NotificationType.Error
-            });
-        }
-
         #endregion Private Methods
 
         #region Event Handlers
@@ -759,47 +694,6 @@ namespace rensatro.Views.Item.ManageItems.UserControls
                 InternationalShippingServices.Remove(service);
         }
 
-        private void PolicyDetails_Click(object sender, RoutedEventArgs e)
-        {
-            if (SelectedPolicy == null)
-                return;
-
-            PolicyActionEvent?.Invoke(this, new PolicyActionEventArgs
-            {
-                PolicyId = SelectedPolicy.FulfillmentPolicyID,
-                Type = PolicyTypeCodeType.FULFILLMENT,
-                Action = ActionCodeType.Details
-            });
-        }
-
-        private void ManagePolicies_Click(object sender, RoutedEventArgs e)
-        {
-            PolicyActionEvent?.Invoke(this, new PolicyActionEventArgs
-            {
-                PolicyId = SelectedPolicy?.FulfillmentPolicyID,
-                Type = PolicyTypeCodeType.FULFILLMENT,
-                Action = ActionCodeType.Manage
-            });
-        }
-
         #endregion Event Handlers
-
-        #region INotifyPropertyChanged
-
-        public event PropertyChangedEventHandler PropertyChanged;
-        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
-        {
-            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        }
-
-        protected bool SetField<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
-        {
-            if (EqualityComparer<T>.Default.Equals(field, value)) return false;
-            field = value;
-            OnPropertyChanged(propertyName);
-            return true;
-        }
-
-        #endregion INotifyPropertyChanged
     }
 }

@@ -7,9 +7,7 @@ using rensatro.Services.Data;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.ComponentModel;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -20,7 +18,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
     /// Interaction logic for VariationControl.xaml: the variation specifics, one grid row per
     /// variation and the pictures per value of one variation specific.
     /// </summary>
-    public partial class VariationControl : UserControl, INotifyPropertyChanged
+    public partial class VariationControl : TabControlBase
     {
         private VariationImageType _SelectedVariationImageType;
         private string _ImageText;
@@ -31,7 +29,6 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         public event EventHandler<ItemSpecificEventArgs> DeleteItemSpecificEvent;
         public event EventHandler<ItemSpecificEventArgs> DeleteAllItemSpecificEvent;
         public event EventHandler<ItemSpecificEventArgs> ManageItemSpecificEvent;
-        public event EventHandler<ToastNotificationEventArgs> ShowToastNotificationEvent;
 
         #region Properties
 
@@ -237,15 +234,6 @@ namespace rensatro.Views.Item.ManageItems.UserControls
             DgVariations.Columns.Add(new DataGridTextColumn { Binding = new Binding(nameof(VariationRowType.ProductIdentifierValue)) });
         }
 
-        private void ShowToast(string message)
-        {
-            ShowToastNotificationEvent?.Invoke(this, new ToastNotificationEventArgs
-            {
-                Message = message,
-                NotificationType = Notification.Wpf.NotificationType.Warning
-            });
-        }
-
         #endregion Methods
 
         #region Event Handlers
@@ -306,7 +294,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
 
             if (!specifics.Any())
             {
-                ShowToast(ManageData.FindResource("youdidnothavecreatedvariations"));
+                ShowToast(ManageData.FindResource("youdidnothavecreatedvariations"), Notification.Wpf.NotificationType.Warning);
                 return;
             }
 
@@ -350,7 +338,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
 
         /// <summary>
         /// Opens the picture window for the chosen specific; it writes the pictures back into the
-        /// picture set when it closes.
+        /// picture set when it closes, and pictures copied onto the item into the picture tab.
         /// </summary>
         private void ManageVariationImages_Click(object sender, RoutedEventArgs e)
         {
@@ -364,7 +352,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
 
                     if (SelectedVariationImageType == null)
                     {
-                        ShowToast(ManageData.FindResource("youdidnothavecreatedvariations"));
+                        ShowToast(ManageData.FindResource("youdidnothavecreatedvariations"), Notification.Wpf.NotificationType.Warning);
                         return;
                     }
                 }
@@ -377,33 +365,19 @@ namespace rensatro.Views.Item.ManageItems.UserControls
                 };
                 window.ShowDialog();
 
+                // Pictures copied onto the item's own pictures come back as a new list.
+                if (window.ItemImages != itemImages)
+                    (ParentWindow as ManageItem)?.ImageTab?.SetImageCollection(window.ItemImages);
+
                 UpdateImageTextBlock();
             }
             catch (Exception ex)
             {
                 App.CaptureException(ex);
-                ShowToast(ManageData.FindResource("somethingwentwrong"));
+                ShowToast(ManageData.FindResource("somethingwentwrong"), Notification.Wpf.NotificationType.Warning);
             }
         }
 
         #endregion Event Handlers
-
-        #region INotifyPropertyChanged
-
-        public event PropertyChangedEventHandler PropertyChanged;
-        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
-        {
-            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        }
-
-        protected bool SetField<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
-        {
-            if (EqualityComparer<T>.Default.Equals(field, value)) return false;
-            field = value;
-            OnPropertyChanged(propertyName);
-            return true;
-        }
-
-        #endregion INotifyPropertyChanged
     }
 }
