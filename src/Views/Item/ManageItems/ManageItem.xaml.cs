@@ -401,6 +401,7 @@ namespace rensatro.Views.Item.ManageItems
             };
             this.ReturnTab.PolicyActionEvent += this.HandlePolicyAction;
             this.ReturnTab.ForceReloadEbayDetailsEvent += this.ForceReloadEbayDetails;
+            this.ReturnTab.ShowToastNotificationEvent += this.ShowToastNotificationEvent;
             this.RegulatoryTab = new RegulatoryControl(this, IsForRevise: false);
             this.RegulatoryTab.LoadHazardMaterialLabelsEvent += this.LoadHazardMaterialLabelsEvent;
             this.RegulatoryTab.LoadProductSafetyLabelsEvent += this.LoadProductSafetyLabelsEvent;
@@ -630,6 +631,12 @@ namespace rensatro.Views.Item.ManageItems
                     }
                 }
 
+                // Category features, site and policies come from the eBay details.
+                if (!await this.WaitForEbayDetails())
+                {
+                    return;
+                }
+
                 await this.SetRensatroItemValues(item, false);
 
                 // Create a compare item type for further usage if finished
@@ -845,6 +852,12 @@ namespace rensatro.Views.Item.ManageItems
             {
                 this.Dispatcher.BeginInvoke(DispatcherPriority.Loaded, new Action(async () =>
                 {
+                    // The builder needs the site, set once MetroWindow_Loaded has loaded the eBay details.
+                    if (!await this.WaitForEbayDetails())
+                    {
+                        return;
+                    }
+
                     // Create a compare item type for further usage if finished
                     var compItem = await this.AssembleRensatroItemType(ItemStatusCodeType.Draft, comp: true);
 
@@ -905,6 +918,25 @@ namespace rensatro.Views.Item.ManageItems
             {
                 this.Dispatcher.BeginInvoke(DispatcherPriority.Loaded, new Action(() => focus.Focus()));
             }
+        }
+
+        /// <summary>
+        /// Waits until MetroWindow_Loaded has loaded the eBay details (the site is then set); false
+        /// when the window closes first.
+        /// </summary>
+        private async Task<bool> WaitForEbayDetails()
+        {
+            while (this.SelectedSite == null)
+            {
+                if (this.CloseWindow)
+                {
+                    return false;
+                }
+
+                await Task.Delay(100);
+            }
+
+            return true;
         }
 
         private void SetUserControlAndFocusElement(object sender, SetTabControlEventArgs e)
@@ -1141,13 +1173,27 @@ namespace rensatro.Views.Item.ManageItems
                 item.Action = this.ItemAction;
 
                 bool toDraft = status == ItemStatusCodeType.Draft || status == ItemStatusCodeType.SyncDraft;
-                bool sameRecord = toDraft ? this.IsDraftItem() : this.IsQueueItem();
-                item.ItemID = sameRecord && this.RensatroSourceItem != null ? this.RensatroSourceItem.ItemID : ManageData.GenerateUniqueID();
+                bool sameRecord = (toDraft ? this.IsDraftItem() : this.IsQueueItem()) && this.RensatroSourceItem?.IsSyncItem == item.IsSyncItem;
+                item.ItemID = sameRecord ? this.RensatroSourceItem.ItemID : ManageData.GenerateUniqueID();
 
-                if (!ItemService.SetItem(item))
+                // Sync items (also those timed with the program's scheduler) are kept on the server,
+                // where GetAndPrepareItem reads them; the sync lists are then brought up to date. The
+                // first commit names no route for storing them: these follow ItemService's /v2/items/sync.
+                if (item.IsSyncItem)
+                {
+                    await (sameRecord ? rensatro.Services.Http.ApiClient.Put($"/v2/items/sync/{item.ItemID}", item) : rensatro.Services.Http.ApiClient.Post("/v2/items/sync", item));
+                    await ItemService.SynchronizeSyncItems();
+                }
+                else if (!ItemService.SetItem(item))
                 {
                     NotificationService.ShowWindowToast(WindowToastCodeType.ManageItemToast, ManageData.FindResource("somethingwentwrong"), NotificationType.Error);
                     return;
+                }
+
+                // A local queue item moved to the server's scheduler leaves the local queue.
+                if (!toDraft && !sameRecord && this.IsQueueItem())
+                {
+                    ItemService.DeleteItems(new List<string> { this.RensatroSourceItem.ItemID }, this.ItemStatus);
                 }
 
                 this.UpdateSuggestedTitles();
@@ -1158,6 +1204,11 @@ namespace rensatro.Views.Item.ManageItems
                 }
 
                 this.CloseConfirmWindow();
+            }
+            catch (RensatroException ex)
+            {
+                // The server refused a sync item.
+                NotificationService.ShowWindowToast(WindowToastCodeType.ManageItemToast, ex.Error.ErrorMessage, NotificationType.Error);
             }
             catch (Exception ex)
             {
@@ -1189,8 +1240,9 @@ namespace rensatro.Views.Item.ManageItems
             bool changed = true;
             try
             {
-                var current = await this.AssembleRensatroItemType(ItemStatusCodeType.Draft, comp: true);
-                if (current != null && this.CompareItem != null)
+                // Without a snapshot (the eBay details are not loaded yet) there is nothing to compare.
+                var current = this.CompareItem == null ? null : await this.AssembleRensatroItemType(ItemStatusCodeType.Draft, comp: true);
+                if (current != null)
                 {
                     changed = JsonConvert.SerializeObject(current.EbayItemType) != JsonConvert.SerializeObject(this.CompareItem);
                 }

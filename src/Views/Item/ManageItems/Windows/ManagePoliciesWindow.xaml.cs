@@ -40,10 +40,6 @@ public partial class ManagePoliciesWindow : MetroWindow
 	{
 		switch (e.Type)
 		{
-			case PolicyTypeCodeType.PAYMENT:
-				TcPolicies.SelectedIndex = 0;
-				LbxPaymentPolicies.SelectedItem = PaymentPolicies.FirstOrDefault(x => x.PaymentPolicyID == e.PolicyId);
-				break;
 			case PolicyTypeCodeType.FULFILLMENT:
 				TcPolicies.SelectedIndex = 1;
 				LbxFulfillmentPolicies.SelectedItem = FulfillmentPolicies.FirstOrDefault(x => x.FulfillmentPolicyID == e.PolicyId);
