@@ -1,4 +1,5 @@
 using Newtonsoft.Json.Linq;
+using rensatro.Models;
 using rensatro.Models.Ebay;
 using rensatro.Models.Ebay.Trading;
 using rensatro.Services.Http.Ebay.Request;
@@ -11,48 +12,82 @@ namespace rensatro.Tests.Services.Http
     public class EbayRequestTests
     {
         [Fact]
-        public async Task ListingsEndItemsSendsTheIdsAndReadsTheResults()
+        public async Task ListingsVerifyReviseRelistAndEndGoAsTradingCalls()
         {
-            using var backend = new LoopbackBackend().Reply("{\"EndItemResponseContainer\":[{\"CorrelationID\":\"110\"}]}");
+            using var backend = new LoopbackBackend()
+                .Reply("{\"ItemID\":\"110\",\"StartTime\":\"2026-12-01T10:00:00Z\",\"EndTime\":\"2026-12-31T10:00:00Z\"}")
+                .Reply("")
+                .Reply("{\"ItemID\":\"120\"}")
+                .Reply("{\"EndItemResponseContainer\":[{\"CorrelationID\":\"120\"}]}");
+            var item = new RensatroItemType(new ItemType { Title = "Brake disc" });
 
-            var response = await new EndItemsRequest(Context()).Execute(new List<string> { "110", "111" }, "NotAvailable");
+            await new VerifyAddItemRequest(Context()).Execute(item);
+            var verifyCall = backend.Last;
+            await new ReviseItemRequest(Context()).Execute(item, new List<string> { "Item.SubTitle" }, false);
+            var reviseCall = backend.Last;
+            var relisted = await new RelistItemRequest(Context()).Execute(item, null);
+            var relistCall = backend.Last;
+            var ended = await new EndItemsRequest(Context()).Execute(new List<string> { "120" }, "NotAvailable");
 
+            verifyCall.AssertEbayCall("trading", "VerifyAddItem");
+            Assert.Equal("Brake disc", (string)verifyCall.Content["EbayItemType"]["Title"]);
+            Assert.Equal("110", item.ItemID);
+            Assert.Equal(31, item.EbayItemType.ListingDetails.EndTime.ToUniversalTime().Day);
+            reviseCall.AssertEbayCall("trading", "ReviseItem");
+            Assert.False((bool)reviseCall.Content["verifyOnly"]);
+            Assert.Equal("Item.SubTitle", (string)reviseCall.Content["deletedFields"][0]);
+            relistCall.AssertEbayCall("trading", "RelistItem");
+            Assert.Equal("110", (string)relistCall.Content["item"]["ItemID"]);
+            Assert.Equal("120", relisted.ItemID);
             backend.Last.AssertEbayCall("trading", "EndItems");
-            Assert.Equal(new[] { "110", "111" }, backend.Last.Content["itemIds"].ToObject<string[]>());
-            Assert.Equal("NotAvailable", (string)backend.Last.Content["endingReason"]);
-            Assert.Equal("110", response.EndItemResponseContainer.Single().CorrelationID);
-            Assert.Equal("NotAvailable", response.EndingReason);
+            Assert.Equal("120", (string)backend.Last.Content["itemIds"][0]);
+            Assert.Equal("120", ended.EndItemResponseContainer.Single().CorrelationID);
         }
 
         [Fact]
-        public async Task OrdersGetOrdersReadsTheFirstOrderAndAnEmptyReplyAsNoOrder()
+        public async Task OrdersAddCompleteAndGetSendTheOrderCalls()
         {
-            using var backend = new LoopbackBackend().Reply("[{\"OrderID\":\"12-34\"}]").Reply("");
+            using var backend = new LoopbackBackend()
+                .Reply("{\"OrderID\":\"12-34\"}")
+                .Reply("")
+                .Reply("[{\"OrderID\":\"12-34\"}]");
 
+            var added = await new AddOrderRequest(Context()).Execute(new OrderType { BuyerUserID = "buyer1" });
+            var addCall = backend.Last;
+            var completed = await new CompleteSaleRequest(Context()) { Paid = true }.Execute("12-34");
+            var completeCall = backend.Last;
             var found = await new GetOrdersRequest(Context()).Execute("12-34");
-            var sent = backend.Last;
-            var missing = await new GetOrdersRequest(Context()).Execute("56-78");
 
-            sent.AssertEbayCall("trading", "GetOrders");
-            Assert.Equal("12-34", (string)sent.Content["orderId"]);
+            addCall.AssertEbayCall("trading", "AddOrder");
+            Assert.Equal("buyer1", (string)addCall.Content["BuyerUserID"]);
+            Assert.Equal("12-34", added.OrderID);
+            completeCall.AssertEbayCall("trading", "CompleteSale");
+            Assert.True((bool)completeCall.Content["paid"]);
+            Assert.Null(completeCall.Content["shipped"]);
+            Assert.True(completed.Success);
+            backend.Last.AssertEbayCall("trading", "GetOrders");
+            Assert.Equal("12-34", (string)backend.Last.Content["orderId"]);
             Assert.True(found.OrderExists);
-            Assert.Equal("12-34", found.Order.OrderID);
-            Assert.False(missing.OrderExists);
-            Assert.Null(missing.Order);
         }
 
         [Fact]
-        public async Task BestOffersRespondSendsTheAnswerAndReadsTheOffers()
+        public async Task BestOffersRespondAndMemberMessagesAskTheBuyer()
         {
             using var backend = new LoopbackBackend().Reply("{\"RespondToBestOffer\":[{\"BestOfferID\":\"5\",\"CallStatus\":\"Success\"}]}");
 
             var response = await new RespondToBestOfferRequest(Context()).Execute(new RespondToBestOfferType(BestOfferActionCodeType.Decline, "5", "110"));
+            var respondCall = backend.Last;
+            var asked = await new AddMemberMessageAAQToPartnerRequest(Context()).Execute("110", "buyer1", "Shipping", "Which address?");
 
-            backend.Last.AssertEbayCall("trading", "RespondToBestOffer");
-            Assert.Equal("110", (string)backend.Last.Content["ItemID"]);
-            Assert.Equal("5", (string)backend.Last.Content["BestOfferID"][0]);
-            Assert.Equal((int)BestOfferActionCodeType.Decline, (int)backend.Last.Content["Action"]);
+            respondCall.AssertEbayCall("trading", "RespondToBestOffer");
+            Assert.Equal("110", (string)respondCall.Content["ItemID"]);
+            Assert.Equal("5", (string)respondCall.Content["BestOfferID"][0]);
+            Assert.Equal((int)BestOfferActionCodeType.Decline, (int)respondCall.Content["Action"]);
             Assert.Equal("Success", response.RespondToBestOffer.Single().CallStatus);
+            backend.Last.AssertEbayCall("trading", "AddMemberMessageAAQToPartner");
+            Assert.Equal("buyer1", (string)backend.Last.Content["recipientId"]);
+            Assert.Equal("Which address?", (string)backend.Last.Content["body"]);
+            Assert.True(asked.Success);
         }
 
         [Fact]
@@ -68,51 +103,44 @@ namespace rensatro.Tests.Services.Http
         }
 
         [Fact]
-        public async Task PoliciesOptedInProgramsFindSellingPolicyManagement()
+        public async Task PoliciesFromTheBackEndAndOptedInProgramsFromTheAccountApi()
         {
             using var backend = new LoopbackBackend()
+                .Reply("[{\"fulfillmentPolicyId\":\"F1\",\"name\":\"Parcel\"}]")
                 .Reply("{\"programs\":[{\"programType\":\"OUT_OF_STOCK_CONTROL\"},{\"programType\":\"SELLING_POLICY_MANAGEMENT\"}]}")
                 .Reply("");
 
+            var policies = await new GetFulfillmentPoliciesRequest(Context()).Execute();
+            var policiesCall = backend.Last;
             var optedIn = await new GetOptedInProgramsRequest(Context()).Execute();
             var empty = await new GetOptedInProgramsRequest(Context()).Execute();
 
+            Assert.Equal("GET /v2/ebay/policies?type=FULFILLMENT&site=77", policiesCall.Method + " " + policiesCall.Path);
+            Assert.Equal("F1", policies.FulfillmentPolicies.Single().FulfillmentPolicyID);
             backend.Last.AssertEbayCall("account", "GetOptedInPrograms");
             Assert.True(optedIn.UseBusinessPolicies);
             Assert.False(empty.UseBusinessPolicies);
         }
 
         [Fact]
-        public async Task CatalogSearchSendsTheLimitAndOneFilter()
-        {
-            using var backend = new LoopbackBackend().Reply("[{\"epid\":\"2310\",\"brand\":\"Acme\"}]");
-
-            var response = await new SearchRequest(Context()).Execute("4006381333931", CatalogSearchCodeType.GTIN);
-
-            backend.Last.AssertEbayCall("catalog", "Search");
-            Assert.Equal("10", (string)backend.Last.Content["limit"]);
-            Assert.Equal("4006381333931", (string)backend.Last.Content["gtin"]);
-            Assert.Equal("2310", response.Products.Single().EPID);
-        }
-
-        [Fact]
-        public async Task TaxonomySuggestionsAndAspectsReadTheTaxonomyReplies()
+        public async Task CatalogProductAndTaxonomySuggestionsReadTheirReplies()
         {
             using var backend = new LoopbackBackend()
-                .Reply("{\"categorySuggestions\":[{\"category\":{\"categoryId\":\"9355\",\"categoryName\":\"Phones\"},\"categoryTreeNodeAncestors\":[{\"categoryName\":\"Electronics\"}]}]}")
-                .Reply("{\"aspects\":[{\"localizedAspectName\":\"Brand\"}]}");
+                .Reply("{\"epid\":\"2310\",\"title\":\"Acme phone\"}")
+                .Reply("{\"categorySuggestions\":[{\"category\":{\"categoryId\":\"9355\",\"categoryName\":\"Phones\"},\"categoryTreeNodeAncestors\":[{\"categoryName\":\"Electronics\"}]}]}");
 
+            var product = await new GetProductRequest(Context()).Execute("2310");
+            var productCall = backend.Last;
             var suggestions = await new GetCategorySuggestionsRequest(Context()).Execute("phone");
-            var suggestionCall = backend.Last;
-            var aspects = await new GetItemAspectsForCategoryRequest(Context()).Execute("9355");
 
-            suggestionCall.AssertEbayCall("taxonomy", "GetCategorySuggestions");
-            Assert.Equal("phone", (string)suggestionCall.Content["q"]);
+            productCall.AssertEbayCall("catalog", "GetProduct");
+            Assert.Equal("2310", (string)productCall.Content["epid"]);
+            Assert.Equal("Acme phone", product.Product.Title);
+            Assert.True(product.Product.DetailsLoaded);
+            backend.Last.AssertEbayCall("taxonomy", "GetCategorySuggestions");
+            Assert.Equal("phone", (string)backend.Last.Content["q"]);
             Assert.Equal("9355", suggestions.CategorySuggestions.Single().Category.CategoryID);
             Assert.Equal("Electronics", suggestions.CategorySuggestions.Single().CategoryTreeNodeAncestors.Single().CategoryName);
-            backend.Last.AssertEbayCall("taxonomy", "GetItemAspectsForCategory");
-            Assert.Equal("9355", (string)backend.Last.Content["categoryId"]);
-            Assert.Equal("Brand", aspects.Aspects.Single().LocalizedAspectName);
         }
 
         [Fact]

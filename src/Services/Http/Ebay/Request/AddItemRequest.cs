@@ -49,7 +49,6 @@ public class AddItemRequest : EbayApiRequest
             Item.EbayItemType.ItemID = ApiResponse.ItemID;
         }
 
-        this.ApiResponse.Item = Item;
         return this.ApiResponse;
     }
 }
@@ -61,8 +60,4 @@ public class AddItemResponse : EbayApiResponse
     public DateTime StartTime { get; set; }
 
     public DateTime EndTime { get; set; }
-
-    public RensatroItemType Item { get; set; }
-
-    public List<FeeType> Fees { get; set; }
 }

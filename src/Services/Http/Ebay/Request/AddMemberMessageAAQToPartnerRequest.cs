@@ -12,7 +12,6 @@ namespace rensatro.Services.Http.Ebay.Request
         public string RecipientID { get; set; }
         public string Subject { get; set; }
         public string Body { get; set; }
-        public string QuestionType { get; set; } = "General";
         public bool EmailCopyToSender { get; set; }
         public AddMemberMessageAAQToPartnerResponse ApiResponse { get; set; }
 
@@ -35,7 +34,7 @@ namespace rensatro.Services.Http.Ebay.Request
                 { "recipientId", RecipientID },
                 { "subject", Subject },
                 { "body", Body },
-                { "questionType", QuestionType },
+                { "questionType", "General" },
                 { "emailCopyToSender", EmailCopyToSender }
             };
 

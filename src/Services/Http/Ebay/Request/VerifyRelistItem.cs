@@ -36,8 +36,8 @@ public class VerifyRelistItemRequest : EbayApiRequest
             { "deletedFields", DeletedFields }
         };
 
-        // A null response throws on the next line, since it is not checked.
-        this.ApiResponse = await this.RequestApi<VerifyRelistItemResponse>();
+        // An empty reply gives a response without fees.
+        this.ApiResponse = await this.RequestApi<VerifyRelistItemResponse>() ?? new VerifyRelistItemResponse();
         this.ApiResponse.Item = Item;
         return this.ApiResponse;
     }
