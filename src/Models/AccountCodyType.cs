@@ -1,11 +1,10 @@
 namespace rensatro.Models
 {
     /// <summary>
-    /// Whose folder data is meant: the shared row (0, the default) or the current eBay account.
+    /// Whose folder data is meant: the default value reads the shared row (0), any other the
+    /// current eBay account's (ManageClientData.GetFolderData/SetFolderData).
     /// </summary>
     public enum AccountCodyType
     {
-        Shared,
-        Account
     }
 }

@@ -8,8 +8,9 @@ using System;
 namespace rensatro.Models
 {
 	/// <summary>
-	/// Holds one bulk-revise request. Each setter stores its value and, when the value is not null,
-	/// records a review entry with a label and display text in BulkReviseProperties.
+	/// Holds one bulk-revise request. Each setter stores its value and, when the value is not null
+	/// (for the Delete* flags: true), records a review entry with a label and display text in
+	/// BulkReviseProperties.
 	/// </summary>
 	[Serializable]
 	public class BulkReviseChangesType

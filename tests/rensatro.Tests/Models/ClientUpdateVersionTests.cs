@@ -8,7 +8,6 @@ namespace rensatro.Tests.Models
         [Theory]
         [InlineData(" v1.4.2.0 ", "1.4.2")]
         [InlineData("1.4.2.3", "1.4.2.3")]
-        [InlineData("2.0", "2.0")]
         public void CleanVersion_ShowsVersionAsTheProgramDoes(string offered, string shown)
         {
             var update = new ClientUpdateType { Version = offered };

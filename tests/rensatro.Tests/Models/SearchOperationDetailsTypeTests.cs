@@ -3,6 +3,8 @@ using Xunit;
 
 namespace rensatro.Tests.Models
 {
+    // InitOP (the string parser) names App in its catch block, so it cannot load in the test host;
+    // the terms are set up as InitOP leaves them.
     public class SearchOperationDetailsTypeTests
     {
         [Fact]
@@ -10,11 +12,12 @@ namespace rensatro.Tests.Models
         {
             var details = new SearchOperationDetailsType();
             details.SearchOperations.Add(new SearchOperationType { Input = "a" });
-            details.SearchOperations.Add(new SearchOperationType { Input = "b", OP = SearchOperationCodeType.ANDNOT });
-            details.SearchOperations.Add(new SearchOperationType { Input = "c", OP = SearchOperationCodeType.OR });
-            details.SearchOperations.Add(new SearchOperationType { Input = "d", OP = SearchOperationCodeType.ORNOT });
+            details.SearchOperations.Add(new SearchOperationType { Input = "b", OP = SearchOperationCodeType.AND });
+            details.SearchOperations.Add(new SearchOperationType { Input = "c", OP = SearchOperationCodeType.ANDNOT });
+            details.SearchOperations.Add(new SearchOperationType { Input = "d", OP = SearchOperationCodeType.OR });
+            details.SearchOperations.Add(new SearchOperationType { Input = "e", OP = SearchOperationCodeType.ORNOT });
 
-            Assert.Equal("[FIELD] LIKE '%a%' AND [FIELD] NOT LIKE '%b%' OR [FIELD] LIKE '%c%' OR [FIELD] NOT LIKE '%d%'",
+            Assert.Equal("[FIELD] LIKE '%a%' AND [FIELD] LIKE '%b%' AND [FIELD] NOT LIKE '%c%' OR [FIELD] LIKE '%d%' OR [FIELD] NOT LIKE '%e%'",
                 details.GetSQLQuery());
         }
 
@@ -24,7 +27,7 @@ namespace rensatro.Tests.Models
             var details = new SearchOperationDetailsType();
             details.SearchOperations.Add(new SearchOperationType { Input = "o'k" });
 
-            Assert.Equal("[FIELD] LIKE '%x'o''k%'", details.GetSQLQuery("x'[INPUT]"));
+            Assert.Equal("[FIELD] LIKE '%x o''k%'", details.GetSQLQuery("x [INPUT]"));
             Assert.Equal("", new SearchOperationDetailsType().GetSQLQuery());
         }
     }

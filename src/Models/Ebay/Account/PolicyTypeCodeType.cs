@@ -6,7 +6,6 @@ namespace rensatro.Models.Ebay.Account
     public enum PolicyTypeCodeType
     {
         FULFILLMENT,
-        PAYMENT,
         RETURN
     }
 }

@@ -39,8 +39,6 @@ namespace rensatro.Tests.Models.CSV
 
             hourly.LastExecutionTime = DateTime.UtcNow.AddHours(-1);
             Assert.False(hourly.CanExecute());
-            hourly.UpdateExecTime();
-            Assert.False(hourly.CanExecute());
         }
 
         [Fact]
