@@ -327,6 +327,7 @@ namespace rensatro.Services.CSV
                 case "RensatroItemType.Created": return item.Created;
                 case "RensatroItemType.LastUpdate": return item.LastUpdate;
                 case "RensatroItemType.EbayItemType.Site": return ebay.Site;
+                case "RensatroItemType.EbayItemType.SiteID": return ManageData.EbayDetails?.SiteDetailsCollection?.FirstOrDefault(x => x.SiteName == ebay.Site)?.SiteID;
                 case "RensatroItemType.EbayItemType.Currency": return ebay.Currency;
                 case "RensatroItemType.EbayItemType.ListingType": return ebay.ListingType;
                 case "RensatroItemType.EbayItemType.Country": return ebay.Country;
@@ -450,7 +451,7 @@ namespace rensatro.Services.CSV
                 return GetShippingOptionValue(shipping?.InternationalShippingServiceOption?.ElementAtOrDefault(GetKeyIndex(internValueID)), internValueID);
             }
 
-            // The listing holds the site only by name; an unknown key writes an empty field.
+            // An unknown key writes an empty field.
             return null;
         }
 

@@ -26,10 +26,6 @@ namespace rensatro.Services
             {
                 return _CSVProfiles ??= LoadProfiles();
             }
-            set
-            {
-                _CSVProfiles = value;
-            }
         }
 
         /// <summary>

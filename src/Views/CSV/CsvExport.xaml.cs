@@ -44,7 +44,7 @@ namespace rensatro.Views.CSV
             SpecificType = specificType;
             ItemStatus = itemStatus;
 
-            TbRecordCount.Text = $"{ids.Count} records";
+            TbRecordCount.Text = ManageData.FindResource("csvrecordcount").Replace("%COUNT%", ids.Count.ToString());
             LoadProfiles();
         }
 
@@ -124,7 +124,8 @@ namespace rensatro.Views.CSV
 
                 var profile = new RensatroCSVProfileType(CSVProfileTypeCodeType.Custom)
                 {
-                    ProfileName = $"Custom {SpecificType} {CSVService.CSVProfiles.Count(x => x.ProfileType == CSVProfileTypeCodeType.Custom) + 1}",
+                    ProfileName = ManageData.FindResource("csvcustomprofilename").Replace("%TYPE%", SpecificType.ToString())
+                        .Replace("%NUMBER%", (CSVService.CSVProfiles.Count(x => x.ProfileType == CSVProfileTypeCodeType.Custom) + 1).ToString()),
                     Mapping = picked,
                     ProfileSpecific = SpecificType
                 };
@@ -175,7 +176,7 @@ namespace rensatro.Views.CSV
                     await Task.Run(() => CSVEngine.WriteOrders(IDs, path, profile));
                 }
 
-                log.AddLogEntry($"{IDs.Count} records exported to {path}", MessageStatusCodeType.Success);
+                log.AddLogEntry(ManageData.FindResource("csvrecordsexported").Replace("%COUNT%", IDs.Count.ToString()).Replace("%PATH%", path), MessageStatusCodeType.Success);
                 CSVService.AddLog(log);
                 NotificationService.ShowWindowToast(WindowToastCodeType.MainToast, log.Logs.Last(), NotificationType.Success);
                 Close();

@@ -28,10 +28,12 @@ namespace rensatro.Views.CSV
         {
             InitializeComponent();
 
-            // The parts-compatibility format is written one row per compatibility and cannot be
-            // read back as listings.
+            // The parts-compatibility and inventory formats are written one row per compatibility
+            // or variation, with the stock left rather than the quantity, and cannot be read back
+            // as listings.
             var profiles = CSVService.CSVProfiles.Where(x => x.ProfileSpecific == CSVSpecificTypeCodeType.Item &&
-                                                             x.ProfileType != CSVProfileTypeCodeType.VehicleCompatibility).ToList();
+                                                             x.ProfileType != CSVProfileTypeCodeType.VehicleCompatibility &&
+                                                             x.ProfileType != CSVProfileTypeCodeType.Inventory).ToList();
             CbProfiles.ItemsSource = profiles;
             CbProfiles.SelectedItem = profiles.FirstOrDefault();
         }
@@ -57,7 +59,7 @@ namespace rensatro.Views.CSV
             var status = failed > 0 ? MessageStatusCodeType.Error :
                 items.Any(x => x.ProcessStatus == ProcessStatusCodeType.Warning) ? MessageStatusCodeType.Warning : MessageStatusCodeType.Success;
 
-            log.AddLogEntry($"{items.Count - failed} of {items.Count} records imported", status);
+            log.AddLogEntry(ManageData.FindResource("csvrecordsimported").Replace("%COUNT%", (items.Count - failed).ToString()).Replace("%TOTAL%", items.Count.ToString()), status);
             CSVService.AddLog(log);
 
             NotificationService.ShowWindowToast(WindowToastCodeType.MainToast, log.Logs.Last(),

@@ -1,3 +1,4 @@
+using rensatro.Models.Ebay.Trading;
 using rensatro.Services.CSV;
 using Xunit;
 
@@ -17,6 +18,29 @@ namespace rensatro.Tests.Services.CSV
             Assert.Equal("fits front axle", list[0].CompatibilityNotes);
             Assert.Equal("678", list[1].NameValueList[0].Value[0]);
             Assert.Null(list[1].CompatibilityNotes);
+        }
+
+        [Fact]
+        public void ListsWrittenByTheExportReadBackTheSame()
+        {
+            var urls = new StringListConverter("|");
+            var methods = new PaymentMethodListConverter("|");
+
+            var urlText = urls.ConvertToString(new List<string> { "http://a/1.jpg", "http://a/2.jpg" }, null, null);
+            var methodText = methods.ConvertToString(new List<BuyerPaymentMethodCodeType> { BuyerPaymentMethodCodeType.PayPal, BuyerPaymentMethodCodeType.COD }, null, null);
+
+            Assert.Equal(new[] { "http://a/1.jpg", "http://a/2.jpg" }, (List<string>)urls.ConvertFromString(urlText, null, null));
+            Assert.Equal(new[] { BuyerPaymentMethodCodeType.PayPal, BuyerPaymentMethodCodeType.COD }, (List<BuyerPaymentMethodCodeType>)methods.ConvertFromString(methodText, null, null));
+        }
+
+        [Fact]
+        public void UnknownPaymentMethodsAndEmptyFieldsAreLeftOut()
+        {
+            var methods = new PaymentMethodListConverter("|");
+
+            Assert.Equal(new[] { BuyerPaymentMethodCodeType.PayPal }, (List<BuyerPaymentMethodCodeType>)methods.ConvertFromString("PayPal|Barter", null, null));
+            Assert.Null(methods.ConvertFromString("", null, null));
+            Assert.Null(new StringListConverter("|").ConvertFromString("", null, null));
         }
     }
 }
