@@ -16,14 +16,9 @@ namespace rensatro.Services
     public static class TemplateService
     {
         #region Properties
-        /// <summary>
-        /// Lock for TemplateCollection; synchronisation may continue off the UI thread.
-        /// </summary>
-        public static readonly object TemplateLock = new();
-
         public static ObservableCollection<HTMLTemplate> TemplateCollection { get; set; } = new();
 
-        public static TemplateServer TemplateAPI { get; } = new TemplateServer();
+        private static TemplateServer TemplateAPI { get; } = new TemplateServer();
 
         /// <summary>
         /// Unix time (seconds) of the last synchronisation; 0 fetches every template.
@@ -35,53 +30,37 @@ namespace rensatro.Services
         /// <summary>
         /// Fetches the templates changed on the back-end since the last call and adds them to
         /// TemplateCollection, replacing older copies with the same TemplateId. A failure is
-        /// captured and leaves TemplateCollection as it was; the result tells whether it worked.
+        /// captured and leaves TemplateCollection as it was.
         /// </summary>
-        public static async Task<bool> SynchronizeTemplates()
+        public static async Task SynchronizeTemplates()
         {
             try
             {
                 int syncStarted = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
                 List<HTMLTemplate> templates = await TemplateAPI.GetServerTemplates(LastUpdate);
 
-                lock (TemplateLock)
+                foreach (HTMLTemplate template in templates)
                 {
-                    foreach (HTMLTemplate template in templates ?? new List<HTMLTemplate>())
-                    {
-                        AddOrReplace(template);
-                    }
+                    AddOrReplace(template);
                 }
 
                 LastUpdate = syncStarted;
-                return true;
             }
             catch (Exception ex)
             {
                 App.CaptureException(ex);
-                return false;
             }
         }
 
         /// <summary>
         /// Stores a new template on the back-end and adds the server's copy (with its TemplateId)
-        /// to TemplateCollection. Returns that copy.
+        /// to TemplateCollection.
         /// </summary>
-        public static async Task<HTMLTemplate> CreateServerTemplate(HTMLTemplate template)
+        public static async Task CreateServerTemplate(HTMLTemplate template)
         {
             HTMLTemplate created = await TemplateAPI.CreateServerTemplate(template);
-            if (created == null)
-            {
-                return null;
-            }
-
             created.CheckTemplateType();
-
-            lock (TemplateLock)
-            {
-                AddOrReplace(created);
-            }
-
-            return created;
+            AddOrReplace(created);
         }
 
         /// <summary>
@@ -89,11 +68,7 @@ namespace rensatro.Services
         /// </summary>
         public static void ClearTemplates()
         {
-            lock (TemplateLock)
-            {
-                TemplateCollection.Clear();
-            }
-
+            TemplateCollection.Clear();
             LastUpdate = 0;
         }
 

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -18,10 +17,10 @@ namespace rensatro.Services.Templates
     /// <list type="bullet">
     /// <item><c>data-rensatro-section="label"</c> (+ <c>data-rensatro-name</c>): a section the user can hide;</item>
     /// <item><c>data-rensatro-block="name"</c> (+ <c>data-rensatro-name</c>, <c>data-rensatro-type</c>,
-    /// <c>data-rensatro-size</c>): a block whose content the user fills in (Default: HTML, Inline: text,
-    /// Image: the src) or that is filled from the item (ItemTypeDefault: the item property named by the
-    /// block name, e.g. "Title" or "StartPrice"; ItemTypeInline: the text in <c>data-rensatro-inline</c>
-    /// with {Property} placeholders).</item>
+    /// <c>data-rensatro-size</c>) inside a section: a block whose content the user fills in (Default: HTML,
+    /// Inline: text, Image: the src) or that is filled from the item (ItemTypeDefault: the item property
+    /// named by the block name, e.g. "Title" or "StartPrice"; ItemTypeInline: the text in
+    /// <c>data-rensatro-inline</c> with {Property} placeholders).</item>
     /// </list>
     /// The markup stays in the assembled description, so a stored description can be loaded into the
     /// engine again and refilled from a changed item.
@@ -32,13 +31,13 @@ namespace rensatro.Services.Templates
 
         public const string TemplateMarker = "<!--rensatro_template-->";
 
-        public const string SectionAttribute = "data-rensatro-section";
-        public const string BlockAttribute = "data-rensatro-block";
-        public const string NameAttribute = "data-rensatro-name";
-        public const string TypeAttribute = "data-rensatro-type";
-        public const string SizeAttribute = "data-rensatro-size";
-        public const string InlineAttribute = "data-rensatro-inline";
-        public const string HiddenAttribute = "hidden";
+        private const string SectionAttribute = "data-rensatro-section";
+        private const string BlockAttribute = "data-rensatro-block";
+        private const string NameAttribute = "data-rensatro-name";
+        private const string TypeAttribute = "data-rensatro-type";
+        private const string SizeAttribute = "data-rensatro-size";
+        private const string InlineAttribute = "data-rensatro-inline";
+        private const string HiddenAttribute = "hidden";
 
         /// <summary>
         /// The footer added to a final description. Editors strip exactly this text again.
@@ -46,7 +45,7 @@ namespace rensatro.Services.Templates
         public static string AppendLogo { get; } =
             "<!--rensatro_logo--><p style=\"text-align:center;font-size:11px;color:#888888;\">Created with rensatro</p>";
 
-        private static readonly Regex PlaceholderRegex = new Regex(@"\{([A-Za-z][A-Za-z0-9_.]*)\}", RegexOptions.Compiled);
+        private static readonly Regex PlaceholderRegex = new Regex(@"\{([A-Za-z][A-Za-z0-9_]*)\}", RegexOptions.Compiled);
 
         #endregion
 
@@ -63,14 +62,9 @@ namespace rensatro.Services.Templates
             return html + AppendLogo;
         }
 
-        public static bool IsEngineTemplate(string html)
-        {
-            return html != null && html.Contains(TemplateMarker);
-        }
-
         /// <summary>
         /// Reads the sections and blocks of an engine template (or of a description assembled from
-        /// one). Blocks outside any section are gathered in a last section without a label.
+        /// one).
         /// </summary>
         public static List<TemplateEngineSection> ReadSections(string html)
         {
@@ -82,12 +76,10 @@ namespace rensatro.Services.Templates
             {
                 var section = new TemplateEngineSection
                 {
-                    Label = sectionNode?.GetAttributeValue(SectionAttribute, string.Empty),
-                    DisplayName = sectionNode == null
-                        ? string.Empty
-                        : Attribute(sectionNode, NameAttribute) ?? sectionNode.GetAttributeValue(SectionAttribute, string.Empty),
-                    Visible = sectionNode == null || sectionNode.Attributes[HiddenAttribute] == null
+                    Label = sectionNode.GetAttributeValue(SectionAttribute, string.Empty),
+                    Visible = sectionNode.Attributes[HiddenAttribute] == null
                 };
+                section.DisplayName = Attribute(sectionNode, NameAttribute) ?? section.Label;
 
                 foreach (var blockNode in blockNodes)
                 {
@@ -120,8 +112,7 @@ namespace rensatro.Services.Templates
                 var (sectionNode, blockNodes) = groups[i];
                 var section = sections[i];
 
-                if (sectionNode != null)
-                    SetHidden(sectionNode, !section.Visible);
+                SetHidden(sectionNode, !section.Visible);
 
                 for (int b = 0; b < blockNodes.Count && b < section.InnerBlocks.Count; b++)
                 {
@@ -155,7 +146,7 @@ namespace rensatro.Services.Templates
         public static RensatroItemType UpdateTemplateEngineDescription(RensatroItemType item)
         {
             var description = item?.EbayItemType?.Description;
-            if (!IsEngineTemplate(description))
+            if (description == null || !description.Contains(TemplateMarker))
                 return item;
 
             bool hadLogo = description.Contains(AppendLogo);
@@ -167,46 +158,28 @@ namespace rensatro.Services.Templates
             return item;
         }
 
-        /// <summary>
-        /// The text of an item property path such as "Title", "StartPrice" or "SellingStatus.CurrentPrice".
-        /// Prices show two decimals and the currency; an unknown path gives null.
-        /// </summary>
-        public static string GetItemValue(ItemType item, string path, ItemStatusCodeType itemStatus)
-        {
-            if (item == null || string.IsNullOrWhiteSpace(path))
-                return null;
-
-            if (path == "ItemID" && !IsHostedOnEbay(itemStatus))
-                return string.Empty;
-
-            object value = item;
-            foreach (var part in path.Split('.'))
-            {
-                var property = value.GetType().GetProperty(part);
-                if (property == null)
-                    return null;
-
-                value = property.GetValue(value);
-                if (value == null)
-                    return string.Empty;
-            }
-
-            switch (value)
-            {
-                case string text:
-                    return text;
-                case AmountType amount:
-                    return $"{amount.Value.ToString("0.00", CultureInfo.CurrentCulture)} {amount.CurrencyID}";
-                case IEnumerable list:
-                    return string.Join(", ", list.Cast<object>());
-                default:
-                    return Convert.ToString(value, CultureInfo.CurrentCulture);
-            }
-        }
-
         #endregion
 
         #region Helpers
+
+        /// <summary>
+        /// The text of the item property with this name, such as "Title" or "StartPrice". Prices show
+        /// two decimals and the currency; an unknown name gives null.
+        /// </summary>
+        private static string GetItemValue(ItemType item, string name, ItemStatusCodeType itemStatus)
+        {
+            var property = item == null ? null : typeof(ItemType).GetProperty(name);
+            if (property == null)
+                return null;
+
+            if (name == "ItemID" && !IsHostedOnEbay(itemStatus))
+                return string.Empty;
+
+            var value = property.GetValue(item);
+            return value is AmountType amount
+                ? $"{amount.Value.ToString("0.00", CultureInfo.CurrentCulture)} {amount.CurrencyID}"
+                : Convert.ToString(value, CultureInfo.CurrentCulture);
+        }
 
         private static HtmlDocument LoadDocument(string html)
         {
@@ -216,30 +189,14 @@ namespace rensatro.Services.Templates
         }
 
         /// <summary>
-        /// The section nodes in document order, each with its blocks; blocks outside any section
-        /// come last under a null section node.
+        /// The section nodes in document order, each with its blocks.
         /// </summary>
         private static List<(HtmlNode SectionNode, List<HtmlNode> BlockNodes)> GroupNodes(HtmlDocument document)
         {
-            var groups = document.DocumentNode.Descendants()
-                                 .Where(n => n.Attributes[SectionAttribute] != null)
-                                 .Select(n => (SectionNode: n, BlockNodes: new List<HtmlNode>()))
-                                 .ToList();
-            var looseBlocks = new List<HtmlNode>();
-
-            foreach (var blockNode in document.DocumentNode.Descendants().Where(n => n.Attributes[BlockAttribute] != null))
-            {
-                var parent = blockNode.Ancestors().FirstOrDefault(a => a.Attributes[SectionAttribute] != null);
-                if (parent == null)
-                    looseBlocks.Add(blockNode);
-                else
-                    groups.First(g => g.SectionNode == parent).BlockNodes.Add(blockNode);
-            }
-
-            if (looseBlocks.Any())
-                groups.Add((null, looseBlocks));
-
-            return groups;
+            return document.DocumentNode.Descendants()
+                           .Where(n => n.Attributes[SectionAttribute] != null)
+                           .Select(n => (n, n.Descendants().Where(b => b.Attributes[BlockAttribute] != null).ToList()))
+                           .ToList();
         }
 
         private static TemplateEngineBlock ReadBlock(HtmlNode node)

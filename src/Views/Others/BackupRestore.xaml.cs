@@ -127,11 +127,6 @@ public partial class BackupRestore : MetroWindow
         }
     }
 
-    private void Close_Click(object sender, RoutedEventArgs e)
-    {
-        Close();
-    }
-
     private void Window_Closing(object sender, CancelEventArgs e)
     {
         if (Working)

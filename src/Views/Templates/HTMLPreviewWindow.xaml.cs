@@ -25,11 +25,6 @@ public partial class HTMLPreviewWindow : MetroWindow
         Browser.ZoomOut();
     }
 
-    private void Close_Click(object sender, RoutedEventArgs e)
-    {
-        Close();
-    }
-
     private void Window_Closed(object sender, EventArgs e)
     {
         Browser?.Dispose();

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -22,8 +21,6 @@ public partial class LoadDescription : MetroWindow
     /// </summary>
     public string SelectedDescription { get; private set; }
 
-    private List<ItemRowType> Items { get; set; }
-
     private string PreviewDescription { get; set; }
 
     #endregion
@@ -31,34 +28,16 @@ public partial class LoadDescription : MetroWindow
     public LoadDescription()
     {
         InitializeComponent();
-        try
-        {
-            Items = ItemService.DraftItems
-                               .Concat(ItemService.QueueItems)
-                               .Concat(ItemService.ScheduledItems)
-                               .Concat(ItemService.ActiveItems)
-                               .Concat(ItemService.UnsoldItems)
-                               .Concat(ItemService.SoldItems)
-                               .Where(x => x != null && !string.IsNullOrEmpty(x.ItemID))
-                               .GroupBy(x => x.ItemID)
-                               .Select(x => x.First())
-                               .ToList();
-        }
-        catch (Exception ex)
-        {
-            App.CaptureException(ex);
-            Items = new List<ItemRowType>();
-        }
-
-        DgItems.ItemsSource = Items;
+        DgItems.ItemsSource = ItemService.DraftItems
+                                         .Concat(ItemService.QueueItems)
+                                         .Concat(ItemService.ScheduledItems)
+                                         .Concat(ItemService.ActiveItems)
+                                         .Concat(ItemService.UnsoldItems)
+                                         .Concat(ItemService.SoldItems)
+                                         .ToList();
     }
 
     #region Helpers
-
-    private static bool Matches(string value, string search)
-    {
-        return value != null && value.Contains(search, StringComparison.OrdinalIgnoreCase);
-    }
 
     private string GetDescription(ItemRowType row)
     {
@@ -68,14 +47,6 @@ public partial class LoadDescription : MetroWindow
     #endregion
 
     #region Events
-
-    private void Search_TextChanged(object sender, TextChangedEventArgs e)
-    {
-        string search = TbSearch.Text.Trim();
-        DgItems.ItemsSource = string.IsNullOrEmpty(search)
-            ? Items
-            : Items.Where(x => Matches(x.Title, search) || Matches(x.SKU, search) || Matches(x.ItemID, search)).ToList();
-    }
 
     private void DgItems_SelectionChanged(object sender, SelectionChangedEventArgs e)
     {

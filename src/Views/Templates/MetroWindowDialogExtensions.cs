@@ -14,7 +14,7 @@ public static class MetroWindowDialogExtensions
     #region Methods
 
     public static Task<MessageDialogResult> ShowMessageDialogAsync(this MetroWindow window, string title, string message,
-        string affirmativeText = "OK", string cancelText = null)
+        string affirmativeText, string cancelText)
     {
         return ManageData.ShowMessageDialogAsync(window, title, message, affirmativeText, cancelText);
     }

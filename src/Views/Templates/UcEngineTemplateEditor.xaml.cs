@@ -18,7 +18,7 @@ public partial class UcEngineTemplateEditor : UserControl
 {
     #region Properties
 
-    public ObservableCollection<TemplateEngineSection> Sections { get; } = new();
+    private ObservableCollection<TemplateEngineSection> Sections { get; } = new();
 
     /// <summary>
     /// The loaded template (or description) the sections were read from.

@@ -12,12 +12,11 @@ namespace rensatro.Tests.Services.Templates
     {
         private const string Template =
             "<!--rensatro_template-->" +
-            "<h1 data-rensatro-block=\"Title\" data-rensatro-type=\"ItemTypeDefault\"></h1>" +
+            "<div data-rensatro-section=\"head\"><h1 data-rensatro-block=\"Title\" data-rensatro-type=\"ItemTypeDefault\"></h1></div>" +
             "<div data-rensatro-section=\"details\" data-rensatro-name=\"Details\">" +
-            "<div data-rensatro-block=\"text\" data-rensatro-type=\"Default\" data-rensatro-size=\"MultiLine\"><p>Text</p></div>" +
             "<span data-rensatro-block=\"note\" data-rensatro-type=\"Inline\">Note</span>" +
-            "</div>" +
-            "<p data-rensatro-block=\"offer\" data-rensatro-type=\"ItemTypeInline\">{Quantity} for {StartPrice} ({ItemID})</p>";
+            "<p data-rensatro-block=\"offer\" data-rensatro-type=\"ItemTypeInline\">{Quantity} for {StartPrice} ({ItemID})</p>" +
+            "</div>";
 
         private static ItemType Item(double price = 12.5)
         {
@@ -36,10 +35,11 @@ namespace rensatro.Tests.Services.Templates
         }
 
         [Fact]
-        public void AssembleHtml_FillsBlocksFromEditorAndItem()
+        public void AssembleHtml_FillsBlocksAndHidesUnselectedSections()
         {
             var sections = TemplateEngineHelper.ReadSections(Template);
-            sections[0].InnerBlocks.First(b => b.Name == "note").Content = "a & b";
+            sections[0].Visible = false;
+            sections[1].InnerBlocks.First(b => b.Name == "note").Content = "a & b";
 
             var html = TemplateEngineHelper.AssembleHtml(Template, sections, Item(), ItemStatusCodeType.Active);
 
@@ -47,17 +47,7 @@ namespace rensatro.Tests.Services.Templates
             Assert.Contains(">Red &lt;Shoe&gt;</h1>", html);
             Assert.Contains(">a &amp; b</span>", html);
             Assert.Contains(">3 for " + Price(12.5) + " (110)</p>", html);
-        }
-
-        [Fact]
-        public void AssembleHtml_HidesUnselectedSections()
-        {
-            var sections = TemplateEngineHelper.ReadSections(Template);
-            sections.First(s => s.Label == "details").Visible = false;
-
-            var html = TemplateEngineHelper.AssembleHtml(Template, sections, null, ItemStatusCodeType.Default);
-
-            Assert.False(TemplateEngineHelper.ReadSections(html).First(s => s.Label == "details").Visible);
+            Assert.False(TemplateEngineHelper.ReadSections(html)[0].Visible);
         }
 
         [Fact]
