@@ -294,11 +294,7 @@ namespace rensatro.Services
                                        .Select(x => new ItemSearchResultType
                                        {
                                            ItemID = x.EbayItemID ?? x.ItemID,
-                                           Title = x.Title,
-                                           SKU = x.SKU,
-                                           GalleryURL = x.GalleryURL,
-                                           Price = x.CurrentPriceValue,
-                                           Currency = Enum.TryParse(x.CurrencyId, out CurrencyCodeType currency) ? currency : default
+                                           Title = x.Title
                                        }).ToList();
             }
         }
@@ -306,6 +302,12 @@ namespace rensatro.Services
         #endregion
 
         #region Server
+
+        // The back-end's routes for sync items are not in the first commit; these follow its /v2
+        // pattern, one for each first-commit caller: GET /v2/items/sync/{id} (ManageItem opens a
+        // sync item), PATCH /v2/items/sync/{id} with KeyValueType changes (ManageItem clears an
+        // error) and GET /v2/items/sync?since= (SyncItemsDashboard reloads the items changed since
+        // UserInformation.SyncItemsTimestamp). ManageItem stores sync items with POST/PUT itself.
 
         /// <summary>
         /// Gets an item: a local one from the store, a sync item from the server, and any other

@@ -54,7 +54,7 @@ namespace rensatro.Services.DB
         /// <summary>
         /// Returns the file name of a database.
         /// </summary>
-        public static string GetFileName(DataBaseCodeType type)
+        private static string GetFileName(DataBaseCodeType type)
         {
             return type switch
             {

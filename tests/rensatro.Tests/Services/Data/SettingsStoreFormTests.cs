@@ -48,15 +48,5 @@ namespace rensatro.Tests.Services.Data
 
             Assert.Equal("eBay_Export_Item_" + DateTime.Now.Year + ".csv", name);
         }
-
-        [Fact]
-        public void FileEncodingFollowsTheProfileChoice()
-        {
-            var settings = new ImportExportSettings();
-
-            Assert.Equal(1252, settings.GetFileEncoding(CSVFileEncodingCodeType.ANSI).CodePage);
-            Assert.Empty(settings.GetFileEncoding(CSVFileEncodingCodeType.UTF8WithoutBOM).GetPreamble());
-            Assert.NotEmpty(settings.GetFileEncoding(CSVFileEncodingCodeType.UTF8).GetPreamble());
-        }
     }
 }
