@@ -246,20 +246,49 @@ namespace rensatro
 
             window.ShowDialog();
         }
+
+        /// <summary>
+        /// Shows the current account's lists; the panels bound to the replaced user and account are
+        /// built anew.
+        /// </summary>
+        public void ShowAccount()
+        {
+            ItemService.LoadItems();
+
+            DashboardView.Transistiondispatcher?.Stop();
+            DashboardView = new Dashboard();
+            FeedbackView = new Feedback();
+            AppsView = new AppsView();
+            MainWindow_Loaded(this, null);
+            MainContent.Content = DashboardView;
+        }
         #endregion
 
         #region Menu
-        private void NewItem_Click(object sender, RoutedEventArgs e)
+        /// <summary>
+        /// Opens a window of the menu as a dialog of the main window.
+        /// </summary>
+        private void ShowDialogOf(Func<Window> create)
         {
             try
             {
-                new ManageItem { Owner = this }.ShowDialog();
+                Window window = create();
+                window.Owner = this;
+                window.ShowDialog();
             }
             catch (System.Exception ex)
             {
                 App.CaptureException(ex);
                 ManageData.ShowErrorMessage(this, ex.Message);
             }
+        }
+
+        /// <summary>
+        /// Also the "new item" entry of the item lists' context menus.
+        /// </summary>
+        public void NewItem_Click(object sender, RoutedEventArgs e)
+        {
+            ShowDialogOf(() => new ManageItem());
         }
 
         private void Tasks_Click(object sender, RoutedEventArgs e)
@@ -281,17 +310,50 @@ namespace rensatro
 
         private void CsvImport_Click(object sender, RoutedEventArgs e)
         {
-            new CsvImport { Owner = this }.ShowDialog();
+            ShowDialogOf(() => new CsvImport());
         }
 
         private void Backup_Click(object sender, RoutedEventArgs e)
         {
-            new BackupRestore(true, null) { Owner = this }.ShowDialog();
+            ShowDialogOf(() => new BackupRestore(true, null));
         }
 
         private void Restore_Click(object sender, RoutedEventArgs e)
         {
-            new BackupRestore(false, null) { Owner = this }.ShowDialog();
+            ShowDialogOf(() => new BackupRestore(false, null));
+        }
+
+        /// <summary>
+        /// Logs the user out (drafts and the upload queue stay), shows the lists of the now empty
+        /// account and offers the sign-in again.
+        /// </summary>
+        private async void Logout_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                ManageData.UserLogout();
+                ShowAccount();
+                await App.SignIn();
+            }
+            catch (System.Exception ex)
+            {
+                App.CaptureException(ex);
+            }
+        }
+
+        /// <summary>
+        /// The next synchronisation of the current account starts from the beginning.
+        /// </summary>
+        private void ResetSyncData_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                ManageData.ResetAccountSynchronizationData();
+            }
+            catch (System.Exception ex)
+            {
+                App.CaptureException(ex);
+            }
         }
 
         private void HelpPages_Click(object sender, RoutedEventArgs e)
@@ -301,7 +363,7 @@ namespace rensatro
 
         private void About_Click(object sender, RoutedEventArgs e)
         {
-            new AboutWindow { Owner = this }.ShowDialog();
+            ShowDialogOf(() => new AboutWindow());
         }
 
         private void Exit_Click(object sender, RoutedEventArgs e)

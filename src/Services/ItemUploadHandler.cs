@@ -21,7 +21,7 @@ namespace rensatro.Services
         #region Properties
         private CancellationTokenSource Cancellation { get; set; }
 
-        public bool IsRunning { get; private set; }
+        private bool IsRunning { get; set; }
         #endregion
 
         #region Methods

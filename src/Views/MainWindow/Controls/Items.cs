@@ -12,7 +12,6 @@ using rensatro.Models;
 using rensatro.Models.Ebay;
 using rensatro.Services;
 using rensatro.Services.Data;
-using rensatro.Services.Http;
 using rensatro.Services.Utils;
 using rensatro.Views.Item;
 using rensatro.Views.Item.ManageItems;
@@ -68,31 +67,20 @@ namespace rensatro.Views.MainWindow.Controls
         /// </summary>
         private static async Task<RensatroItemType> GetItemOfRow(ItemRowType row)
         {
-            ItemSourceCodeType source = Utilities.ConvertItemStatusToSource(row.ItemStatus);
-            if (source == ItemSourceCodeType.Local)
-            {
-                return ItemService.GetLocalItem(row.ItemID);
-            }
-
-            return await ItemService.GetItem(row.ItemID, source);
+            return await ItemService.GetItem(row.ItemID, Utilities.ConvertItemStatusToSource(row.ItemStatus));
         }
 
         /// <summary>
-        /// Opens the item in the item view. Items that are not stored locally are downloaded.
+        /// Opens the item in the item view. An item its source does not return is downloaded from
+        /// eBay by its eBay item ID.
         /// </summary>
         public static async Task ShowItemOfRow(ItemRowType row)
         {
             try
             {
-                ItemSourceCodeType source = Utilities.ConvertItemStatusToSource(row.ItemStatus);
-                RensatroItemType item = source == ItemSourceCodeType.Local ? ItemService.GetLocalItem(row.ItemID) : await ItemService.GetItem(row.ItemID, source);
+                RensatroItemType item = await GetItemOfRow(row);
 
-                if (item == null)
-                {
-                    item = new RensatroItemType(new ItemType { ItemID = row.EbayItemID ?? row.ItemID }, row.ItemStatus);
-                }
-
-                ShowItem.OpenWindow(item, source != ItemSourceCodeType.Local);
+                ShowItem.OpenWindow(item ?? new RensatroItemType(new ItemType { ItemID = row.EbayItemID ?? row.ItemID }, row.ItemStatus), item == null);
             }
             catch (Exception ex)
             {
@@ -120,12 +108,11 @@ namespace rensatro.Views.MainWindow.Controls
 
         /// <summary>
         /// Stores copies of the rows' items under new IDs with the target status, to be listed as
-        /// new items: local copies in the item store, sync copies on the server's sync items.
+        /// new items; they are saved as the item window saves a draft or queue item.
         /// </summary>
         public static async Task CopyItems(List<ItemRowType> rows, ItemStatusCodeType targetStatus)
         {
             int copied = 0;
-            bool toServer = Utilities.ConvertItemStatusToSource(targetStatus) == ItemSourceCodeType.Sync;
 
             foreach (ItemRowType row in rows)
             {
@@ -145,12 +132,7 @@ namespace rensatro.Views.MainWindow.Controls
                     item.Created = DateTime.UtcNow;
                     item.LastUpdate = DateTime.UtcNow;
 
-                    if (toServer)
-                    {
-                        await ApiClient.Post("/v2/items/sync", item);
-                        copied++;
-                    }
-                    else if (ItemService.SetItem(item))
+                    if (ItemService.SetItem(item))
                     {
                         copied++;
                     }
@@ -159,11 +141,6 @@ namespace rensatro.Views.MainWindow.Controls
                 {
                     App.CaptureException(ex);
                 }
-            }
-
-            if (toServer && copied > 0)
-            {
-                await ItemService.SynchronizeSyncItems();
             }
 
             NotificationService.ShowWindowToast(WindowToastCodeType.MainToast,
@@ -193,18 +170,7 @@ namespace rensatro.Views.MainWindow.Controls
 
         public static MenuItem NewItemButton()
         {
-            return CreateMenuItem("newitem", PackIconMaterialKind.Plus, (s, e) =>
-            {
-                try
-                {
-                    new ManageItem { Owner = App.MainWindow }.ShowDialog();
-                }
-                catch (Exception ex)
-                {
-                    App.CaptureException(ex);
-                    ManageData.ShowErrorMessage(App.MainWindow, ex.Message);
-                }
-            });
+            return CreateMenuItem("newitem", PackIconMaterialKind.Plus, App.MainWindow.NewItem_Click);
         }
 
         public static MenuItem CopyItemToDraftButton(ItemRowType row)

@@ -153,6 +153,14 @@ namespace rensatro.Views.MainWindow.Controls
         }
 
         /// <summary>
+        /// Exports the selected orders, or all orders when none is selected, with an order profile.
+        /// </summary>
+        private void ExportAsCSV_Click(object sender, RoutedEventArgs e)
+        {
+            DataGridHelper.ExportAsCSV(dgOrders);
+        }
+
+        /// <summary>
         /// Opens the question to the buyer of the order: the menu entry's order (dashboard) or the
         /// selected order of this list.
         /// </summary>
