@@ -134,20 +134,24 @@ namespace rensatro.Views.Item
 
         /// <summary>
         /// Clears the error of a failed upload, so the item is uploaded again with the next run.
+        /// The stored item is changed, not the shown one, which may hold the listing from eBay.
         /// </summary>
         public void ResetErrorMessage()
         {
             try
             {
-                if (RensatroItem.ProcessStatus != ProcessStatusCodeType.Error)
+                RensatroItemType item = ItemService.GetLocalItem(RensatroItem.ItemID);
+                if (item == null || item.ProcessStatus != ProcessStatusCodeType.Error)
                 {
                     return;
                 }
 
-                RensatroItem.ProcessStatus = ProcessStatusCodeType.None;
-                RensatroItem.Message = null;
-                if (ItemService.SetItem(RensatroItem))
+                item.ProcessStatus = ProcessStatusCodeType.None;
+                item.Message = null;
+                if (ItemService.SetItem(item))
                 {
+                    RensatroItem.ProcessStatus = ProcessStatusCodeType.None;
+                    RensatroItem.Message = null;
                     OnPropertyChanged(nameof(RensatroItem));
                 }
             }
