@@ -307,7 +307,8 @@ namespace rensatro.Services
         // pattern, one for each first-commit caller: GET /v2/items/sync/{id} (ManageItem opens a
         // sync item), PATCH /v2/items/sync/{id} with KeyValueType changes (ManageItem clears an
         // error) and GET /v2/items/sync?since= (SyncItemsDashboard reloads the items changed since
-        // UserInformation.SyncItemsTimestamp). ManageItem stores sync items with POST/PUT itself.
+        // UserInformation.SyncItemsTimestamp); ManageItem and the grids' copy store sync items with
+        // POST /v2/items/sync (new) or PUT /v2/items/sync/{id} (the record opened before).
 
         /// <summary>
         /// Gets an item: a local one from the store, a sync item from the server, and any other
@@ -360,6 +361,15 @@ namespace rensatro.Services
 
                 return null;
             }
+        }
+
+        /// <summary>
+        /// Stores a sync item on the server: a new record, or the one opened before when replace is
+        /// set. The caller brings the sync lists up to date afterwards.
+        /// </summary>
+        public static Task SetSyncItem(RensatroItemType item, bool replace)
+        {
+            return replace ? ApiClient.Put($"/v2/items/sync/{item.ItemID}", item) : ApiClient.Post("/v2/items/sync", item);
         }
 
         /// <summary>

@@ -1177,11 +1177,10 @@ namespace rensatro.Views.Item.ManageItems
                 item.ItemID = sameRecord ? this.RensatroSourceItem.ItemID : ManageData.GenerateUniqueID();
 
                 // Sync items (also those timed with the program's scheduler) are kept on the server,
-                // where GetAndPrepareItem reads them; the sync lists are then brought up to date. The
-                // first commit names no route for storing them: these follow ItemService's /v2/items/sync.
+                // where GetAndPrepareItem reads them; the sync lists are then brought up to date.
                 if (item.IsSyncItem)
                 {
-                    await (sameRecord ? rensatro.Services.Http.ApiClient.Put($"/v2/items/sync/{item.ItemID}", item) : rensatro.Services.Http.ApiClient.Post("/v2/items/sync", item));
+                    await ItemService.SetSyncItem(item, sameRecord);
                     await ItemService.SynchronizeSyncItems();
                 }
                 else if (!ItemService.SetItem(item))

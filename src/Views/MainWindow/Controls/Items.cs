@@ -108,11 +108,13 @@ namespace rensatro.Views.MainWindow.Controls
 
         /// <summary>
         /// Stores copies of the rows' items under new IDs with the target status, to be listed as
-        /// new items; they are saved as the item window saves a draft or queue item.
+        /// new items; they are saved as the item window saves a draft or queue item (sync items on
+        /// the server).
         /// </summary>
         public static async Task CopyItems(List<ItemRowType> rows, ItemStatusCodeType targetStatus)
         {
             int copied = 0;
+            bool synced = false;
 
             foreach (ItemRowType row in rows)
             {
@@ -132,7 +134,13 @@ namespace rensatro.Views.MainWindow.Controls
                     item.Created = DateTime.UtcNow;
                     item.LastUpdate = DateTime.UtcNow;
 
-                    if (ItemService.SetItem(item))
+                    if (item.IsSyncItem)
+                    {
+                        await ItemService.SetSyncItem(item, false);
+                        copied++;
+                        synced = true;
+                    }
+                    else if (ItemService.SetItem(item))
                     {
                         copied++;
                     }
@@ -141,6 +149,11 @@ namespace rensatro.Views.MainWindow.Controls
                 {
                     App.CaptureException(ex);
                 }
+            }
+
+            if (synced)
+            {
+                await ItemService.SynchronizeSyncItems();
             }
 
             NotificationService.ShowWindowToast(WindowToastCodeType.MainToast,
