@@ -64,6 +64,15 @@ namespace rensatro.Services
         }
 
         /// <summary>
+        /// Deletes a template on the back-end and removes it from TemplateCollection.
+        /// </summary>
+        public static async Task DeleteServerTemplate(HTMLTemplate template)
+        {
+            await TemplateAPI.DeleteServerTemplate(template.TemplateId.ToString());
+            TemplateCollection.Remove(template);
+        }
+
+        /// <summary>
         /// Forgets the templates of the signed-out user; the next synchronisation fetches all again.
         /// </summary>
         public static void ClearTemplates()

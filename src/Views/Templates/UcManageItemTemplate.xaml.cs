@@ -456,6 +456,32 @@ public partial class UcManageItemTemplate : UserControl
         }
     }
 
+    /// <summary>
+    /// The template last loaded from the template list; Delete removes it on the back-end.
+    /// </summary>
+    private HTMLTemplate LoadedTemplate { get; set; }
+
+    private async void DeleteTemplate_Click(object sender, RoutedEventArgs e)
+    {
+        try
+        {
+            MetroWindow thisWindow = Window.GetWindow(this) as MetroWindow;
+            if (thisWindow == null || LoadedTemplate == null) return;
+
+            var result = await thisWindow.ShowMessageDialogAsync(ManageData.FindResource("areyousure"), LoadedTemplate.Name,
+                ManageData.FindResource("delete"), ManageData.FindResource("cancel"));
+            if (result != MessageDialogResult.Affirmative) return;
+
+            await TemplateService.DeleteServerTemplate(LoadedTemplate);
+            LoadedTemplate = null;
+            LoadTemplates();
+        }
+        catch (Exception ex)
+        {
+            App.CaptureException(ex);
+        }
+    }
+
     private async void CmbTemplates_SelectionChanged(object sender, SelectionChangedEventArgs e)
     {
         try
@@ -474,6 +500,7 @@ public partial class UcManageItemTemplate : UserControl
             if (result == MessageDialogResult.Affirmative)
             {
                 HTMLTemplate template = (HTMLTemplate)CmbTemplates.SelectedItem;
+                LoadedTemplate = template;
 
                 if (template.TemplateType == TemplateCodeType.DefaultTemplate)
                 {

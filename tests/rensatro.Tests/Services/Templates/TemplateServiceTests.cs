@@ -23,5 +23,19 @@ namespace rensatro.Tests.Services.Templates
             Assert.Equal(7, stored.TemplateId);
             Assert.Equal(TemplateCodeType.EngineTemplate, stored.TemplateType);
         }
+
+        [Fact]
+        public async Task DeleteServerTemplate_RemovesItOnTheBackEndAndLocally()
+        {
+            using var backend = new LoopbackBackend().Reply("");
+            TemplateService.ClearTemplates();
+            var template = new HTMLTemplate { TemplateId = 9, Name = "Old" };
+            TemplateService.TemplateCollection.Add(template);
+
+            await TemplateService.DeleteServerTemplate(template);
+
+            Assert.Equal("DELETE /v2/item-templates/9", backend.Last.Method + " " + backend.Last.Path);
+            Assert.Empty(TemplateService.TemplateCollection);
+        }
     }
 }
