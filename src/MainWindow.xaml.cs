@@ -70,6 +70,7 @@ namespace rensatro
                 OrderService.LoadOrders();
                 DashboardView.InitDashboard();
                 DashboardView.CalculateChartsAndOrders();
+                Navigation.LoadFolders();
             }
             catch (System.Exception ex)
             {
@@ -101,7 +102,9 @@ namespace rensatro
         /// </summary>
         private void NavigationTree_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            if (e.NewValue is not TreeViewItem { Tag: string tag } item)
+            // A custom item folder shows the list of the item node it is under, filtered to its items.
+            object selected = e.NewValue is CustomItemFolder folder ? Navigation.GetFolderNode(folder.FolderType) : e.NewValue;
+            if (selected is not TreeViewItem { Tag: string tag } item)
             {
                 return;
             }
@@ -125,6 +128,7 @@ namespace rensatro
                     DashboardView.CalculateChartsAndOrders();
                     return DashboardView;
                 case "Items.Active":
+                    Items.FilterFolder(Items.ActiveItems.dgListings, ManageData.GetSelectedCustomFolderId(ItemStatusCodeType.Active));
                     return Items.ActiveItems;
                 case "Items.Scheduled":
                     return Items.ScheduledItems;
@@ -133,12 +137,14 @@ namespace rensatro
                 case "Items.Unsold":
                     return Items.UnsoldItems;
                 case "Items.Local.Draft":
+                    Items.FilterFolder(Items.DraftItems.dgListings, ManageData.GetSelectedCustomFolderId(ItemStatusCodeType.Draft));
                     return Items.DraftItems;
                 case "Items.Local.Queue":
                 case "Items.Local.Queue.WaitingForUpload":
                 case "Items.Local.Queue.Error":
                 case "Items.Local.Queue.Success":
                     Items.QueueItems.HandleFolderChange(tag);
+                    Items.FilterFolder(Items.QueueItems.dgListings, ManageData.GetSelectedCustomFolderId(ItemStatusCodeType.Draft));
                     return Items.QueueItems;
                 case "Items.Sync":
                     return Items.SyncItemsDashboard;

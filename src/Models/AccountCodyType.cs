@@ -6,5 +6,6 @@ namespace rensatro.Models
     /// </summary>
     public enum AccountCodyType
     {
+        CurrentAccount = 1
     }
 }

@@ -17,5 +17,24 @@ namespace rensatro.Models
 
         public List<CustomItemFolder> CustomItemFolders { get; set; }
         public List<ItemFolderMapping> ItemFolderMappingList { get; set; }
+
+        /// <summary>
+        /// The IDs of the items put into the folder.
+        /// </summary>
+        public List<string> GetItemIDs(long folderID)
+        {
+            return ItemFolderMappingList.Where(x => x.FolderID == folderID).Select(x => x.ItemID).ToList();
+        }
+
+        /// <summary>
+        /// Puts the items into the folder; an item already in it is not added twice.
+        /// </summary>
+        public void AddItems(long folderID, IEnumerable<string> itemIDs)
+        {
+            foreach (string itemID in itemIDs.Except(GetItemIDs(folderID)).Distinct())
+            {
+                ItemFolderMappingList.Add(new ItemFolderMapping { FolderID = folderID, ItemID = itemID });
+            }
+        }
     }
 }

@@ -16,6 +16,7 @@ using rensatro.Services.Utils;
 using rensatro.Views.Item;
 using rensatro.Views.Item.ManageItems;
 using rensatro.Views.MainWindow.Controls.ItemControls;
+using Syncfusion.Data;
 using Syncfusion.UI.Xaml.Grid;
 
 namespace rensatro.Views.MainWindow.Controls
@@ -160,6 +161,32 @@ namespace rensatro.Views.MainWindow.Controls
                 $"{ManageData.FindResource("itemscopied")}: {copied} / {rows.Count}",
                 copied == rows.Count ? NotificationType.Success : NotificationType.Warning);
         }
+
+        /// <summary>
+        /// Shows only the items put into the folder, as an Or filter on the ItemID column; no folder
+        /// shows every item. An empty folder filters for an empty item ID, which no row has.
+        /// </summary>
+        public static void FilterFolder(SfDataGrid grid, long? folderID)
+        {
+            grid.View?.BeginInit();
+            grid.ClearFilter("ItemID");
+
+            if (folderID != null)
+            {
+                foreach (string itemID in App.MainWindow.Navigation.FolderData.GetItemIDs(folderID.Value).DefaultIfEmpty(string.Empty))
+                {
+                    grid.Columns["ItemID"].FilterPredicates.Add(new FilterPredicate
+                    {
+                        FilterType = FilterType.Equals,
+                        FilterValue = itemID,
+                        PredicateType = PredicateType.Or
+                    });
+                }
+            }
+
+            grid.View?.RefreshFilter();
+            grid.View?.EndInit();
+        }
         #endregion
 
         #region Context menu: one item
@@ -211,6 +238,39 @@ namespace rensatro.Views.MainWindow.Controls
         public static MenuItem CopyItemsToSyncSchedulerButton(SfDataGrid grid)
         {
             return CreateMenuItem("copytosyncscheduler", PackIconMaterialKind.CloudUploadClockOutline, async (s, e) => await CopyItems(SelectedRows(grid), ItemStatusCodeType.SyncScheduled));
+        }
+
+        /// <summary>
+        /// One entry per folder that fits the list (active items: active and favourite folders;
+        /// local items: draft, queue and account folders); choosing one puts the rows into it.
+        /// </summary>
+        public static MenuItem AddToFolderMenu(List<ItemRowType> rows, ItemStatusCodeType status)
+        {
+            MenuItem menu = CreateMenuItem("addtofolder", null, null);
+            FolderData folderData = App.MainWindow.Navigation.FolderData;
+
+            foreach (CustomItemFolder folder in folderData.CustomItemFolders.Where(x =>
+                         (x.FolderType is CustomItemFolderType.CustomFolderActive or CustomItemFolderType.Favorites) == (status == ItemStatusCodeType.Active)))
+            {
+                var folderItem = new MenuItem { Header = folder.FolderName };
+                folderItem.Click += (s, e) =>
+                {
+                    try
+                    {
+                        folderData.AddItems(folder.FolderID, rows.Select(x => x.ItemID));
+                        App.MainWindow.Navigation.SaveFolders();
+                    }
+                    catch (Exception ex)
+                    {
+                        App.CaptureException(ex);
+                        ManageData.ShowErrorMessage(App.MainWindow, ex.Message);
+                    }
+                };
+                menu.Items.Add(folderItem);
+            }
+
+            menu.IsEnabled = menu.Items.Count > 0;
+            return menu;
         }
 
         public static MenuItem SyncItemsMenu(List<MenuItem> syncOptions)

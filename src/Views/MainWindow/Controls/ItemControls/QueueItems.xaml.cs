@@ -800,6 +800,7 @@ namespace rensatro.Views.MainWindow.Controls.ItemControls
 				contextMenu.Items.Add(Items.NewItemButton());
 
 				contextMenu.Items.Add(Items.CopyItemToDraftButton(row));
+				contextMenu.Items.Add(Items.AddToFolderMenu(new List<ItemRowType> { row }, ItemStatusCodeType.Queue));
 
 				List<MenuItem> syncOptions = new List<MenuItem>
 				{
@@ -901,6 +902,7 @@ namespace rensatro.Views.MainWindow.Controls.ItemControls
 				contextMenu.Items.Add(new Separator());
 
 				contextMenu.Items.Add(Items.CopyItemsToDraftButton(dgListings));
+				contextMenu.Items.Add(Items.AddToFolderMenu(dgListings.SelectedItems.OfType<ItemRowType>().ToList(), ItemStatusCodeType.Queue));
 
 				List<MenuItem> syncOptions = new List<MenuItem>
 				{
