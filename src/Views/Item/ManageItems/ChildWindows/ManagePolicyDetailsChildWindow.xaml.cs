@@ -17,10 +17,18 @@ public partial class ManagePolicyDetailsChildWindow
 	{
 		InitializeComponent();
 		Policy = policy;
-		Details = policy == null ? null : JsonConvert.SerializeObject(policy, Formatting.Indented, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
+		Details = GetDetails(policy);
 		TbBusinessPolicy.Visibility = isBusinessPolicy ? Visibility.Visible : Visibility.Collapsed;
 		ShowCloseButton = showCloseButton;
 		DataContext = this;
+	}
+
+	/// <summary>
+	/// A policy's settings as indented JSON without empty values; null for no policy.
+	/// </summary>
+	public static string GetDetails(object policy)
+	{
+		return policy == null ? null : JsonConvert.SerializeObject(policy, Formatting.Indented, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
 	}
 
 	private void Close_Click(object sender, RoutedEventArgs e)

@@ -42,26 +42,12 @@ public partial class SortSpecificsChildWindow
 
 	private void MoveUp_Click(object sender, RoutedEventArgs e)
 	{
-		int index = LbxItems.SelectedIndex;
-		if (index < 1)
-		{
-			return;
-		}
-
-		Items.Move(index, index - 1);
-		LbxItems.SelectedIndex = index - 1;
+		SortValuesChildWindow.MoveSelected(LbxItems, Items, -1);
 	}
 
 	private void MoveDown_Click(object sender, RoutedEventArgs e)
 	{
-		int index = LbxItems.SelectedIndex;
-		if (index < 0 || index >= Items.Count - 1)
-		{
-			return;
-		}
-
-		Items.Move(index, index + 1);
-		LbxItems.SelectedIndex = index + 1;
+		SortValuesChildWindow.MoveSelected(LbxItems, Items, 1);
 	}
 
 	private void Accept_Click(object sender, RoutedEventArgs e)

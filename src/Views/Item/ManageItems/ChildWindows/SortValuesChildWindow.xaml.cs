@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
 
 namespace rensatro.Views.Item.ManageItems.ChildWindows;
 
@@ -21,26 +22,28 @@ public partial class SortValuesChildWindow
 
 	private void MoveUp_Click(object sender, RoutedEventArgs e)
 	{
-		int index = LbxItems.SelectedIndex;
-		if (index < 1)
-		{
-			return;
-		}
-
-		Items.Move(index, index - 1);
-		LbxItems.SelectedIndex = index - 1;
+		MoveSelected(LbxItems, Items, -1);
 	}
 
 	private void MoveDown_Click(object sender, RoutedEventArgs e)
 	{
-		int index = LbxItems.SelectedIndex;
-		if (index < 0 || index >= Items.Count - 1)
+		MoveSelected(LbxItems, Items, 1);
+	}
+
+	/// <summary>
+	/// Moves the list box's selected entry one place up (step -1) or down (step 1) and keeps it
+	/// selected; at either end nothing moves.
+	/// </summary>
+	internal static void MoveSelected<T>(ListBox listBox, ObservableCollection<T> items, int step)
+	{
+		int index = listBox.SelectedIndex;
+		if (index < 0 || index + step < 0 || index + step >= items.Count)
 		{
 			return;
 		}
 
-		Items.Move(index, index + 1);
-		LbxItems.SelectedIndex = index + 1;
+		items.Move(index, index + step);
+		listBox.SelectedIndex = index + step;
 	}
 
 	private void Accept_Click(object sender, RoutedEventArgs e)

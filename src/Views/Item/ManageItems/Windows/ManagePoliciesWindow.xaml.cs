@@ -5,12 +5,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using MahApps.Metro.Controls;
-using Newtonsoft.Json;
 using Notification.Wpf;
 using rensatro.Models.Ebay.Account;
 using rensatro.Models.Events;
 using rensatro.Services;
 using rensatro.Services.Data;
+using rensatro.Views.Item.ManageItems.ChildWindows;
 
 namespace rensatro.Views.Item.ManageItems;
 
@@ -76,10 +76,7 @@ public partial class ManagePoliciesWindow : MetroWindow
 			_ => null
 		};
 
-		object policy = listBox?.SelectedItem;
-		TbDetails.Text = policy == null
-			? null
-			: JsonConvert.SerializeObject(policy, Formatting.Indented, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
+		TbDetails.Text = ManagePolicyDetailsChildWindow.GetDetails(listBox?.SelectedItem);
 	}
 
 	private async void Reload_Click(object sender, RoutedEventArgs e)
