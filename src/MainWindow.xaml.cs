@@ -34,6 +34,10 @@ namespace rensatro
 
         private Feedback FeedbackView { get; set; }
 
+        private BestOffers BestOffersView { get; set; }
+
+        private Campaigns CampaignsView { get; set; }
+
         private AppsView AppsView { get; set; }
 
         private HelpPages HelpView { get; set; }
@@ -54,6 +58,8 @@ namespace rensatro
             Messages = new Messages();
             DashboardView = new Dashboard();
             FeedbackView = new Feedback();
+            BestOffersView = new BestOffers();
+            CampaignsView = new Campaigns();
             AppsView = new AppsView();
             HelpView = new HelpPages();
 
@@ -160,11 +166,17 @@ namespace rensatro
                 case "Orders.AwaitingShipment":
                     Orders.ShowAwaitingShipment();
                     return Orders;
+                case "Orders.BestOffers":
+                    BestOffersView.LoadBestOffers();
+                    return BestOffersView;
                 case "Messages":
                     return Messages;
                 case "Administration.Feedback":
                     FeedbackService.LoadFeedbackList();
                     return FeedbackView;
+                case "Administration.Campaigns":
+                    CampaignsView.LoadCampaigns();
+                    return CampaignsView;
                 case "Administration.Apps":
                     return AppsView;
                 case "Help":
@@ -264,6 +276,8 @@ namespace rensatro
             DashboardView.Transistiondispatcher?.Stop();
             DashboardView = new Dashboard();
             FeedbackView = new Feedback();
+            BestOffersView = new BestOffers();
+            CampaignsView = new Campaigns();
             AppsView = new AppsView();
             MainWindow_Loaded(this, null);
             MainContent.Content = DashboardView;

@@ -1,0 +1,83 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using Notification.Wpf;
+using rensatro.Models.Ebay;
+using rensatro.Models.Exceptions;
+using rensatro.Models.Ebay.Trading;
+using rensatro.Models.Helper;
+using rensatro.Services;
+using rensatro.Services.Data;
+using rensatro.Services.Http.Ebay.Request;
+
+namespace rensatro.Views.MainWindow.Controls
+{
+    /// <summary>
+    /// The offers buyers made on the account's listings (BestOfferService), answered from here, and
+    /// the listings that can send offers to buyers.
+    /// </summary>
+    public partial class BestOffers : UserControl
+    {
+        public BestOffers()
+        {
+            InitializeComponent();
+        }
+
+        public async void LoadBestOffers()
+        {
+            await Run(BestOfferService.LoadBestOffersAndItems);
+        }
+
+        private void Reload_Click(object sender, RoutedEventArgs e)
+        {
+            LoadBestOffers();
+        }
+
+        /// <summary>
+        /// Accepts or declines (the button's Tag) each selected offer on its own item, then reloads
+        /// the offers.
+        /// </summary>
+        private async void Respond_Click(object sender, RoutedEventArgs e)
+        {
+            var action = Enum.Parse<BestOfferActionCodeType>((string)((FrameworkElement)sender).Tag);
+            var offers = dgBestOffers.SelectedItems.OfType<BestOfferType>().ToList();
+            if (!offers.Any())
+                return;
+
+            await Run(async () =>
+            {
+                foreach (var offer in offers)
+                {
+                    var request = new RespondToBestOfferRequest(new RequestContext(
+                        SettingsHelper.Settings.AccountSettings.SiteID,
+                        UserData.AccountInformation.AccountID));
+                    await request.Execute(new RespondToBestOfferType(action, offer.BestOfferID, offer.Item?.ItemID));
+                }
+
+                await BestOfferService.LoadBestOffers();
+            });
+        }
+
+        /// <summary>
+        /// A back-end error shows its own text; any other failure is reported.
+        /// </summary>
+        internal static async Task Run(Func<Task> job)
+        {
+            try
+            {
+                await job();
+            }
+            catch (RensatroException ex)
+            {
+                NotificationService.ShowWindowToast(WindowToastCodeType.MainToast, ex.Error.ErrorMessage, NotificationType.Error);
+            }
+            catch (Exception ex)
+            {
+                App.CaptureException(ex);
+                NotificationService.ShowWindowToast(WindowToastCodeType.MainToast, ManageData.FindResource("somethingwentwrong"), NotificationType.Error);
+            }
+        }
+    }
+}
