@@ -376,6 +376,31 @@ namespace rensatro
             }
         }
 
+        /// <summary>
+        /// Resets the settings group named by the menu item's Tag to its defaults; each reset saves
+        /// the settings.
+        /// </summary>
+        private void ResetSettings_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                Settings settings = SettingsHelper.Settings;
+                switch ((sender as MenuItem)?.Tag)
+                {
+                    case "MngItemSettings": settings.ResetMngItemSettings(); break;
+                    case "AccountSettings": settings.ResetAccountSettings(); break;
+                    case "ViewSettings": settings.ResetViewSettings(); break;
+                    case "TemplatesSettings": settings.ResetTemplatesSettings(); break;
+                    case "ImportExportSettings": settings.ResetImportExportSettings(); break;
+                    case "DataGridSettings": settings.ResetDataGridSettings(); break;
+                }
+            }
+            catch (System.Exception ex)
+            {
+                App.CaptureException(ex);
+            }
+        }
+
         private void HelpPages_Click(object sender, RoutedEventArgs e)
         {
             Navigation.TviHelp.IsSelected = true;
