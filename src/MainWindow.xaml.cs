@@ -38,6 +38,8 @@ namespace rensatro
 
         private Campaigns CampaignsView { get; set; }
 
+        private StoreView StoreView { get; set; }
+
         private AppsView AppsView { get; set; }
 
         private HelpPages HelpView { get; set; }
@@ -60,6 +62,7 @@ namespace rensatro
             FeedbackView = new Feedback();
             BestOffersView = new BestOffers();
             CampaignsView = new Campaigns();
+            StoreView = new StoreView();
             AppsView = new AppsView();
             HelpView = new HelpPages();
 
@@ -174,6 +177,9 @@ namespace rensatro
                 case "Administration.Feedback":
                     FeedbackService.LoadFeedbackList();
                     return FeedbackView;
+                case "Administration.Store":
+                    StoreView.ShowStore();
+                    return StoreView;
                 case "Administration.Campaigns":
                     CampaignsView.LoadCampaigns();
                     return CampaignsView;
@@ -278,6 +284,7 @@ namespace rensatro
             FeedbackView = new Feedback();
             BestOffersView = new BestOffers();
             CampaignsView = new Campaigns();
+            StoreView = new StoreView();
             AppsView = new AppsView();
             MainWindow_Loaded(this, null);
             MainContent.Content = DashboardView;

@@ -1,4 +1,7 @@
 using System;
+using System.Threading.Tasks;
+using rensatro.Models.Exceptions;
+using rensatro.Services.Data;
 using Notification.Wpf;
 
 namespace rensatro.Services
@@ -26,6 +29,27 @@ namespace rensatro.Services
             catch (Exception exception)
             {
                 App.CaptureException(exception);
+            }
+        }
+
+        /// <summary>
+        /// Runs a job of a view; a back-end error shows its own text in the main window, any other
+        /// failure is reported and shown as a general error.
+        /// </summary>
+        public static async Task RunShowingErrors(Func<Task> job)
+        {
+            try
+            {
+                await job();
+            }
+            catch (RensatroException ex)
+            {
+                ShowWindowToast(WindowToastCodeType.MainToast, ex.Error.ErrorMessage, NotificationType.Error);
+            }
+            catch (Exception ex)
+            {
+                App.CaptureException(ex);
+                ShowWindowToast(WindowToastCodeType.MainToast, ManageData.FindResource("somethingwentwrong"), NotificationType.Error);
             }
         }
 

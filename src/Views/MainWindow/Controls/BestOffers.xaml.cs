@@ -3,11 +3,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using Notification.Wpf;
 using rensatro.Models.Ebay;
-using rensatro.Models.Exceptions;
 using rensatro.Models.Ebay.Trading;
-using rensatro.Models.Helper;
 using rensatro.Services;
 using rensatro.Services.Data;
 using rensatro.Services.Http.Ebay.Request;
@@ -27,7 +24,7 @@ namespace rensatro.Views.MainWindow.Controls
 
         public async void LoadBestOffers()
         {
-            await Run(BestOfferService.LoadBestOffersAndItems);
+            await NotificationService.RunShowingErrors(BestOfferService.LoadBestOffersAndItems);
         }
 
         private void Reload_Click(object sender, RoutedEventArgs e)
@@ -46,7 +43,7 @@ namespace rensatro.Views.MainWindow.Controls
             if (!offers.Any())
                 return;
 
-            await Run(async () =>
+            await NotificationService.RunShowingErrors(async () =>
             {
                 foreach (var offer in offers)
                 {
@@ -58,26 +55,6 @@ namespace rensatro.Views.MainWindow.Controls
 
                 await BestOfferService.LoadBestOffers();
             });
-        }
-
-        /// <summary>
-        /// A back-end error shows its own text; any other failure is reported.
-        /// </summary>
-        internal static async Task Run(Func<Task> job)
-        {
-            try
-            {
-                await job();
-            }
-            catch (RensatroException ex)
-            {
-                NotificationService.ShowWindowToast(WindowToastCodeType.MainToast, ex.Error.ErrorMessage, NotificationType.Error);
-            }
-            catch (Exception ex)
-            {
-                App.CaptureException(ex);
-                NotificationService.ShowWindowToast(WindowToastCodeType.MainToast, ManageData.FindResource("somethingwentwrong"), NotificationType.Error);
-            }
         }
     }
 }

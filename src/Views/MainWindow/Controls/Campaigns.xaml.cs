@@ -20,7 +20,7 @@ namespace rensatro.Views.MainWindow.Controls
 
         public async void LoadCampaigns()
         {
-            await BestOffers.Run(CampaignService.LoadCampaigns);
+            await NotificationService.RunShowingErrors(CampaignService.LoadCampaigns);
         }
 
         private void Reload_Click(object sender, RoutedEventArgs e)
@@ -53,7 +53,7 @@ namespace rensatro.Views.MainWindow.Controls
             if (dgCampaigns.SelectedItem is not CampaignType campaign)
                 return;
 
-            await BestOffers.Run(async () =>
+            await NotificationService.RunShowingErrors(async () =>
             {
                 await request(campaign.CampaignId);
                 await CampaignService.LoadCampaigns();
