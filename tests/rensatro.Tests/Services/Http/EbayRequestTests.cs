@@ -103,6 +103,25 @@ namespace rensatro.Tests.Services.Http
         }
 
         [Fact]
+        public async Task StoreCategoriesAndVacationSendOnlyWhatIsSet()
+        {
+            using var backend = new LoopbackBackend().Reply("").Reply("");
+
+            var added = await new SetStoreCategoriesRequest(Context()) { DestinationParentCategoryID = 3 }
+                .Execute(StoreCategoryUpdateActionCodeType.Add, new StoreCustomCategoryType { Name = "Shoes" });
+            var categoryCall = backend.Last;
+            await new SetStorePreferencesRequest(Context()) { OnVacation = true }.Execute();
+
+            categoryCall.AssertEbayCall("trading", "SetStoreCategories");
+            Assert.Equal("Add", (string)categoryCall.Content["action"]);
+            Assert.Equal(3, (long)categoryCall.Content["destinationParentCategoryId"]);
+            Assert.Null(categoryCall.Content["itemDestinationCategoryId"]);
+            Assert.True(added.Success);
+            backend.Last.AssertEbayCall("trading", "SetStorePreferences");
+            Assert.Equal("{\"onVacation\":true}", backend.Last.Content.ToString(Newtonsoft.Json.Formatting.None));
+        }
+
+        [Fact]
         public async Task PoliciesFromTheBackEndAndOptedInProgramsFromTheAccountApi()
         {
             using var backend = new LoopbackBackend()
