@@ -12,6 +12,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using System.Windows.Threading;
 
 namespace rensatro
 {
@@ -80,6 +81,11 @@ namespace rensatro
                 DashboardView.InitDashboard();
                 DashboardView.CalculateChartsAndOrders();
                 Navigation.LoadFolders();
+
+                // The scheduled CSV exports are checked once a minute while the window is open.
+                var exportTimer = new DispatcherTimer { Interval = System.TimeSpan.FromMinutes(1) };
+                exportTimer.Tick += async (s, a) => await CSVService.RunDueExportOperations();
+                exportTimer.Start();
             }
             catch (System.Exception ex)
             {
@@ -328,6 +334,18 @@ namespace rensatro
             try
             {
                 await ManageData.ShowChildWindowAsync(this, new ShowCSVLogsChildWindow());
+            }
+            catch (System.Exception ex)
+            {
+                App.CaptureException(ex);
+            }
+        }
+
+        private async void ScheduledCsvExports_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                await ManageData.ShowChildWindowAsync(this, new ScheduledCSVExportsChildWindow());
             }
             catch (System.Exception ex)
             {

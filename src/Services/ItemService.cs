@@ -330,13 +330,18 @@ namespace rensatro.Services
                         return null;
                     }
 
-                    ItemRowType row;
-                    lock (ItemsLock)
-                    {
-                        row = GetCollections().SelectMany(x => x).FirstOrDefault(x => x.EbayItemID == itemId || x.ItemID == itemId);
-                    }
+                    return new RensatroItemType(ebayItem, GetRow(itemId)?.ItemStatus ?? ItemStatusCodeType.Active);
+            }
+        }
 
-                    return new RensatroItemType(ebayItem, row?.ItemStatus ?? ItemStatusCodeType.Active);
+        /// <summary>
+        /// The row of a listing in any of the item lists, by its ID or its eBay item ID.
+        /// </summary>
+        public static ItemRowType GetRow(string itemId)
+        {
+            lock (ItemsLock)
+            {
+                return GetCollections().SelectMany(x => x).FirstOrDefault(x => x.EbayItemID == itemId || x.ItemID == itemId);
             }
         }
 

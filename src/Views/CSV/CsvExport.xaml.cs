@@ -140,11 +140,6 @@ namespace rensatro.Views.CSV
             }
         }
 
-        /// <summary>
-        /// Listings are written with the profile's mapping, or in eBay's parts-compatibility format
-        /// for a vehicle-compatibility profile; orders with the order writer. The file at the path
-        /// is overwritten.
-        /// </summary>
         private async void Export_Click(object sender, RoutedEventArgs e)
         {
             if (CbProfiles.SelectedItem is not RensatroCSVProfileType profile || string.IsNullOrWhiteSpace(TbFilePath.Text))
@@ -158,23 +153,7 @@ namespace rensatro.Views.CSV
 
             try
             {
-                if (SpecificType == CSVSpecificTypeCodeType.Item)
-                {
-                    var source = Utilities.ConvertItemStatusToSource(ItemStatus);
-
-                    if (profile.ProfileType == CSVProfileTypeCodeType.VehicleCompatibility)
-                    {
-                        await CSVEngine.SaveExportFile(path, profile, IDs, source);
-                    }
-                    else
-                    {
-                        await CSVEngine.WriteItems(IDs, path, profile, source);
-                    }
-                }
-                else
-                {
-                    await Task.Run(() => CSVEngine.WriteOrders(IDs, path, profile));
-                }
+                await CSVService.Export(profile, IDs, Utilities.ConvertItemStatusToSource(ItemStatus), path);
 
                 log.AddLogEntry(ManageData.FindResource("csvrecordsexported").Replace("%COUNT%", IDs.Count.ToString()).Replace("%PATH%", path), MessageStatusCodeType.Success);
                 CSVService.AddLog(log);
@@ -191,6 +170,46 @@ namespace rensatro.Views.CSV
             finally
             {
                 BtnExport.IsEnabled = true;
+            }
+        }
+
+        /// <summary>
+        /// Stores this export, with its profile, file and records, as an operation that runs again
+        /// at the chosen interval (CSVService.RunDueExportOperations); a start time (hh:mm) fixes
+        /// the minute, or hour and minute, of an hourly or daily run.
+        /// </summary>
+        private void Schedule_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                var profile = CbProfiles.SelectedItem as RensatroCSVProfileType;
+                var operation = new CSVExportOperationType
+                {
+                    Name = TbScheduleName.Text.Trim(),
+                    ProfileID = profile?.ProfileID,
+                    ProfileName = profile?.ProfileName,
+                    ProfileSpecific = profile?.ProfileSpecific ?? SpecificType,
+                    FilePath = TbFilePath.Text,
+                    ItemIDs = IDs,
+                    TimeInterval = Enum.Parse<TimeIntervalCodeType>((string)((ComboBoxItem)CbTimeInterval.SelectedItem).Tag),
+                    TimeValue = int.TryParse(TbTimeValue.Text, out int value) ? value : 1,
+                    StartTime = TimeSpan.TryParse(TbStartTime.Text, out TimeSpan start) ? DateTime.Today.Add(start) : null
+                };
+
+                if (!operation.Validate(out string error))
+                {
+                    ManageData.ShowErrorMessage(this, ManageData.FindResource(error));
+                    return;
+                }
+
+                new CSVStore().UpsertExportOperation(operation);
+                NotificationService.ShowWindowToast(WindowToastCodeType.MainToast, $"{operation.Name}: {operation.GetRelativeTimeInterval()}", NotificationType.Success);
+                Close();
+            }
+            catch (Exception ex)
+            {
+                App.CaptureException(ex);
+                ManageData.ShowErrorMessage(this, ex.Message);
             }
         }
 
