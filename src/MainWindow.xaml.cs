@@ -8,7 +8,9 @@ using rensatro.Views.MainWindow.ChildWindows;
 using rensatro.Views.MainWindow.Controls;
 using rensatro.Views.MainWindow.Controls.ItemControls;
 using rensatro.Views.Others;
+using rensatro.Views.Templates;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -429,6 +431,28 @@ namespace rensatro
         private void HelpPages_Click(object sender, RoutedEventArgs e)
         {
             Navigation.TviHelp.IsSelected = true;
+        }
+
+        /// <summary>
+        /// Shows the client's changelog from the back-end, each version as in the update window.
+        /// </summary>
+        private async void Changelog_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                var changelog = await ManageData.GetChangelog() ?? new List<ClientChangelogType>();
+                new HTMLPreviewWindow("<html><head><meta charset=\"utf-8\"/></head><body style=\"padding: 10px;\">" +
+                    string.Concat(changelog.Select(x => $"<h2>Update {x.Header}</h2>\n{x.Body}<hr>")) + "</body></html>", 0.85)
+                {
+                    Title = "Changelog",
+                    Owner = this
+                }.Show();
+            }
+            catch (System.Exception ex)
+            {
+                App.CaptureException(ex);
+                ManageData.ShowErrorMessage(this, ex.Message);
+            }
         }
 
         private void About_Click(object sender, RoutedEventArgs e)
