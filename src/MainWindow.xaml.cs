@@ -1,4 +1,5 @@
 using MahApps.Metro.Controls;
+using MahApps.Metro.SimpleChildWindow;
 using rensatro.Models;
 using rensatro.Services;
 using rensatro.Services.Data;
@@ -331,11 +332,14 @@ namespace rensatro
             ShowTasks();
         }
 
-        private async void CsvLogs_Click(object sender, RoutedEventArgs e)
+        /// <summary>
+        /// Shows a child window over the main window; a failure is reported.
+        /// </summary>
+        private async void ShowChildWindowOf(Func<ChildWindow> create)
         {
             try
             {
-                await ManageData.ShowChildWindowAsync(this, new ShowCSVLogsChildWindow());
+                await ManageData.ShowChildWindowAsync(this, create());
             }
             catch (System.Exception ex)
             {
@@ -343,16 +347,14 @@ namespace rensatro
             }
         }
 
-        private async void ScheduledCsvExports_Click(object sender, RoutedEventArgs e)
+        private void CsvLogs_Click(object sender, RoutedEventArgs e)
         {
-            try
-            {
-                await ManageData.ShowChildWindowAsync(this, new ScheduledCSVExportsChildWindow());
-            }
-            catch (System.Exception ex)
-            {
-                App.CaptureException(ex);
-            }
+            ShowChildWindowOf(() => new ShowCSVLogsChildWindow());
+        }
+
+        private void ScheduledCsvExports_Click(object sender, RoutedEventArgs e)
+        {
+            ShowChildWindowOf(() => new ScheduledCSVExportsChildWindow());
         }
 
         private void CsvImport_Click(object sender, RoutedEventArgs e)
