@@ -12,6 +12,7 @@ using rensatro.Models;
 using rensatro.Models.Ebay;
 using rensatro.Services;
 using rensatro.Services.Data;
+using rensatro.Services.Http.Ebay.Request;
 using rensatro.Services.Utils;
 using rensatro.Views.Item;
 using rensatro.Views.Item.ManageItems;
@@ -60,6 +61,21 @@ namespace rensatro.Views.MainWindow.Controls
         private static List<ItemRowType> SelectedRows(SfDataGrid grid)
         {
             return grid.SelectedItems?.OfType<ItemRowType>().ToList() ?? new List<ItemRowType>();
+        }
+
+        private static async Task<bool> Confirm(string textKey, string affirmativeKey)
+        {
+            MessageDialogResult result = await DialogManager.ShowMessageAsync(App.MainWindow, ManageData.FindResource("areyousure"),
+                ManageData.FindResource(textKey), MessageDialogStyle.AffirmativeAndNegative, new MetroDialogSettings
+                {
+                    AffirmativeButtonText = ManageData.FindResource(affirmativeKey),
+                    NegativeButtonText = ManageData.FindResource("cancel"),
+                    ColorScheme = MetroDialogColorScheme.Accented,
+                    AnimateHide = false,
+                    AnimateShow = false
+                });
+
+            return result == MessageDialogResult.Affirmative;
         }
 
         /// <summary>
@@ -337,17 +353,7 @@ namespace rensatro.Views.MainWindow.Controls
                         return;
                     }
 
-                    MessageDialogResult result = await DialogManager.ShowMessageAsync(App.MainWindow, ManageData.FindResource("areyousure"),
-                        ManageData.FindResource("deleteitemfromqueuetext"), MessageDialogStyle.AffirmativeAndNegative, new MetroDialogSettings
-                        {
-                            AffirmativeButtonText = ManageData.FindResource("delete"),
-                            NegativeButtonText = ManageData.FindResource("cancel"),
-                            ColorScheme = MetroDialogColorScheme.Accented,
-                            AnimateHide = false,
-                            AnimateShow = false
-                        });
-
-                    if (result != MessageDialogResult.Affirmative)
+                    if (!await Confirm("deleteitemfromqueuetext", "delete"))
                     {
                         return;
                     }
@@ -365,6 +371,57 @@ namespace rensatro.Views.MainWindow.Controls
                     ManageData.ShowErrorMessage(App.MainWindow, ex.Message);
                 }
             });
+        }
+        /// <summary>
+        /// One entry per ending reason; choosing one ends the selected listings on eBay.
+        /// </summary>
+        public static MenuItem EndItemsMenu(SfDataGrid grid)
+        {
+            MenuItem menu = CreateMenuItem("enditems", null, null);
+            foreach (string reason in new[] { "NotAvailable", "Incorrect", "LostOrBroken", "OtherListingError" })
+            {
+                menu.Items.Add(CreateMenuItem("endingreason" + reason.ToLowerInvariant(), null, async (s, e) =>
+                {
+                    List<ItemRowType> rows = SelectedRows(grid);
+                    if (rows.Any() && await Confirm("enditemstext", "enditems"))
+                    {
+                        await NotificationService.RunShowingErrors(() => EndItems(rows, reason));
+                    }
+                }));
+            }
+
+            return menu;
+        }
+
+        /// <summary>
+        /// Ends the listings (EndItemsRequest); a listing whose result carries errors stays, the
+        /// others are stored as unsold. The result containers name their listing by CorrelationID.
+        /// </summary>
+        private static async Task EndItems(List<ItemRowType> rows, string reason)
+        {
+            EndItemsResponse response = await new EndItemsRequest(new RequestContext(SettingsHelper.Settings.AccountSettings.SiteID, UserData.AccountInformation.AccountID))
+                .Execute(rows.Select(x => x.EbayItemID ?? x.ItemID).ToList(), reason);
+
+            List<EndItemResponseContainerType> failed = response.EndItemResponseContainer?.Where(x => x.Errors?.Any() == true).ToList() ?? new();
+            List<ItemRowType> ended = rows.Where(r => !failed.Any(f => f.CorrelationID == (r.EbayItemID ?? r.ItemID))).ToList();
+
+            foreach (ItemRowType row in ended)
+            {
+                RensatroItemType item = ItemService.GetLocalItem(row.ItemID);
+                if (item != null)
+                {
+                    item.ItemStatus = ItemStatusCodeType.Unsold;
+                    ItemService.SetItem(item);
+                }
+            }
+
+            if (failed.Any())
+            {
+                ManageData.ShowErrorMessage(App.MainWindow, string.Join("\n", failed.Select(f => $"{f.CorrelationID}: {string.Join(" ", f.Errors.Select(x => x.LongMessage ?? x.ShortMessage))}")));
+            }
+
+            NotificationService.ShowWindowToast(WindowToastCodeType.MainToast, $"{ManageData.FindResource("itemsended")}: {ended.Count} / {rows.Count}",
+                failed.Any() ? NotificationType.Warning : NotificationType.Success);
         }
         #endregion
 

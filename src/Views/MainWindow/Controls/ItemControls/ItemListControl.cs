@@ -162,6 +162,11 @@ namespace rensatro.Views.MainWindow.Controls.ItemControls
                         contextMenu.Items.Add(Items.DeleteLocalItemsButton(dgListings));
                     }
 
+                    if (Status == ItemStatusCodeType.Active)
+                    {
+                        contextMenu.Items.Add(Items.EndItemsMenu(dgListings));
+                    }
+
                     if (Status is ItemStatusCodeType.Active or ItemStatusCodeType.Draft)
                     {
                         contextMenu.Items.Add(Items.AddToFolderMenu(selected.Any() ? selected : new List<ItemRowType> { row }, Status));
