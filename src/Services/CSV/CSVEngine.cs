@@ -861,5 +861,104 @@ namespace rensatro.Services.CSV
         }
 
         #endregion
+
+        #region Complete sale import
+
+        /// <summary>
+        /// Reads the orders of a complete-sale file by the profile's column headers; a row without
+        /// an order ID is skipped, a value that cannot be read is a warning on its order.
+        /// </summary>
+        public static List<CSVOrderType> ReadOrders(string filePath, RensatroCSVProfileType profile)
+        {
+            using var reader = new StreamReader(filePath, profile.GetEncoding());
+            using var csv = new CsvReader(reader, new CsvConfiguration(profile.GetCultureInfo())
+            {
+                Delimiter = profile.Delimiter,
+                BadDataFound = null,
+                MissingFieldFound = null,
+                HeaderValidated = null,
+                IgnoreBlankLines = true
+            });
+
+            csv.Read();
+            csv.ReadHeader();
+
+            var orders = new List<CSVOrderType>();
+            while (csv.Read())
+            {
+                var order = new CSVOrderType();
+                var warnings = new List<string>();
+
+                foreach (CSVMappingType mapping in profile.Mapping)
+                {
+                    string value = csv.GetField(mapping.CSVHeaderField);
+                    if (string.IsNullOrEmpty(value))
+                    {
+                        continue;
+                    }
+
+                    switch (mapping.InternValueID)
+                    {
+                        case "CSVOrderType.OrderID": order.OrderID = value; break;
+                        case "CSVOrderType.Paid": order.Paid = GetBooleanField(value, mapping.DisplayName, warnings); break;
+                        case "CSVOrderType.Shipped": order.Shipped = GetBooleanField(value, mapping.DisplayName, warnings); break;
+                        case "CSVOrderType.ShippedTime": order.ShippedTime = GetDateTimeField(value, mapping.DisplayName, warnings, profile); break;
+                        case "CSVOrderType.ShipmentTrackingNumber": order.ShipmentTrackingNumber = value; break;
+                        case "CSVOrderType.ShippingCarrier": order.ShippingCarrier = value; break;
+                    }
+                }
+
+                if (!string.IsNullOrEmpty(order.OrderID))
+                {
+                    order.SetProcessStatus(warnings.Any() ? string.Join("\n", warnings) : null, warnings.Any() ? ProcessStatusCodeType.Warning : ProcessStatusCodeType.None);
+                    orders.Add(order);
+                }
+            }
+
+            return orders;
+        }
+
+        /// <summary>
+        /// Marks each order paid and/or shipped with its tracking number on eBay (CompleteSale); an
+        /// order eBay refuses gets its message and the Error status.
+        /// </summary>
+        public static async Task HandleCompleteSaleImport(List<CSVOrderType> orders)
+        {
+            foreach (CSVOrderType order in orders)
+            {
+                try
+                {
+                    var request = new Http.Ebay.Request.CompleteSaleRequest(new Http.Ebay.Request.RequestContext(SettingsHelper.Settings.AccountSettings.SiteID, UserData.AccountInformation.AccountID))
+                    {
+                        Paid = order.Paid,
+                        ShippedTime = order.ShippedTime ?? DateTime.UtcNow,
+                        ShipmentTrackingDetails = string.IsNullOrEmpty(order.ShipmentTrackingNumber) ? null : new ShipmentTrackingDetailsType
+                        {
+                            ShipmentTrackingNumber = order.ShipmentTrackingNumber,
+                            ShippingCarrierUsed = order.ShippingCarrier
+                        },
+                        Shipped = order.Shipped
+                    };
+
+                    await request.Execute(order.OrderID);
+
+                    if (order.ProcessStatus != ProcessStatusCodeType.Warning)
+                    {
+                        order.SetProcessStatus(null, ProcessStatusCodeType.Success);
+                    }
+                }
+                catch (Models.Exceptions.RensatroException ex)
+                {
+                    order.SetProcessStatus(ex.Error?.ErrorMessage, ProcessStatusCodeType.Error);
+                }
+                catch (Exception ex)
+                {
+                    App.CaptureException(ex);
+                    order.SetProcessStatus(ex.Message, ProcessStatusCodeType.Error);
+                }
+            }
+        }
+
+        #endregion
     }
 }

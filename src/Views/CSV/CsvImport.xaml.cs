@@ -17,7 +17,8 @@ namespace rensatro.Views.CSV
 {
     /// <summary>
     /// Imports listings into the local item store: from a CSV file read with a listing profile, or
-    /// from the supplier's three files joined on the article number. Each import is added to the
+    /// from the supplier's three files joined on the article number. A complete-sale file marks
+    /// its orders paid or shipped on eBay. Each import is added to the
     /// CSV log, with one entry per row that got a warning or could not be stored.
     /// </summary>
     public partial class CsvImport : MetroWindow
@@ -31,9 +32,11 @@ namespace rensatro.Views.CSV
             // The parts-compatibility and inventory formats are written one row per compatibility
             // or variation, with the stock left rather than the quantity, and cannot be read back
             // as listings.
+            // Orders come in only as complete sales: eBay is told which are paid or shipped.
             var profiles = CSVService.CSVProfiles.Where(x => x.ProfileSpecific == CSVSpecificTypeCodeType.Item &&
                                                              x.ProfileType != CSVProfileTypeCodeType.VehicleCompatibility &&
-                                                             x.ProfileType != CSVProfileTypeCodeType.Inventory).ToList();
+                                                             x.ProfileType != CSVProfileTypeCodeType.Inventory ||
+                                                             x.ProfileType == CSVProfileTypeCodeType.CompleteSale).ToList();
             CbProfiles.ItemsSource = profiles;
             CbProfiles.SelectedItem = profiles.FirstOrDefault();
         }
@@ -49,17 +52,21 @@ namespace rensatro.Views.CSV
         private void ImportItems(List<CSVItemType> items, CSVLogType log)
         {
             CSVEngine.HandleItemsImport(items);
+            LogResult(items.Select(x => (x.SKU ?? x.ItemID ?? x.Title, x.Message, x.ProcessStatus)).ToList(), log);
+        }
 
-            foreach (var item in items.Where(x => !string.IsNullOrEmpty(x.Message)))
+        private void LogResult(List<(string Name, string Message, ProcessStatusCodeType Status)> rows, CSVLogType log)
+        {
+            foreach (var row in rows.Where(x => !string.IsNullOrEmpty(x.Message)))
             {
-                log.AddLogEntry($"{item.SKU ?? item.ItemID ?? item.Title}: {item.Message}");
+                log.AddLogEntry($"{row.Name}: {row.Message}");
             }
 
-            var failed = items.Count(x => x.ProcessStatus == ProcessStatusCodeType.Error);
+            var failed = rows.Count(x => x.Status == ProcessStatusCodeType.Error);
             var status = failed > 0 ? MessageStatusCodeType.Error :
-                items.Any(x => x.ProcessStatus == ProcessStatusCodeType.Warning) ? MessageStatusCodeType.Warning : MessageStatusCodeType.Success;
+                rows.Any(x => x.Status == ProcessStatusCodeType.Warning) ? MessageStatusCodeType.Warning : MessageStatusCodeType.Success;
 
-            log.AddLogEntry(ManageData.FindResource("csvrecordsimported").Replace("%COUNT%", (items.Count - failed).ToString()).Replace("%TOTAL%", items.Count.ToString()), status);
+            log.AddLogEntry(ManageData.FindResource("csvrecordsimported").Replace("%COUNT%", (rows.Count - failed).ToString()).Replace("%TOTAL%", rows.Count.ToString()), status);
             CSVService.AddLog(log);
 
             NotificationService.ShowWindowToast(WindowToastCodeType.MainToast, log.Logs.Last(),
@@ -116,6 +123,14 @@ namespace rensatro.Views.CSV
 
             try
             {
+                if (profile.ProfileType == CSVProfileTypeCodeType.CompleteSale)
+                {
+                    var orders = await Task.Run(() => CSVEngine.ReadOrders(path, profile));
+                    await CSVEngine.HandleCompleteSaleImport(orders);
+                    LogResult(orders.Select(x => (x.OrderID, x.Message, x.ProcessStatus)).ToList(), log);
+                    return;
+                }
+
                 var items = await Task.Run(() => CSVEngine.ReadItems(path, profile));
                 ImportItems(items, log);
             }
