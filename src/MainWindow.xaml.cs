@@ -42,6 +42,8 @@ namespace rensatro
 
         private Campaigns CampaignsView { get; set; }
 
+        private Promotions PromotionsView { get; set; }
+
         private StoreView StoreView { get; set; }
 
         private AppsView AppsView { get; set; }
@@ -66,6 +68,7 @@ namespace rensatro
             FeedbackView = new Feedback();
             BestOffersView = new BestOffers();
             CampaignsView = new Campaigns();
+            PromotionsView = new Promotions();
             StoreView = new StoreView();
             AppsView = new AppsView();
             HelpView = new HelpPages();
@@ -192,6 +195,9 @@ namespace rensatro
                 case "Administration.Campaigns":
                     CampaignsView.LoadCampaigns();
                     return CampaignsView;
+                case "Administration.Promotions":
+                    PromotionsView.LoadPromotions();
+                    return PromotionsView;
                 case "Administration.Apps":
                     return AppsView;
                 case "Help":
@@ -293,6 +299,7 @@ namespace rensatro
             FeedbackView = new Feedback();
             BestOffersView = new BestOffers();
             CampaignsView = new Campaigns();
+            PromotionsView = new Promotions();
             StoreView = new StoreView();
             AppsView = new AppsView();
             MainWindow_Loaded(this, null);
