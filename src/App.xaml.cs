@@ -2,6 +2,7 @@ using rensatro.Models;
 using rensatro.Services;
 using rensatro.Services.Data;
 using rensatro.Services.DB;
+using rensatro.Services.Http.Ebay.Request;
 using rensatro.ViewModels;
 using rensatro.Views.Login;
 using rensatro.Views.Others;
@@ -99,8 +100,9 @@ public partial class App : Application
         /// <summary>
         /// Opens the sign-in when no user is signed in or the back-end session has expired; then a
         /// signed-in user's subscription (with the client version), client information, connected
-        /// accounts, eBay token state and templates are fetched again. After a first sign-in the
-        /// user's main account and its items are loaded and the main window shows them.
+        /// accounts, eBay token state, templates and the account's eBay data are fetched again.
+        /// After a first sign-in the user's main account and its items are loaded and the main
+        /// window shows them.
         /// </summary>
         public static async Task SignIn()
         {
@@ -125,6 +127,13 @@ public partial class App : Application
             }
             await ManageData.Client.UpdateEbayTokenDetails();
             await TemplateService.SynchronizeTemplates();
+
+            // The account's eBay data (user, store, seller dashboard), and whether it lists with
+            // business policies.
+            await UserData.AccountInformation.AccountData.UpdateAccountData();
+            SettingsHelper.Settings.AccountSettings.BusinessPolicies = (await new GetOptedInProgramsRequest(
+                new RequestContext(SettingsHelper.Settings.AccountSettings.SiteID, UserData.AccountInformation.AccountID)).Execute()).UseBusinessPolicies;
+            SettingsHelper.Settings.Save();
         }
 
         /// <summary>
