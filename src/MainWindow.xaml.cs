@@ -4,6 +4,7 @@ using rensatro.Models;
 using rensatro.Services;
 using rensatro.Services.Data;
 using rensatro.Views.CSV;
+using rensatro.Views.Item;
 using rensatro.Views.Item.ManageItems;
 using rensatro.Views.MainWindow.ChildWindows;
 using rensatro.Views.MainWindow.Controls;
@@ -332,6 +333,11 @@ namespace rensatro
         public void NewItem_Click(object sender, RoutedEventArgs e)
         {
             ShowDialogOf(() => new ManageItem());
+        }
+
+        private void CatalogSearch_Click(object sender, RoutedEventArgs e)
+        {
+            ShowDialogOf(() => new CatalogSearch());
         }
 
         private void Tasks_Click(object sender, RoutedEventArgs e)

@@ -2,6 +2,7 @@ using Newtonsoft.Json.Linq;
 using rensatro.Models;
 using rensatro.Models.Ebay;
 using rensatro.Models.Ebay.Trading;
+using rensatro.Models.Exceptions;
 using rensatro.Services.Http.Ebay.Request;
 using Xunit;
 using static rensatro.Tests.Services.Http.LoopbackBackend;
@@ -139,6 +140,21 @@ namespace rensatro.Tests.Services.Http
             backend.Last.AssertEbayCall("account", "GetOptedInPrograms");
             Assert.True(optedIn.UseBusinessPolicies);
             Assert.False(empty.UseBusinessPolicies);
+        }
+
+        [Fact]
+        public async Task CatalogSearchSendsTheFilterOfItsTypeAndRefusesAnUnknownType()
+        {
+            using var backend = new LoopbackBackend().Reply("[{\"epid\":\"2310\",\"title\":\"Acme phone\"}]");
+
+            var found = await new SearchRequest(Context()).Execute("4006381333931", CatalogSearchCodeType.GTIN);
+
+            backend.Last.AssertEbayCall("catalog", "Search");
+            Assert.Equal("4006381333931", (string)backend.Last.Content["gtin"]);
+            Assert.Equal("10", (string)backend.Last.Content["limit"]);
+            Assert.False(found.Products.Single().DetailsLoaded);
+            await Assert.ThrowsAsync<RensatroException>(() => new SearchRequest(Context()).Execute("x", (CatalogSearchCodeType)9));
+            Assert.Single(backend.Requests);
         }
 
         [Fact]
