@@ -1,5 +1,6 @@
 using MahApps.Metro.Controls;
 using Microsoft.Win32;
+using Newtonsoft.Json;
 using Notification.Wpf;
 using rensatro.Models;
 using rensatro.Models.CSV;
@@ -11,6 +12,7 @@ using rensatro.Services.Utils;
 using rensatro.Views.CSV.ChildWindows;
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
@@ -137,6 +139,72 @@ namespace rensatro.Views.CSV
             catch (Exception ex)
             {
                 App.CaptureException(ex);
+            }
+        }
+
+        /// <summary>
+        /// The predefined profiles stay.
+        /// </summary>
+        private void DeleteProfile_Click(object sender, RoutedEventArgs e)
+        {
+            if (CbProfiles.SelectedItem is not RensatroCSVProfileType profile || profile.IsPredefined)
+            {
+                return;
+            }
+
+            new CSVStore().DeleteProfile(profile.ProfileID);
+            CSVService.CSVProfiles.Remove(profile);
+            LoadProfiles();
+        }
+
+        /// <summary>
+        /// Writes the selected profile as a JSON file that another installation can import.
+        /// </summary>
+        private void ExportProfile_Click(object sender, RoutedEventArgs e)
+        {
+            if (CbProfiles.SelectedItem is not RensatroCSVProfileType profile)
+            {
+                return;
+            }
+
+            var dialog = new SaveFileDialog { Filter = "JSON (*.json)|*.json", FileName = profile.ProfileName + ".json" };
+            if (dialog.ShowDialog(this) == true)
+            {
+                RunShowingError(() => File.WriteAllText(dialog.FileName, JsonConvert.SerializeObject(profile.GetTransportType(), Formatting.Indented)));
+            }
+        }
+
+        /// <summary>
+        /// Adds a profile from a JSON file of the profile export, as a new custom profile.
+        /// </summary>
+        private void ImportProfile_Click(object sender, RoutedEventArgs e)
+        {
+            var dialog = new OpenFileDialog { Filter = "JSON (*.json)|*.json" };
+            if (dialog.ShowDialog(this) != true)
+            {
+                return;
+            }
+
+            RunShowingError(() =>
+            {
+                var profile = new RensatroCSVProfileType(CSVProfileTypeCodeType.Custom);
+                profile.SetTransportType(JsonConvert.DeserializeObject<CSVProfileTransportType>(File.ReadAllText(dialog.FileName)));
+                new CSVStore().UpsertProfile(profile);
+                CSVService.CSVProfiles.Add(profile);
+                LoadProfiles(profile);
+            });
+        }
+
+        private void RunShowingError(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception ex)
+            {
+                App.CaptureException(ex);
+                ManageData.ShowErrorMessage(this, ex.Message);
             }
         }
 
