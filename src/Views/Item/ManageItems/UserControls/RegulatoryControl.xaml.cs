@@ -1,5 +1,4 @@
 using MahApps.Metro.Controls;
-using Microsoft.Win32;
 using rensatro.Models.Ebay;
 using rensatro.Models.Ebay.Media;
 using rensatro.Models.Ebay.Trading;
@@ -250,15 +249,11 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         {
             try
             {
-                var dialog = new OpenFileDialog
-                {
-                    Filter = "Image/PDF (*.jpg;*.jpeg;*.png;*.gif;*.bmp;*.pdf)|*.jpg;*.jpeg;*.png;*.gif;*.bmp;*.pdf"
-                };
-
-                if (dialog.ShowDialog() != true)
+                string path = ManageData.SelectFile();
+                if (path == null)
                     return;
 
-                var image = new Models.Images.ImageType(dialog.FileName, 0);
+                var image = new Models.Images.ImageType(path, 0);
 
                 if ((sender as FrameworkElement)?.Tag?.ToString() == "Label")
                     EnergyEfficiencyLabel = image;
@@ -292,19 +287,15 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         {
             try
             {
-                var dialog = new OpenFileDialog
-                {
-                    Filter = "PDF/Image (*.pdf;*.jpg;*.jpeg;*.png)|*.pdf;*.jpg;*.jpeg;*.png"
-                };
-
-                if (dialog.ShowDialog() != true)
+                string path = ManageData.SelectFile();
+                if (path == null)
                     return;
 
                 ProductDocuments.Add(new Document
                 {
                     DocumentType = SelectedDocumentType,
-                    Path = dialog.FileName,
-                    DocumentMetadata = new DocumentMetadataType { FileName = System.IO.Path.GetFileName(dialog.FileName) }
+                    Path = path,
+                    DocumentMetadata = new DocumentMetadataType { FileName = System.IO.Path.GetFileName(path) }
                 });
             }
             catch (Exception ex)
