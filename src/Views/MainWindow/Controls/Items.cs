@@ -394,15 +394,15 @@ namespace rensatro.Views.MainWindow.Controls
         }
 
         /// <summary>
-        /// Ends the listings (EndItemsRequest); a listing whose result carries errors stays, the
-        /// others are stored as unsold. The result containers name their listing by CorrelationID.
+        /// Ends the listings (EndItemsRequest); a listing whose result carries an error (not only
+        /// warnings) stays, the others are stored as unsold. The result containers name their listing by CorrelationID.
         /// </summary>
         private static async Task EndItems(List<ItemRowType> rows, string reason)
         {
             EndItemsResponse response = await new EndItemsRequest(new RequestContext(SettingsHelper.Settings.AccountSettings.SiteID, UserData.AccountInformation.AccountID))
                 .Execute(rows.Select(x => x.EbayItemID ?? x.ItemID).ToList(), reason);
 
-            List<EndItemResponseContainerType> failed = response.EndItemResponseContainer?.Where(x => x.Errors?.Any() == true).ToList() ?? new();
+            List<EndItemResponseContainerType> failed = response.EndItemResponseContainer?.Where(x => ManageData.GetFirstEbayErrorMessage(x.Errors, true) != null).ToList() ?? new();
             List<ItemRowType> ended = rows.Where(r => !failed.Any(f => f.CorrelationID == (r.EbayItemID ?? r.ItemID))).ToList();
 
             foreach (ItemRowType row in ended)
@@ -417,7 +417,7 @@ namespace rensatro.Views.MainWindow.Controls
 
             if (failed.Any())
             {
-                ManageData.ShowErrorMessage(App.MainWindow, string.Join("\n", failed.Select(f => $"{f.CorrelationID}: {string.Join(" ", f.Errors.Select(x => x.LongMessage ?? x.ShortMessage))}")));
+                ManageData.ShowErrorMessage(App.MainWindow, string.Join("\n", failed.Select(f => $"{f.CorrelationID}: {ManageData.GetFirstEbayErrorMessage(f.Errors)}")));
             }
 
             NotificationService.ShowWindowToast(WindowToastCodeType.MainToast, $"{ManageData.FindResource("itemsended")}: {ended.Count} / {rows.Count}",

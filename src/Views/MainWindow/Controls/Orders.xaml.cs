@@ -230,6 +230,8 @@ namespace rensatro.Views.MainWindow.Controls
             try
             {
                 LoadingInformation.Instance.Orders = true;
+                // The back-end first fetches the orders from eBay again.
+                await OrderService.OrderAPI.UpdateOrders();
                 await OrderService.SynchronizeOrders();
                 NotificationService.ShowWindowToast(WindowToastCodeType.MainToast, ManageData.FindResource("successfullysynchronised"), NotificationType.Success);
             }
