@@ -65,17 +65,8 @@ namespace rensatro.Views.MainWindow.Controls
 
         private static async Task<bool> Confirm(string textKey, string affirmativeKey)
         {
-            MessageDialogResult result = await DialogManager.ShowMessageAsync(App.MainWindow, ManageData.FindResource("areyousure"),
-                ManageData.FindResource(textKey), MessageDialogStyle.AffirmativeAndNegative, new MetroDialogSettings
-                {
-                    AffirmativeButtonText = ManageData.FindResource(affirmativeKey),
-                    NegativeButtonText = ManageData.FindResource("cancel"),
-                    ColorScheme = MetroDialogColorScheme.Accented,
-                    AnimateHide = false,
-                    AnimateShow = false
-                });
-
-            return result == MessageDialogResult.Affirmative;
+            return await ManageData.ShowMessageDialogAsync(App.MainWindow, ManageData.FindResource("areyousure"), ManageData.FindResource(textKey),
+                ManageData.FindResource(affirmativeKey), ManageData.FindResource("cancel")) == MessageDialogResult.Affirmative;
         }
 
         /// <summary>

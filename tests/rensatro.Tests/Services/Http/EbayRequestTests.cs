@@ -143,6 +143,21 @@ namespace rensatro.Tests.Services.Http
         }
 
         [Fact]
+        public async Task PolicyChangesWithoutBusinessPoliciesGoToTheBackEnd()
+        {
+            using var backend = new LoopbackBackend().Reply("{\"returnPolicyId\":\"42\",\"name\":\"30 days\"}").Reply("");
+
+            var updated = await new UpdateReturnPolicyRequest(Context()).Execute(new rensatro.Models.Ebay.Account.ReturnPolicyType { ReturnPolicyID = "42", Name = "30 days" });
+            var updateCall = backend.Last;
+            await new RemoveProfileRequest(Context()).Execute(42);
+
+            Assert.Equal("PUT /v2/ebay/policies/42?type=RETURN&site=77", updateCall.Method + " " + updateCall.Path);
+            Assert.Contains("EBAY_DE", updateCall.Text);
+            Assert.Equal("30 days", updated.ReturnPolicy.Name);
+            Assert.Equal("DELETE /v2/ebay/profiles/42", backend.Last.Method + " " + backend.Last.Path);
+        }
+
+        [Fact]
         public async Task CatalogSearchSendsTheFilterOfItsTypeAndRefusesAnUnknownType()
         {
             using var backend = new LoopbackBackend().Reply("[{\"epid\":\"2310\",\"title\":\"Acme phone\"}]");

@@ -49,7 +49,12 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         /// <summary>
         /// eBay's return periods (Key is the Trading code).
         /// </summary>
-        public List<KeyStringValueType> ReturnsWithinValues { get; } = new List<KeyStringValueType>
+        public List<KeyStringValueType> ReturnsWithinValues => ReturnsWithinOptions;
+
+        /// <summary>
+        /// Also offered by the business-policies window.
+        /// </summary>
+        public static List<KeyStringValueType> ReturnsWithinOptions { get; } = new List<KeyStringValueType>
         {
             new KeyStringValueType("Days_14", "14"),
             new KeyStringValueType("Days_30", "30"),

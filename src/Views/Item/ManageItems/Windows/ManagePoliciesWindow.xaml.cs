@@ -1,23 +1,30 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using MahApps.Metro.Controls;
+using MahApps.Metro.Controls.Dialogs;
 using Notification.Wpf;
+using rensatro.Models;
 using rensatro.Models.Ebay.Account;
 using rensatro.Models.Events;
+using rensatro.Models.Exceptions;
 using rensatro.Services;
 using rensatro.Services.Data;
+using rensatro.Services.Http.Ebay.Request;
 using rensatro.Views.Item.ManageItems.ChildWindows;
+using rensatro.Views.Item.ManageItems.UserControls;
 
 namespace rensatro.Views.Item.ManageItems;
 
 /// <summary>
 /// The business policies of the account (payment, shipping, return) with all settings of the
-/// selected one. The policies are kept on eBay; "reload" fetches them again, and the item editor
-/// syncs its shipping and return tabs after this window closes.
+/// selected one. The policies are kept on eBay; "reload" fetches them again, saving or deleting the
+/// selected one changes it there, and the item editor syncs its shipping and return tabs after this
+/// window closes.
 /// </summary>
 public partial class ManagePoliciesWindow : MetroWindow
 {
@@ -26,6 +33,14 @@ public partial class ManagePoliciesWindow : MetroWindow
 	public List<FulfillmentPolicyType> FulfillmentPolicies { get; set; }
 
 	public List<ReturnPolicyType> ReturnPolicies { get; set; }
+
+	/// <summary>
+	/// The return periods offered for a return policy (Key is eBay's option, e.g. "Days_30"): the
+	/// site details hold no return options, so these are the ones of the item editor's return tab.
+	/// </summary>
+	public List<KeyStringValueType> ReturnsWithinValues => ReturnsControl.ReturnsWithinOptions;
+
+	public ReturnShippingCostPayerCode[] ReturnShippingCostPayers { get; } = Enum.GetValues<ReturnShippingCostPayerCode>();
 
 	public ManagePoliciesWindow()
 	{
@@ -60,14 +75,11 @@ public partial class ManagePoliciesWindow : MetroWindow
 		DataContext = this;
 	}
 
-	private void Policies_SelectionChanged(object sender, SelectionChangedEventArgs e)
+	/// <summary>
+	/// The policy selected on the open tab; null when none is.
+	/// </summary>
+	private AbstractPolicyType SelectedPolicy()
 	{
-		// Raised once while the XAML loads, before the details box exists.
-		if (TbDetails == null)
-		{
-			return;
-		}
-
 		ListBox listBox = TcPolicies.SelectedIndex switch
 		{
 			0 => LbxPaymentPolicies,
@@ -76,7 +88,127 @@ public partial class ManagePoliciesWindow : MetroWindow
 			_ => null
 		};
 
-		TbDetails.Text = ManagePolicyDetailsChildWindow.GetDetails(listBox?.SelectedItem);
+		return listBox?.SelectedItem as AbstractPolicyType;
+	}
+
+	private void Policies_SelectionChanged(object sender, SelectionChangedEventArgs e)
+	{
+		// Raised once while the XAML loads, before the details and edit boxes exist.
+		if (GrdEdit == null)
+		{
+			return;
+		}
+
+		AbstractPolicyType policy = SelectedPolicy();
+		TbDetails.Text = ManagePolicyDetailsChildWindow.GetDetails(policy);
+
+		GrdEdit.IsEnabled = policy != null;
+		TbName.Text = policy?.Name;
+		TbDescription.Text = policy?.Description;
+
+		ReturnPolicyType returnPolicy = policy as ReturnPolicyType;
+		PnlReturnFields.Visibility = returnPolicy != null ? Visibility.Visible : Visibility.Collapsed;
+		ChkReturnsAccepted.IsChecked = returnPolicy?.ReturnsAccepted == true;
+		// A period that is not among the options leaves the box empty, and saving then keeps it.
+		CmbReturnsWithin.SelectedItem = ReturnsWithinValues.FirstOrDefault(x => x.Key == returnPolicy?.ReturnPeriod?.GetReturnWithinValue());
+		CmbReturnShippingCostPayer.SelectedItem = returnPolicy?.ReturnShippingCostPayer;
+	}
+
+	/// <summary>
+	/// Writes the edit boxes into the selected policy and sends it to eBay.
+	/// </summary>
+	private async void Save_Click(object sender, RoutedEventArgs e)
+	{
+		AbstractPolicyType policy = SelectedPolicy();
+		if (policy == null)
+		{
+			return;
+		}
+
+		policy.Name = TbName.Text;
+		policy.Description = string.IsNullOrWhiteSpace(TbDescription.Text) ? null : TbDescription.Text;
+
+		await ChangeAndReload(async context =>
+		{
+			switch (policy)
+			{
+				case PaymentPolicyType payment:
+					await new UpdatePaymentPolicyRequest(context).Execute(payment);
+					break;
+				case FulfillmentPolicyType fulfillment:
+					await new UpdateFulfillmentPolicyRequest(context).Execute(fulfillment);
+					break;
+				case ReturnPolicyType returnPolicy:
+					returnPolicy.ReturnsAccepted = ChkReturnsAccepted.IsChecked == true;
+					if (CmbReturnsWithin.SelectedItem is KeyStringValueType period)
+					{
+						returnPolicy.ReturnPeriod ??= new TimeDuration();
+						returnPolicy.ReturnPeriod.SetReturnWithinValue(period.Key);
+					}
+					returnPolicy.ReturnShippingCostPayer = CmbReturnShippingCostPayer.SelectedItem as ReturnShippingCostPayerCode?;
+					await new UpdateReturnPolicyRequest(context).Execute(returnPolicy);
+					break;
+			}
+		});
+	}
+
+	/// <summary>
+	/// Deletes the selected policy on eBay after the user confirms.
+	/// </summary>
+	private async void Delete_Click(object sender, RoutedEventArgs e)
+	{
+		AbstractPolicyType policy = SelectedPolicy();
+		if (policy == null)
+		{
+			return;
+		}
+
+		if (await ManageData.ShowMessageDialogAsync(this, ManageData.FindResource("areyousure"), ManageData.FindResource("deletepolicytext"),
+			    ManageData.FindResource("delete"), ManageData.FindResource("cancel")) != MessageDialogResult.Affirmative)
+		{
+			return;
+		}
+
+		long profileId = policy switch
+		{
+			PaymentPolicyType payment => payment.LongID(),
+			FulfillmentPolicyType fulfillment => fulfillment.LongID(),
+			ReturnPolicyType returnPolicy => returnPolicy.LongID(),
+			_ => 0
+		};
+
+		await ChangeAndReload(context => new RemoveProfileRequest(context).Execute(profileId));
+	}
+
+	/// <summary>
+	/// Sends a change to eBay and then reloads the policies. A back-end error shows its own text,
+	/// any other failure is reported and shown as a general error; the lists are not reloaded
+	/// then, so a failed save keeps the edits in the selected policy until the next reload.
+	/// </summary>
+	private async Task ChangeAndReload(Func<RequestContext, Task> change)
+	{
+		try
+		{
+			GrdEdit.IsEnabled = false;
+			BtnReload.IsEnabled = false;
+			await change(new RequestContext(SettingsHelper.Settings.AccountSettings.SiteID, UserData.AccountInformation.AccountID));
+			await PolicyService.LoadPolicies();
+			InitPolicies();
+		}
+		catch (RensatroException ex)
+		{
+			NotificationService.ShowWindowToast(WindowToastCodeType.ManagePolicyToast, ex.Error.ErrorMessage, NotificationType.Error);
+		}
+		catch (Exception ex)
+		{
+			App.CaptureException(ex);
+			NotificationService.ShowWindowToast(WindowToastCodeType.ManagePolicyToast, ManageData.FindResource("somethingwentwrong"), NotificationType.Error);
+		}
+		finally
+		{
+			GrdEdit.IsEnabled = SelectedPolicy() != null;
+			BtnReload.IsEnabled = true;
+		}
 	}
 
 	private async void Reload_Click(object sender, RoutedEventArgs e)
