@@ -65,13 +65,7 @@ namespace rensatro
             Items = new Items();
             Orders = new Orders();
             Messages = new Messages();
-            DashboardView = new Dashboard();
-            FeedbackView = new Feedback();
-            BestOffersView = new BestOffers();
-            CampaignsView = new Campaigns();
-            PromotionsView = new Promotions();
-            StoreView = new StoreView();
-            AppsView = new AppsView();
+            CreateAccountPanels();
             HelpView = new HelpPages();
 
             Navigation.NavigationTree.SelectedItemChanged += NavigationTree_SelectedItemChanged;
@@ -296,6 +290,16 @@ namespace rensatro
             ItemService.LoadItems();
 
             DashboardView.Transistiondispatcher?.Stop();
+            CreateAccountPanels();
+            MainWindow_Loaded(this, null);
+            MainContent.Content = DashboardView;
+        }
+
+        /// <summary>
+        /// The panels bound to the user and account, built at the start and for each account shown.
+        /// </summary>
+        private void CreateAccountPanels()
+        {
             DashboardView = new Dashboard();
             FeedbackView = new Feedback();
             BestOffersView = new BestOffers();
@@ -303,8 +307,6 @@ namespace rensatro
             PromotionsView = new Promotions();
             StoreView = new StoreView();
             AppsView = new AppsView();
-            MainWindow_Loaded(this, null);
-            MainContent.Content = DashboardView;
         }
         #endregion
 
