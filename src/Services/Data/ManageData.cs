@@ -394,11 +394,11 @@ namespace rensatro.Services.Data;
                     SettingsHelper.Settings.MngItemSettings.LastImageDirectoryPath = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
                 }
 
-                // FilterIndex 2 points past the single filter entry. One file is picked, as only
-                // one file name is returned.
+                // FilterIndex 2 points past the single filter entry. Multiselect is on, but only
+                // the first file name is returned.
                 var fileDialog = new System.Windows.Forms.OpenFileDialog
                 {
-                    Multiselect = false,
+                    Multiselect = true,
                     InitialDirectory = SettingsHelper.Settings.MngItemSettings.LastImageDirectoryPath,
                     FilterIndex = 2,
                     RestoreDirectory = true,
@@ -529,7 +529,7 @@ namespace rensatro.Services.Data;
             {
                 if (window == App.MainWindow)
                 {
-                    App.MainWindow?.HideHTMLPreview(false);
+                    App.MainWindow.HideHTMLPreview(false);
                 }
                 else
                 {
