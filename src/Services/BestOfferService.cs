@@ -99,16 +99,10 @@ namespace rensatro.Services
         public static async Task LoadEligibleItems()
         {
             // One request per distinct site of the active listings; with no active listings the
-            // eligible list is emptied.
+            // current eligible list is left untouched.
             var sites = ItemService.ActiveItems.GroupBy(x => x.SiteID).Select(x => x.Key);
             if(!sites.Any())
-            {
-                lock (EligibleItemsLock)
-                {
-                    EligibleItems.Clear();
-                }
                 return;
-            }
 
             var itemIds = new List<string>();
             

@@ -34,15 +34,10 @@ namespace rensatro.Services
                 var request = new GetCampaignsRequest(new RequestContext(SettingsHelper.Settings.AccountSettings.SiteID, UserData.AccountInformation.AccountID));
                 var response = await request.Execute();
 
-                // An empty response clears the list, as the offer lists do, and returns null.
+                // An empty response returns null and leaves the previous campaigns in the list,
+                // unlike the offer lists, which are cleared.
                 if(response.Campaigns?.Any() != true)
-                {
-                    lock (CampaignLock)
-                    {
-                        Campaigns.Clear();
-                    }
                     return null;
-                }
 
                 lock (CampaignLock)
                 {
@@ -58,6 +53,17 @@ namespace rensatro.Services
             catch (Exception)
             {
                 throw;
+            }
+        }
+
+        /// <summary>
+        /// Takes a deleted campaign out of the list, which a reload that finds no campaigns leaves as it was.
+        /// </summary>
+        public static void RemoveCampaign(string campaignId)
+        {
+            lock (CampaignLock)
+            {
+                Campaigns.Remove(Campaigns.FirstOrDefault(x => x.CampaignId == campaignId));
             }
         }
 

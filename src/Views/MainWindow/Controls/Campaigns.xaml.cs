@@ -51,7 +51,11 @@ namespace rensatro.Views.MainWindow.Controls
 
         private async void Delete_Click(object sender, RoutedEventArgs e)
         {
-            await Change(id => new DeleteCampaignRequest(Context).Execute(id));
+            await Change(async id =>
+            {
+                await new DeleteCampaignRequest(Context).Execute(id);
+                CampaignService.RemoveCampaign(id);
+            });
         }
 
         /// <summary>
