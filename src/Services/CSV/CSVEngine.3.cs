@@ -34,8 +34,8 @@ public static partial class CSVEngine {
         List<string> warnings = new();
 
         // Mappings are applied in profile order. If two mappings target the same field, the later
-        // one overwrites the earlier one. The exceptions are picture and payment-method columns,
-        // which add instead of overwriting.
+        // one overwrites the earlier one. The one exception is picture columns, which append
+        // instead of overwriting.
         foreach (CSVMappingType mapping in profile.Mapping) {
             // The raw text is read once here and used by most cases. List-valued cases read the
             // same column again through the typed GetField, so the reader's list conversion
@@ -229,9 +229,10 @@ public static partial class CSVEngine {
                     break;
 
                 case "RensatroItemType.EbayItemType.PictureDetails.PictureURL":
-                    // Adds to the URLs of indexed picture mappings, whichever comes first in
-                    // profile order; a URL named twice is kept once (after the loop).
-                    (item.PictureURL ??= new List<string>()).AddRange(csv.GetField<List<string>>(mapping.CSVHeaderField));
+                    // Replaces the picture list as a whole. If an indexed picture mapping comes
+                    // earlier in profile order, the URLs it added are discarded. If it comes
+                    // later, its URLs are appended after this list.
+                    item.PictureURL = csv.GetField<List<string>>(mapping.CSVHeaderField);
                     break;
 
                 // Größe des Arrays für die Bilder überschreiben wir hier dynamisch, daher ist eine Prüfung auf die einzelnen Indizes am Array nicht notwendig
@@ -273,14 +274,16 @@ public static partial class CSVEngine {
                     break;
 
                 case "RensatroItemType.EbayItemType.PaymentMethods":
-                    // Adds to the methods of the single flags, whichever comes first in profile
-                    // order; a method named twice is kept once (after the loop).
-                    item.PaymentMethods.AddRange(csv.GetField<List<BuyerPaymentMethodCodeType>>(mapping.CSVHeaderField));
+                    // Replaces the list created in the initializer. Flags such as PayPal that were
+                    // applied before this mapping are lost. Flags applied after it are added on
+                    // top, which can produce duplicates.
+                    item.PaymentMethods = csv.GetField<List<BuyerPaymentMethodCodeType>>(mapping.CSVHeaderField);
                     break;
 
                 case "RensatroItemType.EbayItemType.PaymentMethods.PayPal":
                     // Only an explicit true adds the method. False adds nothing, and so does a
                     // value that cannot be read, which is already warned about inside the helper.
+                    // Mapping the same flag twice adds the method twice.
                     if (GetBooleanField(dataField, mapping.DisplayName, warnings) == true) {
                         item.PaymentMethods.Add(BuyerPaymentMethodCodeType.PayPal);
                     }
@@ -639,11 +642,6 @@ public static partial class CSVEngine {
                     break;
             }
         }
-
-        // A picture or payment method named by both a list column and a single column is kept
-        // once, where it was first seen.
-        item.PictureURL = item.PictureURL?.Distinct().ToList();
-        item.PaymentMethods = item.PaymentMethods.Distinct().ToList();
 
         // Item specifics are not driven by the mapping. Every header that starts with the prefix
         // becomes a specific. With no prefix configured, ItemSpecifics stays null instead of
