@@ -589,7 +589,7 @@ namespace rensatro.Services.Converter
 
                             // The case label has to match the incoming code character for
                             // character.
-                            case "PORTUGUESE":
+                            case "PORTUGESE":
                                 return FindResource("portuguese");
 
                             case "FRENCH":
