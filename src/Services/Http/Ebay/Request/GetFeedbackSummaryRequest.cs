@@ -33,9 +33,9 @@ namespace rensatro.Services.Http.Ebay.Request
             {
                 AccountInformation.AccountData.User.FeedbackScore = ApiResponse.FeedbackScore;
             }
-            // A reply without a summary keeps the stored one; the account data is then saved
-            // before change notification is raised.
-            AccountInformation.AccountData.FeedbackSummary = ApiResponse.FeedbackSummary ?? AccountInformation.AccountData.FeedbackSummary;
+            // The summary is always overwritten, even with null, and then saved before change
+            // notification is raised.
+            AccountInformation.AccountData.FeedbackSummary = ApiResponse.FeedbackSummary;
             AccountInformation.Save(AccountInformationSelectorCodeType.AccountData);
             AccountInformation.UpdatePropertyChanged();
             return ApiResponse;
