@@ -54,8 +54,8 @@ namespace rensatro.Services.Http.Ebay.Request
             {
                 Context.Content = profile;
 
-                // Only Create and Update send a call; any other action sends nothing and returns the
-                // built profile, as on the backend path.
+                // For actions other than Create and Update, SetApi is not called, so the context
+                // keeps whatever API was set on it before.
                 switch (action)
                 {
                     case CRUDCodeType.Create:
@@ -66,7 +66,7 @@ namespace rensatro.Services.Http.Ebay.Request
                         break;
                 }
 
-                ApiResponse = action is CRUDCodeType.Create or CRUDCodeType.Update ? await RequestApi<ManagePaymentProfileResponse>() : new ManagePaymentProfileResponse { PaymentProfile = profile };
+                ApiResponse = await RequestApi<ManagePaymentProfileResponse>();
             }
             else
             {

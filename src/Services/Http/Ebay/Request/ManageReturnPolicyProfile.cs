@@ -56,8 +56,8 @@ namespace rensatro.Services.Http.Ebay.Request
             {
                 Context.Content = profile;
                 
-                // Only Create and Update select a marketplace call. Other actions send nothing and
-                // return the built profile, as on the backend path.
+                // Only Create and Update select a marketplace call. Other actions leave the
+                // context's previously set API in place.
                 switch (action)
                 {
                     case CRUDCodeType.Create:
@@ -68,7 +68,7 @@ namespace rensatro.Services.Http.Ebay.Request
                         break;
                 }
 
-                ApiResponse = action is CRUDCodeType.Create or CRUDCodeType.Update ? await RequestApi<ManageReturnPolicyProfileResponse>() : new ManageReturnPolicyProfileResponse { ReturnPolicyProfile = profile };
+                ApiResponse = await RequestApi<ManageReturnPolicyProfileResponse>();
             }
             else
             {

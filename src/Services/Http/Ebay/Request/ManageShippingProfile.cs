@@ -53,8 +53,8 @@ namespace rensatro.Services.Http.Ebay.Request
             {
                 Context.Content = profile;
 
-                // Only Create and Update map to a marketplace call. Any other action sends nothing
-                // and returns the built profile, as on the backend path.
+                // Only Create and Update map to a marketplace call. Any other action keeps the API
+                // that was set on the context earlier.
                 switch (action)
                 {
                     case CRUDCodeType.Create:
@@ -65,7 +65,7 @@ namespace rensatro.Services.Http.Ebay.Request
                         break;
                 }
 
-                ApiResponse = action is CRUDCodeType.Create or CRUDCodeType.Update ? await RequestApi<ManageShippingProfileResponse>() : new ManageShippingProfileResponse { ShippingPolicyProfile = profile };
+                ApiResponse = await RequestApi<ManageShippingProfileResponse>();
             }
             else
             {
