@@ -4,7 +4,8 @@ using static rensatro.Services.Data.UserData;
 namespace rensatro.Services.Http.Ebay.Request
 {
     /// <summary>
-    /// Carries only a success flag, set once the call returned without an error.
+    /// Carries only a success flag; the shown code never sets it, so it stays false unless set
+    /// elsewhere.
     /// </summary>
     public class AddMemberMessageAAQToPartnerResponse : EbayApiResponse
     {
