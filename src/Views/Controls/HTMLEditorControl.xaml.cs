@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Newtonsoft.Json;
 using rensatro.Services;
 
 namespace rensatro.Views.Controls;
@@ -64,14 +63,14 @@ public partial class HTMLEditorControl
 				case "ckeditor":
 					if (!html.Contains("<body") && !fromEngine)
 						html = "<html>\r\n<head>\r\n\t<title></title>\r\n</head>\r\n<body>@BODY@</body>\r\n</html>".Replace("@BODY@", html);
-					callMethod = "CKEDITOR.instances['editor1'].setData(" + JsonConvert.ToString(html) +
-					             ", { internal: false, noSnapshot: false })";
+					callMethod = "CKEDITOR.instances['editor1'].setData(String.raw`" + html.Replace("`", "") +
+					             "`, { internal: false, noSnapshot: false })";
 					break;
 				case "ckeditor5":
-					callMethod = "setHtml(" + JsonConvert.ToString(html) + ")";
+					callMethod = "setHtml(String.raw`" + html.Replace("`", "") + "`)";
 					break;
 				default:
-					callMethod = "tinyMCE.activeEditor.setContent(" + JsonConvert.ToString(html) + ")";
+					callMethod = "tinyMCE.activeEditor.setContent(String.raw`" + html.Replace("`", "") + "`)";
 					break;
 			}
 
@@ -95,7 +94,12 @@ public partial class HTMLEditorControl
 		var html = await Browser.ExecuteScriptAsync(callMethod);
 		if (html != null)
 		{
-			html = JsonConvert.DeserializeObject<string>(html);
+			html = html.Substring(1, html.Length - 2);
+			html = html.Replace("\\n", "");
+			html = html.Replace("\\t", "");
+			html = html.Replace("\\u003C", "<");
+			html = html.Replace("\\\"", "\"");
+			html = html.Replace("\\\\", "\\");
 		}
 
 		if (!string.IsNullOrWhiteSpace(html) && SelectedEditor == "ckeditor")
