@@ -118,7 +118,7 @@ public partial class WebViewControl
 		{
 			if (WebView == null) return;
 			if (url == null) return;
-			if (!await InitWebView() && InstallWarning.Visibility == Visibility.Visible) return;
+			await InitWebView();
 			WebView.Source = new Uri(url);
 		}
 		catch (Exception exception)
