@@ -238,8 +238,8 @@ namespace rensatro.Views.Item.ManageItems
                 if (!string.IsNullOrWhiteSpace(ItemTab.EPID))
                 {
                     productListingDetails.ProductReferenceID = ItemTab.EPID;
-                    // With an ePID, eBay fills in product details from its catalog when the user asks for it.
-                    productListingDetails.IncludeeBayProductDetails = ItemTab.IncludeCatalogDetails;
+                    // Giving an ePID also asks eBay to fill in product details from its catalog.
+                    productListingDetails.IncludeeBayProductDetails = true;
                 }
 
                 ebayItem.ProductListingDetails = productListingDetails;

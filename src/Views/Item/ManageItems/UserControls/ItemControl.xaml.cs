@@ -21,7 +21,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
     {
         private string _PrivateNotes;
         private string _EPID;
-        private bool _IncludeCatalogDetails = true;
+        private bool _IncludeCatalogDetails;
         private string _ProductIdentifierType;
         private string _ProductIdentifierValue;
         private bool _CategoryFeaturesLoaded;
@@ -180,7 +180,6 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         {
             PrivateNotes = null;
             EPID = null;
-            IncludeCatalogDetails = true;
             ProductIdentifierType = null;
             ProductIdentifierValue = null;
             ItemCondition = null;
