@@ -678,9 +678,10 @@ namespace rensatro.Views.Item.ManageItems
                 policiesWindow.ShowDialog();
 
                 // Policies are synced after the modal window closes, so edits made in it appear on
-                // the tabs.
+                // the tabs. The shipping and return tabs receive opposite values of
+                // IsHostedItemRevise.
                 ShippingTab.SyncPolicies(!IsHostedItemRevise);
-                ReturnTab.SyncPolicies(!IsHostedItemRevise);
+                ReturnTab.SyncPolicies(IsHostedItemRevise);
             }
         }
 

@@ -139,6 +139,15 @@ namespace rensatro.Views.Item.ManageItems.UserControls
             SelectedPolicy = PolicyService.DefaultReturnPolicy();
         }
 
+        /// <summary>
+        /// Reloads the policies (after they were edited). The item window passes whether a hosted
+        /// item is revised: only when it is not is the default chosen for a policy that is gone.
+        /// </summary>
+        public new void SyncPolicies(bool isHostedItemRevise)
+        {
+            base.SyncPolicies(!isHostedItemRevise);
+        }
+
         public override AbstractPolicyType GetPolicyDetailsType()
         {
             return SelectedPolicy;
