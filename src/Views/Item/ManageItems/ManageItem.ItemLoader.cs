@@ -48,7 +48,7 @@ namespace rensatro.Views.Item.ManageItems
                             return ManageData.EbayDetails.InitEbayDetails();
                         });
 
-                        IgnoreSiteSelection = cmbSiteDetails.SelectedItem != siteDetails; //Hacky fix to stop the below data reset from loading money type details on each site switch
+                        IgnoreSiteSelection = true; //Hacky fix to stop the below data reset from loading money type details on each site switch
 
                         cmbSiteDetails.SelectedItem = siteDetails;
                         // The reset is skipped when the import selection asks to keep existing
