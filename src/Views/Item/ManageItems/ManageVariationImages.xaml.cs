@@ -180,7 +180,7 @@ public partial class ManageVariationImages : MetroWindow, INotifyPropertyChanged
 
 	private void ShowToastNotificationEvent(object sender, ToastNotificationEventArgs e)
 	{
-		NotificationService.ShowWindowToast(WindowToastCodeType.ManageItemToast, e.Message, e.NotificationType);
+		NotificationService.ShowWindowToast(WindowToastCodeType.MainToast, e.Message, e.NotificationType);
 	}
 
 	public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
