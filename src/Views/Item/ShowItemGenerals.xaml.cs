@@ -72,17 +72,11 @@ namespace rensatro.Views.Item
 
         private async void ShowVehicles_Click(object sender, RoutedEventArgs e)
         {
-            // As in the variations handler, failures are swallowed inside this async void handler.
-            try
-            {
-                if (ParentWindow == null) return;
-                await ChildWindowManager.ShowChildWindowAsync(ParentWindow,
-                     new VehiclesChildWindow(ParentWindow.RensatroItem),
-                     ChildWindowManager.OverlayFillBehavior.FullWindow);
-            }
-            catch (Exception)
-            {
-            }
+            if (ParentWindow == null) return;
+            // Unlike the variations handler, exceptions here are not caught.
+            await ChildWindowManager.ShowChildWindowAsync(ParentWindow,
+                 new VehiclesChildWindow(ParentWindow.RensatroItem),
+                 ChildWindowManager.OverlayFillBehavior.FullWindow);
         }
     }
 }
