@@ -211,7 +211,7 @@ namespace rensatro.Views.Order
                                         ShippingCodeType = temp.ShippingServiceOption,
                                         ShippingCost = shippingService.ShippingServiceCost?.Value ?? 0.0,
                                         ShippingAdditionalCost = shippingService.ShippingServiceAdditionalCost?.Value ?? 0.0,
-                                        Currency = tempOrder.EbayOrder.Total?.CurrencyID.ToString()
+                                        Currency = tempOrder.EbayOrder.Total.CurrencyID.ToString()
                                     };
                                     ShippingMethods.Add(item);
                                 }
@@ -238,7 +238,7 @@ namespace rensatro.Views.Order
                                         ShippingCost = shippingService.ShippingServiceCost?.Value ?? 0.0,
                                         ShippingAdditionalCost = shippingService.ShippingServiceAdditionalCost?.Value ?? 0.0,
                                         ShipToLocations = shippingService.ShipToLocation?.ToArray().ToList(),
-                                        Currency = tempOrder.EbayOrder.Total?.CurrencyID.ToString()
+                                        Currency = tempOrder.EbayOrder.Total.CurrencyID.ToString()
                                     };
                                     ShippingMethods.Add(item);
                                 }
