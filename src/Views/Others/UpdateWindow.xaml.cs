@@ -55,7 +55,8 @@ public partial class UpdateWindow : INotifyPropertyChanged {
     private void InitView(ClientUpdateType updateInfo) {
         try {
             Version version = Assembly.GetExecutingAssembly().GetName().Version;
-            CurrentVersion = version.ToString(3);
+            string currentVersion = version.ToString();
+            CurrentVersion = currentVersion.Remove(currentVersion.Length - 2);
             UpdateInfo = updateInfo;
 
             // Prepare the html and the changelog with it
