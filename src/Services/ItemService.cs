@@ -509,6 +509,9 @@ namespace rensatro.Services
         {
             var ebay = item.EbayItemType ?? new ItemType();
             var price = ebay.SellingStatus?.CurrentPrice ?? ebay.StartPrice;
+            // The product identifier as the item window reads it: EAN, UPC, ISBN, the first one set.
+            var (productType, productValue) = new[] { ("EAN", ebay.ProductListingDetails?.EAN), ("UPC", ebay.ProductListingDetails?.UPC), ("ISBN", ebay.ProductListingDetails?.ISBN) }
+                .FirstOrDefault(x => !string.IsNullOrWhiteSpace(x.Item2));
 
             return new ItemRowType
             {
@@ -523,6 +526,11 @@ namespace rensatro.Services
                 ImageCount = ebay.PictureDetails?.PictureURL?.Count ?? 0,
                 ListingType = ebay.ListingType.ToString(),
                 ListingDuration = ebay.ListingDuration,
+                StartTime = ebay.ListingDetails?.StartTime ?? default,
+                EndTime = ebay.ListingDetails?.EndTime ?? default,
+                ProductIdentificationType = productType,
+                ProductIdentificationValue = productValue,
+                VariationStatus = ebay.Variations?.Variation?.Count ?? 0,
                 SiteID = ebay.Site.ToString(),
                 Quantity = ebay.Quantity,
                 QuantitySold = ebay.SellingStatus?.QuantitySold ?? 0,
