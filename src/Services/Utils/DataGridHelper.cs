@@ -469,6 +469,8 @@ namespace rensatro.Services.Utils
                             ItemService.SyncScheduledViewCount = grid.View?.Records.Count ?? ItemService.SyncScheduledItems.Count;
                             break;
                     }
+
+                    App.MainWindow.Navigation.ShowCount(gridDetail.GridType);
                 });
 
             }

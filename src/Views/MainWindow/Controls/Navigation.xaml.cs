@@ -1,5 +1,6 @@
 using MahApps.Metro.Controls.Dialogs;
 using rensatro.Models;
+using rensatro.Services;
 using rensatro.Services.Data;
 using System.Windows;
 using System.Windows.Controls;
@@ -32,6 +33,36 @@ namespace rensatro.Views.MainWindow.Controls
                 GetFolderNode(type).ContextMenu = new ContextMenu { Items = { newFolder } };
             }
         }
+
+        #region Counts
+        /// <summary>
+        /// Shows the number of rows the list of the grid type shows (as DataGridHelper.UpdateRecordCount
+        /// wrote it) after the header of the list's node.
+        /// </summary>
+        public void ShowCount(GridTypeCodeType type)
+        {
+            (TreeViewItem node, int count) = type switch
+            {
+                GridTypeCodeType.Active => (TviItemsActive, ItemService.ActiveViewCount),
+                GridTypeCodeType.Scheduled => (TviItemsScheduled, ItemService.ScheduledViewCount),
+                GridTypeCodeType.Sold => (TviItemsSold, ItemService.SoldViewCount),
+                GridTypeCodeType.Unsold => (TviItemsUnsold, ItemService.UnsoldViewCount),
+                GridTypeCodeType.Draft => (TviItemsLocalDraft, ItemService.DraftViewCount),
+                GridTypeCodeType.Queue => (TviItemsLocalQueue, ItemService.QueueViewCount),
+                GridTypeCodeType.SyncDraft => (TviItemsSyncDraft, ItemService.SyncDraftViewCount),
+                GridTypeCodeType.SyncQueue => (TviItemsSyncQueue, ItemService.SyncQueueViewCount),
+                GridTypeCodeType.SyncScheduled => (TviItemsSyncScheduled, ItemService.SyncScheduledViewCount),
+                GridTypeCodeType.Orders => (TviOrders, OrderService.OrderViewCount),
+                GridTypeCodeType.Messages => (TviMessages, MessageService.MessageViewCount),
+                _ => (null, 0)
+            };
+
+            if (node != null)
+            {
+                node.HeaderStringFormat = $"{{0}} ({count})";
+            }
+        }
+        #endregion
 
         #region Folders
         /// <summary>
