@@ -48,6 +48,7 @@ namespace rensatro.Views.MainWindow.Controls.ItemControls
             dgListings = new SfDataGrid
             {
                 AutoGenerateColumns = false,
+                FilterRowPosition = FilterRowPosition.FixedTop,
                 ItemsSource = rows
             };
 
