@@ -597,9 +597,9 @@ namespace rensatro.Views.MainWindow.Controls.ItemControls
 						item.PrivateNotes = editRow.PrivateNotes;
 						break;
 					case GridItemColumnEditType.Price:
-						// The current price and the start price both get the new value. A missing
-						// StartPrice is created first, using the item's currency.
-						item.EbayItemType.SellingStatus.CurrentPrice.Value = editRow.StartPriceValue;
+						// The current price (an item not yet listed has none) and the start price both
+						// get the new value. A missing StartPrice is created first, using the item's currency.
+						item.EbayItemType.SellingStatus?.CurrentPrice?.Value = editRow.StartPriceValue;
 						if (item.EbayItemType.StartPrice == null)
 						{
 							item.EbayItemType.StartPrice = new AmountType { CurrencyID = item.EbayItemType.Currency };
@@ -645,6 +645,7 @@ namespace rensatro.Views.MainWindow.Controls.ItemControls
 			}
 			catch (Exception ex)
 			{
+				success = false;
 				App.CaptureException(ex);
 			}
 			finally
