@@ -208,6 +208,14 @@ namespace rensatro.Views.MainWindow.Controls
         }
 
         /// <summary>
+        /// Opens the ended listing to be listed again (RelistItem when the queue uploads it).
+        /// </summary>
+        public static MenuItem RelistItemButton(ItemRowType row)
+        {
+            return CreateMenuItem("relistitem", null, (s, e) => ReviseItemOfRow(row, ItemActionCodeType.Relist));
+        }
+
+        /// <summary>
         /// Opens the item as a new listing.
         /// </summary>
         public static MenuItem SimilarItemButton(ItemRowType row)

@@ -142,6 +142,11 @@ namespace rensatro.Views.MainWindow.Controls.ItemControls
                 {
                     contextMenu.Items.Add(Items.ShowItemDetailsButton(row));
                     contextMenu.Items.Add(Items.ReviseItemButton(row));
+                    if (Status is ItemStatusCodeType.Unsold or ItemStatusCodeType.Sold)
+                    {
+                        contextMenu.Items.Add(Items.RelistItemButton(row));
+                    }
+
                     contextMenu.Items.Add(Items.SimilarItemButton(row));
                 }
 
