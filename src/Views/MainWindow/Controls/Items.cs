@@ -134,7 +134,13 @@ namespace rensatro.Views.MainWindow.Controls
                         continue;
                     }
 
+                    // The copy is a new item: it does not take the listing's eBay ID, sales or times
+                    // (the best-offer prices in ListingDetails stay).
                     item.ItemID = ManageData.GenerateUniqueID();
+                    item.EbayItemType.ItemID = null;
+                    item.EbayItemType.SellingStatus = null;
+                    item.EbayItemType.ListingDetails?.StartTime = default;
+                    item.EbayItemType.ListingDetails?.EndTime = default;
                     item.ItemStatus = targetStatus;
                     item.Action = ItemActionCodeType.Add;
                     item.ProcessStatus = ProcessStatusCodeType.None;
@@ -216,11 +222,13 @@ namespace rensatro.Views.MainWindow.Controls
         }
 
         /// <summary>
-        /// Opens the item as a new listing.
+        /// Opens the item as a new listing. A draft, queue or sync record opens as a master draft,
+        /// so that saving stores a new record rather than replacing it.
         /// </summary>
         public static MenuItem SimilarItemButton(ItemRowType row)
         {
-            return CreateMenuItem("sellsimilaritem", null, (s, e) => ReviseItemOfRow(row, ItemActionCodeType.Add));
+            return CreateMenuItem("sellsimilaritem", null, (s, e) => ReviseItemOfRow(row,
+                Utilities.ConvertItemStatusToSource(row.ItemStatus) == ItemSourceCodeType.None ? ItemActionCodeType.Add : ItemActionCodeType.MasterDraft));
         }
 
         public static MenuItem NewItemButton()
