@@ -264,16 +264,21 @@ namespace rensatro.Views.MainWindow.Controls
         }
 
         /// <summary>
-        /// One entry per folder that fits the list (active items: active and favourite folders;
-        /// local items: draft, queue and account folders); choosing one puts the rows into it.
+        /// One entry per folder that the list shows (active items: active and favourite folders;
+        /// drafts: draft and account folders; the queue: queue folders); choosing one puts the rows
+        /// into it.
         /// </summary>
         public static MenuItem AddToFolderMenu(List<ItemRowType> rows, ItemStatusCodeType status)
         {
             MenuItem menu = CreateMenuItem("addtofolder", null, null);
             FolderData folderData = App.MainWindow.Navigation.FolderData;
 
-            foreach (CustomItemFolder folder in folderData.CustomItemFolders.Where(x =>
-                         (x.FolderType is CustomItemFolderType.CustomFolderActive or CustomItemFolderType.Favorites) == (status == ItemStatusCodeType.Active)))
+            foreach (CustomItemFolder folder in folderData.CustomItemFolders.Where(x => status switch
+                     {
+                         ItemStatusCodeType.Active => x.FolderType is CustomItemFolderType.CustomFolderActive or CustomItemFolderType.Favorites,
+                         ItemStatusCodeType.Queue => x.FolderType == CustomItemFolderType.CustomFolderQueue,
+                         _ => x.FolderType is CustomItemFolderType.CustomFolderDraft or CustomItemFolderType.CustomFolderAccount
+                     }))
             {
                 var folderItem = new MenuItem { Header = folder.FolderName };
                 folderItem.Click += (s, e) =>
