@@ -134,21 +134,31 @@ namespace rensatro.Views.Item
 
         /// <summary>
         /// Clears the error of a failed upload, so the item is uploaded again with the next run.
-        /// The stored item is changed, not the shown one, which may hold the listing from eBay.
+        /// The stored item is changed, not the shown one, which may hold the listing from eBay; a
+        /// sync item is changed on the server, as the item window does.
         /// </summary>
-        public void ResetErrorMessage()
+        public async void ResetErrorMessage()
         {
             try
             {
-                RensatroItemType item = ItemService.GetLocalItem(RensatroItem.ItemID);
+                RensatroItemType item = RensatroItem.IsSyncItem ? RensatroItem : ItemService.GetLocalItem(RensatroItem.ItemID);
                 if (item == null || item.ProcessStatus != ProcessStatusCodeType.Error)
                 {
                     return;
                 }
 
+                if (item.IsSyncItem)
+                {
+                    await ItemService.PatchSyncItem(item.ItemID, new List<KeyValueType>
+                    {
+                        new KeyValueType("processStatus", ProcessStatusCodeType.None),
+                        new KeyValueType("message", "")
+                    }, true);
+                }
+
                 item.ProcessStatus = ProcessStatusCodeType.None;
                 item.Message = null;
-                if (ItemService.SetItem(item))
+                if (item.IsSyncItem || ItemService.SetItem(item))
                 {
                     RensatroItem.ProcessStatus = ProcessStatusCodeType.None;
                     RensatroItem.Message = null;
