@@ -134,7 +134,13 @@ namespace rensatro.Views.MainWindow.Controls
                         continue;
                     }
 
+                    // The copy is a new item: it does not take the listing's eBay ID, sales or times
+                    // (the best-offer prices in ListingDetails stay).
                     item.ItemID = ManageData.GenerateUniqueID();
+                    item.EbayItemType.ItemID = null;
+                    item.EbayItemType.SellingStatus = null;
+                    item.EbayItemType.ListingDetails?.StartTime = default;
+                    item.EbayItemType.ListingDetails?.EndTime = default;
                     item.ItemStatus = targetStatus;
                     item.Action = ItemActionCodeType.Add;
                     item.ProcessStatus = ProcessStatusCodeType.None;
@@ -208,11 +214,21 @@ namespace rensatro.Views.MainWindow.Controls
         }
 
         /// <summary>
-        /// Opens the item as a new listing.
+        /// Opens the ended listing to be listed again (RelistItem when the queue uploads it).
+        /// </summary>
+        public static MenuItem RelistItemButton(ItemRowType row)
+        {
+            return CreateMenuItem("relistitem", null, (s, e) => ReviseItemOfRow(row, ItemActionCodeType.Relist));
+        }
+
+        /// <summary>
+        /// Opens the item as a new listing. A draft, queue or sync record opens as a master draft,
+        /// so that saving stores a new record rather than replacing it.
         /// </summary>
         public static MenuItem SimilarItemButton(ItemRowType row)
         {
-            return CreateMenuItem("sellsimilaritem", null, (s, e) => ReviseItemOfRow(row, ItemActionCodeType.Add));
+            return CreateMenuItem("sellsimilaritem", null, (s, e) => ReviseItemOfRow(row,
+                Utilities.ConvertItemStatusToSource(row.ItemStatus) == ItemSourceCodeType.None ? ItemActionCodeType.Add : ItemActionCodeType.MasterDraft));
         }
 
         public static MenuItem NewItemButton()
@@ -248,16 +264,21 @@ namespace rensatro.Views.MainWindow.Controls
         }
 
         /// <summary>
-        /// One entry per folder that fits the list (active items: active and favourite folders;
-        /// local items: draft, queue and account folders); choosing one puts the rows into it.
+        /// One entry per folder that the list shows (active items: active and favourite folders;
+        /// drafts: draft and account folders; the queue: queue folders); choosing one puts the rows
+        /// into it.
         /// </summary>
         public static MenuItem AddToFolderMenu(List<ItemRowType> rows, ItemStatusCodeType status)
         {
             MenuItem menu = CreateMenuItem("addtofolder", null, null);
             FolderData folderData = App.MainWindow.Navigation.FolderData;
 
-            foreach (CustomItemFolder folder in folderData.CustomItemFolders.Where(x =>
-                         (x.FolderType is CustomItemFolderType.CustomFolderActive or CustomItemFolderType.Favorites) == (status == ItemStatusCodeType.Active)))
+            foreach (CustomItemFolder folder in folderData.CustomItemFolders.Where(x => status switch
+                     {
+                         ItemStatusCodeType.Active => x.FolderType is CustomItemFolderType.CustomFolderActive or CustomItemFolderType.Favorites,
+                         ItemStatusCodeType.Queue => x.FolderType == CustomItemFolderType.CustomFolderQueue,
+                         _ => x.FolderType is CustomItemFolderType.CustomFolderDraft or CustomItemFolderType.CustomFolderAccount
+                     }))
             {
                 var folderItem = new MenuItem { Header = folder.FolderName };
                 folderItem.Click += (s, e) =>

@@ -48,6 +48,7 @@ namespace rensatro.Views.MainWindow.Controls.ItemControls
             dgListings = new SfDataGrid
             {
                 AutoGenerateColumns = false,
+                FilterRowPosition = FilterRowPosition.FixedTop,
                 ItemsSource = rows
             };
 
@@ -141,6 +142,11 @@ namespace rensatro.Views.MainWindow.Controls.ItemControls
                 {
                     contextMenu.Items.Add(Items.ShowItemDetailsButton(row));
                     contextMenu.Items.Add(Items.ReviseItemButton(row));
+                    if (Status is ItemStatusCodeType.Unsold or ItemStatusCodeType.Sold)
+                    {
+                        contextMenu.Items.Add(Items.RelistItemButton(row));
+                    }
+
                     contextMenu.Items.Add(Items.SimilarItemButton(row));
                 }
 
