@@ -396,6 +396,8 @@ namespace rensatro
             try
             {
                 ManageData.UserLogout();
+                // The logout keeps the old account's ID, name and tokens; the emptied account is shown.
+                UserData.AccountInformation = new ConnectedAccountInformation();
                 ShowAccount();
                 await App.SignIn();
             }
@@ -406,7 +408,7 @@ namespace rensatro
         }
 
         /// <summary>
-        /// The next synchronisation of the current account starts from the beginning.
+        /// The next synchronisation of every stored account starts from the beginning.
         /// </summary>
         private void ResetSyncData_Click(object sender, RoutedEventArgs e)
         {

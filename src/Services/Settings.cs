@@ -225,8 +225,6 @@ namespace rensatro.Services
                 ViewSettings = ViewSettings;
                 TemplatesSettings = TemplatesSettings;
                 ImportExportSettings = ImportExportSettings;
-                DataGridSettings = DataGridSettings;
-                RensatroBackupSettings = RensatroBackupSettings;
             }
 
             catch (Exception e)

@@ -187,13 +187,10 @@ public class ManageClientData
                 if (UserData.UserInformation.AppsStatus.Shippinglabel)
                 {
                     // Shipping-label data is refetched at most once every seven days unless
-                    // forceSLData is set; the new Shippinglabel flag is saved either way.
+                    // forceSLData is set; returning here also skips the AppStatus save below, so
+                    // the new Shippinglabel flag stays unsaved until a later save.
                     if (UserData.UserInformation.AppsStatus.ShippinglabelDetails.LastUpdate > DateTime.UtcNow.AddDays(-7) &&
-                        !forceSLData)
-                    {
-                        UserInformation.Save(UserInformationSelectorCodeType.AppStatus);
-                        return;
-                    }
+                        !forceSLData) return;
 
                     var slDetails = UserData.UserInformation.AppsStatus.ShippinglabelDetails;
 
@@ -203,15 +200,12 @@ public class ManageClientData
                     var carriers = await OrderService.ShippinglabelAPI.GetCarriers();
 
                     // Carriers are cleared before the list is fetched, so if the fetch returns
-                    // none the list stays empty; that empty list is saved, but LastUpdate is not
-                    // touched.
+                    // none the list stays empty and the method returns before saving AppStatus or
+                    // touching LastUpdate.
                     UserData.UserInformation.AppsStatus.ShippinglabelDetails.Carriers.Clear();
 
                     if (!carriers.Any())
-                    {
-                        UserInformation.Save(UserInformationSelectorCodeType.AppStatus);
                         return;
-                    }
 
                     foreach (var carrier in carriers)
                     {

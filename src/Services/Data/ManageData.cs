@@ -624,10 +624,9 @@ namespace rensatro.Services.Data;
                             // Flips the accountFirstStart flag inside the stored JSON text by
                             // plain string replace. This only matches the exact unspaced form
                             // '"accountFirstStart":false'. The item time is reset to a fixed
-                            // earlier date. Only the main account's row is changed.
-                            command.CommandText = "UPDATE ebay_account SET account_settings = REPLACE(account_settings, '\"accountFirstStart\":false', '\"accountFirstStart\":true'), item_time = @Time WHERE account_id = @AccountID";
+                            // earlier date.
+                            command.CommandText = "UPDATE ebay_account SET account_settings = REPLACE(account_settings, '\"accountFirstStart\":false', '\"accountFirstStart\":true'), item_time = @Time";
                             command.Parameters.AddWithValue("@Time", new DateTime(2016, 9, 15));
-                            command.Parameters.AddWithValue("@AccountID", UserData.AccountInformation.AccountID);
                             command.ExecuteNonQuery();
 
                             rensatroTransaction.Commit();
@@ -694,7 +693,7 @@ namespace rensatro.Services.Data;
                 SettingsHelper.Settings.GlobalSettings.FirstStart = true;
                 SettingsHelper.Settings.AccountSettings = new AccountSettings();
                 UserData.UserInformation = new UserInformation();
-                UserData.AccountInformation = new ConnectedAccountInformation();
+                UserData.AccountInformation.AccountData = new AccountData();
                 SettingsHelper.Settings.Save();
                 TemplateService.ClearTemplates();
             }
