@@ -4,6 +4,7 @@ using System.Text;
 using rensatro.Models;
 using rensatro.Models.Ebay.Trading;
 using rensatro.Services.DB;
+using rensatro.Services.Ebay;
 using rensatro.Services.Utils;
 using Microsoft.Data.Sqlite;
 using Newtonsoft.Json;
@@ -149,6 +150,12 @@ namespace rensatro.Services.Data
             ConnectedAccountInformation account = UserData.AccountInformation;
             bool all = selector == AccountInformationSelectorCodeType.All;
 
+            // Before an account is loaded (the first sign-in, after a logout) there is none to store.
+            if (account.AccountID == 0)
+            {
+                return;
+            }
+
             using SqliteConnection connection = Database.NewConnection(DataBaseCodeType.Rensatro);
             using SqliteTransaction transaction = connection.BeginTransaction();
             using SqliteCommand command = connection.CreateCommand();
@@ -221,12 +228,17 @@ namespace rensatro.Services.Data
 
             command.CommandText = "UPDATE ebay_account SET user_id = @UserID, ebay_user_name = @UserName, eias_token = @EiasToken, site = @Site, is_active = @IsActive, token_is_active = @TokenIsActive, token_expiration_time = @TokenExpires WHERE account_id = @AccountID";
             command.ExecuteNonQuery();
+
+            // The user's first account from the back-end becomes the main (default) account.
+            command.CommandText = "UPDATE ebay_account SET default_account = 1 WHERE account_id = @AccountID AND NOT EXISTS (SELECT 1 FROM ebay_account WHERE user_id = @UserID AND default_account = 1)";
+            command.ExecuteNonQuery();
             transaction.Commit();
         }
 
         /// <summary>
-        /// Reads the main account of a user (the default account first) and its AccountSettings.
-        /// Returns null when the user has no stored account.
+        /// Reads the main account of a user (the default account first) and its AccountSettings;
+        /// an account without stored settings gets new ones for its site. Returns null when the
+        /// user has no stored account.
         /// </summary>
         public (ConnectedAccountInformation account, AccountSettings settings) GetAccountInformation(int userID)
         {
@@ -255,7 +267,14 @@ namespace rensatro.Services.Data
 
             account.AccountData = ReadJson<AccountData>(reader["account_data"]) ?? account.AccountData ?? new AccountData();
 
-            return (account, ReadJson<AccountSettings>(reader["account_settings"]));
+            var settings = ReadJson<AccountSettings>(reader["account_settings"]);
+            var site = EbayDetails.Sites.FirstOrDefault(x => x.SiteName.ToString() == reader["site"] as string);
+            if (settings == null && site != null)
+            {
+                settings = new AccountSettings { SiteID = site.SiteID, Site = site.SiteName };
+            }
+
+            return (account, settings);
         }
 
         #endregion

@@ -30,7 +30,7 @@ namespace rensatro.Services.Ebay
         /// <summary>
         /// eBay's sites with their site IDs.
         /// </summary>
-        private static readonly List<SiteDetails> Sites = new()
+        public static readonly List<SiteDetails> Sites = new()
         {
             new SiteDetails { SiteName = SiteCodeType.US, SiteID = 0, Address = "ebay.com" },
             new SiteDetails { SiteName = SiteCodeType.Canada, SiteID = 2, Address = "ebay.ca" },
