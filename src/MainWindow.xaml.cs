@@ -415,6 +415,9 @@ namespace rensatro
             try
             {
                 ManageData.ResetAccountSynchronizationData();
+                // The account in memory takes the reset values too, or the next save writes the old ones back.
+                SettingsHelper.Settings.AccountSettings.AccountFirstStart = true;
+                UserData.AccountInformation.ItemUpdateTime = new DateTime(2016, 9, 15);
             }
             catch (System.Exception ex)
             {

@@ -411,18 +411,26 @@ namespace rensatro.Services
         }
 
         /// <summary>
-        /// Fetches the sync items changed since the user's last synchronisation and puts their rows
-        /// into the sync lists; then the time stamp moves on.
+        /// Fetches the sync items changed since the account's last item synchronisation (or the
+        /// user's, which the reload resets, if that is earlier) and puts their rows into the sync
+        /// lists; then the time stamps move on. The account's first synchronisation (again after
+        /// its synchronisation data is reset), and one with all set, fetch every item.
         /// </summary>
-        public static async Task SynchronizeSyncItems()
+        public static async Task SynchronizeSyncItems(bool all = false)
         {
-            var since = UserData.UserInformation.SyncItemsTimestamp;
+            var account = UserData.AccountInformation;
+            var accountSettings = SettingsHelper.Settings.AccountSettings;
+            var since = all || accountSettings.AccountFirstStart
+                ? new DateTime(2016, 9, 15)
+                : new[] { account.ItemUpdateTime, UserData.UserInformation.SyncItemsTimestamp }.Min();
             var (_, items) = await ApiClient.Get<List<RensatroItemType>>($"/v2/items/sync?since={since:yyyy-MM-ddTHH:mm:ssZ}");
 
             items?.ForEach(SetRow);
 
-            UserData.UserInformation.SyncItemsTimestamp = DateTime.UtcNow;
+            UserData.UserInformation.SyncItemsTimestamp = account.ItemUpdateTime = DateTime.UtcNow;
+            accountSettings.AccountFirstStart = false;
             UserInformation.Save();
+            account.Save(AccountInformationSelectorCodeType.AccountSettings);
         }
 
         #endregion
