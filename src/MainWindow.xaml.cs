@@ -69,6 +69,11 @@ namespace rensatro
             HelpView = new HelpPages();
 
             Navigation.NavigationTree.SelectedItemChanged += NavigationTree_SelectedItemChanged;
+
+            // The scheduled CSV exports are checked once a minute while the window is open.
+            var exportTimer = new DispatcherTimer { Interval = System.TimeSpan.FromMinutes(1) };
+            exportTimer.Tick += async (s, a) => await CSVService.RunDueExportOperations();
+            exportTimer.Start();
         }
         #endregion
 
@@ -82,11 +87,6 @@ namespace rensatro
                 DashboardView.InitDashboard();
                 DashboardView.CalculateChartsAndOrders();
                 Navigation.LoadFolders();
-
-                // The scheduled CSV exports are checked once a minute while the window is open.
-                var exportTimer = new DispatcherTimer { Interval = System.TimeSpan.FromMinutes(1) };
-                exportTimer.Tick += async (s, a) => await CSVService.RunDueExportOperations();
-                exportTimer.Start();
             }
             catch (System.Exception ex)
             {
