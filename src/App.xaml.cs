@@ -102,7 +102,7 @@ public partial class App : Application
         /// signed-in user's subscription (with the client version), client information, connected
         /// accounts, eBay token state, templates and the account's eBay data are fetched again.
         /// After a first sign-in the user's main account and its items are loaded and the main
-        /// window shows them.
+        /// window shows them; the sync items are loaded.
         /// </summary>
         public static async Task SignIn()
         {
@@ -125,6 +125,12 @@ public partial class App : Application
                 LoadAccount();
                 MainWindow.ShowAccount();
             }
+            else
+            {
+                // The sync lists are kept on the server only; ShowAccount fetches them after a first sign-in.
+                await NotificationService.RunShowingErrors(() => ItemService.SynchronizeSyncItems(true));
+            }
+
             await ManageData.Client.UpdateEbayTokenDetails();
             await TemplateService.SynchronizeTemplates();
 

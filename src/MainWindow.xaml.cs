@@ -283,11 +283,15 @@ namespace rensatro
 
         /// <summary>
         /// Shows the current account's lists; the panels bound to the replaced user and account are
-        /// built anew.
+        /// built anew. A signed-in user's sync lists, which LoadItems empties, are fetched again.
         /// </summary>
         public void ShowAccount()
         {
             ItemService.LoadItems();
+            if (SettingsHelper.Settings.GlobalSettings.LoggedIn)
+            {
+                _ = NotificationService.RunShowingErrors(() => ItemService.SynchronizeSyncItems(true));
+            }
 
             DashboardView.Transistiondispatcher?.Stop();
             CreateAccountPanels();
