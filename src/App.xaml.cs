@@ -102,7 +102,7 @@ public partial class App : Application
         /// signed-in user's subscription (with the client version), client information, connected
         /// accounts, eBay token state, templates and the account's eBay data are fetched again.
         /// After a first sign-in the user's main account and its items are loaded and the main
-        /// window shows them; the sync items are loaded.
+        /// window shows them; the sync items and the eBay details of the account's site are loaded.
         /// </summary>
         public static async Task SignIn()
         {
@@ -131,6 +131,9 @@ public partial class App : Application
                 await NotificationService.RunShowingErrors(() => ItemService.SynchronizeSyncItems(true));
             }
 
+            // The eBay details of the account's site (sites, payment options, shipping services,
+            // categories), which the orders, best offers and item windows read.
+            await Task.Run(() => ManageData.EbayDetails.InitEbayDetails());
             await ManageData.Client.UpdateEbayTokenDetails();
             await TemplateService.SynchronizeTemplates();
 
