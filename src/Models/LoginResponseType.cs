@@ -3,13 +3,15 @@ using System;
 namespace rensatro.Models
 {
     /// <summary>
-    /// The answer to a sign-in (POST /v2/auth/session): the user and the access token for the
-    /// server API.
+    /// The answer to a sign-in (POST /v2/auth/session): the user with their name and the access
+    /// token for the server API.
     /// </summary>
     [Serializable]
     public class LoginResponseType
     {
         public int UserId { get; set; }
+        public string FirstName { get; set; }
+        public string LastName { get; set; }
         public LoginAccessType Access { get; set; }
     }
 

@@ -92,6 +92,9 @@ public class ManageClientData
             }
 
             UserData.UserInformation.RensatroToken = result.Access.Token;
+            // The name the dashboard greets, stored with the user by the save below.
+            UserData.UserInformation.FirstName = result.FirstName;
+            UserData.UserInformation.LastName = result.LastName;
             // The expiry arrives as a Unix timestamp and is converted before it is stored next to
             // the token.
             UserData.UserInformation.RensatroTokenExpirationTime = Utilities.UnixTimeStampToDateTime(result.Access.Expires.ToString(), true);
