@@ -260,6 +260,8 @@ public class ManageClientData
                     // earlier leaves the old stamp, so the next call retries within the seven-day
                     // window.
                     UserData.UserInformation.AppsStatus.ShippinglabelDetails.LastUpdate = DateTime.UtcNow;
+                    // The view was refreshed above with the old stamp; it shows the new one now.
+                    UserData.UserInformation.AppsStatus = UserData.UserInformation.AppsStatus;
                 }
 
                 UserInformation.Save(UserInformationSelectorCodeType.AppStatus);
