@@ -69,6 +69,11 @@ namespace rensatro
             HelpView = new HelpPages();
 
             Navigation.NavigationTree.SelectedItemChanged += NavigationTree_SelectedItemChanged;
+
+            // The scheduled CSV exports are checked once a minute while the window is open.
+            var exportTimer = new DispatcherTimer { Interval = System.TimeSpan.FromMinutes(1) };
+            exportTimer.Tick += async (s, a) => await CSVService.RunDueExportOperations();
+            exportTimer.Start();
         }
         #endregion
 
@@ -82,11 +87,6 @@ namespace rensatro
                 DashboardView.InitDashboard();
                 DashboardView.CalculateChartsAndOrders();
                 Navigation.LoadFolders();
-
-                // The scheduled CSV exports are checked once a minute while the window is open.
-                var exportTimer = new DispatcherTimer { Interval = System.TimeSpan.FromMinutes(1) };
-                exportTimer.Tick += async (s, a) => await CSVService.RunDueExportOperations();
-                exportTimer.Start();
             }
             catch (System.Exception ex)
             {
@@ -283,11 +283,15 @@ namespace rensatro
 
         /// <summary>
         /// Shows the current account's lists; the panels bound to the replaced user and account are
-        /// built anew.
+        /// built anew. A signed-in user's sync lists, which LoadItems empties, are fetched again.
         /// </summary>
         public void ShowAccount()
         {
             ItemService.LoadItems();
+            if (SettingsHelper.Settings.GlobalSettings.LoggedIn)
+            {
+                _ = NotificationService.RunShowingErrors(() => ItemService.SynchronizeSyncItems(true));
+            }
 
             DashboardView.Transistiondispatcher?.Stop();
             CreateAccountPanels();
@@ -396,6 +400,8 @@ namespace rensatro
             try
             {
                 ManageData.UserLogout();
+                // The logout keeps the old account's ID, name and tokens; the emptied account is shown.
+                UserData.AccountInformation = new ConnectedAccountInformation();
                 ShowAccount();
                 await App.SignIn();
             }
@@ -406,13 +412,16 @@ namespace rensatro
         }
 
         /// <summary>
-        /// The next synchronisation of the current account starts from the beginning.
+        /// The next synchronisation of every stored account starts from the beginning.
         /// </summary>
         private void ResetSyncData_Click(object sender, RoutedEventArgs e)
         {
             try
             {
                 ManageData.ResetAccountSynchronizationData();
+                // The account in memory takes the reset values too, or the next save writes the old ones back.
+                SettingsHelper.Settings.AccountSettings.AccountFirstStart = true;
+                UserData.AccountInformation.ItemUpdateTime = new DateTime(2016, 9, 15);
             }
             catch (System.Exception ex)
             {
