@@ -164,7 +164,8 @@ namespace rensatro.Services.Templates
 
         /// <summary>
         /// The text of the item property with this name, such as "Title" or "StartPrice". Prices show
-        /// two decimals and the currency; an unknown name gives null.
+        /// two decimals and the currency, pictures ("PictureDetails") their URLs; any other value that
+        /// is not plain text, a number, a date or an enum gives an empty text; an unknown name gives null.
         /// </summary>
         private static string GetItemValue(ItemType item, string name, ItemStatusCodeType itemStatus)
         {
@@ -176,9 +177,11 @@ namespace rensatro.Services.Templates
                 return string.Empty;
 
             var value = property.GetValue(item);
+            if (value is PictureDetailsType pictures)
+                return string.Join(" ", pictures.PictureURL ?? new List<string>());
             return value is AmountType amount
                 ? $"{amount.Value.ToString("0.00", CultureInfo.CurrentCulture)} {amount.CurrencyID}"
-                : Convert.ToString(value, CultureInfo.CurrentCulture);
+                : value is IConvertible ? Convert.ToString(value, CultureInfo.CurrentCulture) : string.Empty;
         }
 
         private static HtmlDocument LoadDocument(string html)
