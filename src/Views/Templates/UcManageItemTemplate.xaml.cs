@@ -166,8 +166,8 @@ public partial class UcManageItemTemplate : UserControl
         {
             if (html.Contains("<!--rensatro_template-->"))
             {
-                CmbEditorSelection.SelectedIndex = 2;
                 SelectedEditor = TemplateEditorType.Engine;
+                CmbEditorSelection.SelectedIndex = 2;
             }
         }
         
