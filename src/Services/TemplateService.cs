@@ -64,6 +64,17 @@ namespace rensatro.Services
         }
 
         /// <summary>
+        /// Stores the changed template on the back-end under its TemplateId and checks its
+        /// TemplateType against the new text.
+        /// </summary>
+        public static async Task UpdateServerTemplate(HTMLTemplate template)
+        {
+            await TemplateAPI.UpdateServerTemplate(template);
+            template.CheckTemplateType();
+            AddOrReplace(template);
+        }
+
+        /// <summary>
         /// Deletes a template on the back-end and removes it from TemplateCollection.
         /// </summary>
         public static async Task DeleteServerTemplate(HTMLTemplate template)

@@ -419,7 +419,8 @@ public partial class UcManageItemTemplate : UserControl
             {
                 ColorScheme = MetroDialogColorScheme.Accented,
                 AnimateHide = false,
-                AnimateShow = false
+                AnimateShow = false,
+                DefaultText = LoadedTemplate?.Name
             };
 
             ManageItem manageItemWindow = thisWindow as ManageItem;
@@ -440,7 +441,17 @@ public partial class UcManageItemTemplate : UserControl
                         Template = await GetHtml(isFinal: false), Name = result
                     };
 
-                    await TemplateService.CreateServerTemplate(template);
+                    // Keeping the name of the template loaded from the list updates that template;
+                    // another name saves a new one.
+                    if (LoadedTemplate != null && LoadedTemplate.Name == result)
+                    {
+                        LoadedTemplate.Template = template.Template;
+                        await TemplateService.UpdateServerTemplate(LoadedTemplate);
+                    }
+                    else
+                    {
+                        await TemplateService.CreateServerTemplate(template);
+                    }
                     LoadTemplates();
                     await thisWindow.ShowMessageDialogAsync(ManageData.FindResource("templatesaved"));
                 }
@@ -457,7 +468,8 @@ public partial class UcManageItemTemplate : UserControl
     }
 
     /// <summary>
-    /// The template last loaded from the template list; Delete removes it on the back-end.
+    /// The template last loaded from the template list; Delete removes it on the back-end, and
+    /// Save under its name updates it.
     /// </summary>
     private HTMLTemplate LoadedTemplate { get; set; }
 

@@ -12,6 +12,9 @@ namespace MahApps.Metro.Controls.Dialogs
         public bool AnimateShow { get; set; } = true;
 
         public bool AnimateHide { get; set; } = true;
+
+        /// <summary>The text an input dialog starts with.</summary>
+        public string DefaultText { get; set; }
     }
 
     public enum MetroDialogColorScheme
