@@ -81,6 +81,9 @@ namespace rensatro.Services
         /// once a minute, so the main window calls this every minute. The listings of an
         /// operation come from the list they were exported from. Each run is logged, and its time
         /// stored whether it succeeded or not, so a failing operation waits for its next turn.
+        /// The time is the start of the minute the run was due in, taken before the export: CanExecute
+        /// counts whole intervals from it, so a later stamp would put the next run a minute (or,
+        /// with a start time, an interval) late.
         /// </summary>
         public static async Task RunDueExportOperations()
         {
@@ -97,6 +100,8 @@ namespace rensatro.Services
                 foreach (var operation in store.GetExportOperations().Where(x => x.CanExecute()))
                 {
                     var log = new CSVLogType(operation.FilePath, CSVEngineOperatorCodeType.Export) { ProfileName = operation.ProfileName };
+                    operation.UpdateExecTime();
+                    operation.LastExecutionTime = operation.LastExecutionTime.AddTicks(-(operation.LastExecutionTime.Ticks % TimeSpan.TicksPerMinute));
 
                     try
                     {
@@ -116,7 +121,6 @@ namespace rensatro.Services
                     }
 
                     AddLog(log);
-                    operation.UpdateExecTime();
                     store.UpsertExportOperation(operation);
                 }
             }
