@@ -189,12 +189,12 @@ public class RensatroCSVProfileType
     Mapping = new List<CSVMappingType>();
     
     // Entries are matched against the known field list by InternValueID, and unknown IDs are
-    // dropped. A Shippinglabel scope has no field list, so its mapping always ends up empty.
+    // dropped. A Shippinglabel scope maps order fields.
     if (profile.Mapping is { Count: > 0 }) {
       List<CSVMappingType> fields = null;
       if (ProfileSpecific == CSVSpecificTypeCodeType.Item)
         fields = ProfileMapping.GetItemFields();
-      else if (ProfileSpecific == CSVSpecificTypeCodeType.Order)
+      else if (ProfileSpecific == CSVSpecificTypeCodeType.Order || ProfileSpecific == CSVSpecificTypeCodeType.Shippinglabel)
         fields = ProfileMapping.GetOrderFields();
       if (fields != null) {
         // A duplicate InternValueID finds the same field instance again. The later header
