@@ -53,6 +53,22 @@ namespace Syncfusion.UI.Xaml.Grid
             }
         }
 
+        private double width = double.NaN;
+
+        /// <summary>The column's width in pixels, as the user dragged it; NaN leaves the grid's default.</summary>
+        public double Width
+        {
+            get => Shown != null && Shown.Width.IsAbsolute ? Shown.Width.Value : width;
+            set
+            {
+                width = value;
+                if (Shown != null && !double.IsNaN(value))
+                {
+                    Shown.Width = value;
+                }
+            }
+        }
+
         /// <summary>The grid the column belongs to.</summary>
         internal SfDataGrid Owner { get; set; }
 

@@ -286,11 +286,13 @@ namespace Syncfusion.UI.Xaml.Grid
             View?.EndInit();
         }
 
-        /// <summary>Writes the layout as XML: the columns in their order and, if asked, their filters.</summary>
+        /// <summary>Writes the layout as XML: the columns in their order, whether hidden, their width and, if asked, their filters.</summary>
         public void Serialize(Stream stream, SerializationOptions options)
         {
             var layout = new XElement("Grid", Columns.Select(c => new XElement("Column",
                 new XAttribute("MappingName", c.MappingName ?? string.Empty),
+                new XAttribute("IsHidden", c.IsHidden),
+                double.IsNaN(c.Width) ? null : new XAttribute("Width", c.Width),
                 options.SerializeFiltering
                     ? c.FilterPredicates.Select(p => new XElement("Filter",
                         new XAttribute("Type", p.FilterType), new XAttribute("Value", p.FilterValue ?? string.Empty),
@@ -299,7 +301,7 @@ namespace Syncfusion.UI.Xaml.Grid
             layout.Save(stream);
         }
 
-        /// <summary>Reads a layout written by Serialize: the columns come back in that order with their filters.</summary>
+        /// <summary>Reads a layout written by Serialize: the columns come back in that order, hidden or not, with their width and filters.</summary>
         public void Deserialize(Stream stream, DeserializationOptions options)
         {
             XElement layout = XElement.Load(stream);
@@ -308,7 +310,12 @@ namespace Syncfusion.UI.Xaml.Grid
                 Columns.Clear();
                 foreach (XElement element in layout.Elements("Column"))
                 {
-                    Columns.Add(new GridTextColumn { MappingName = (string)element.Attribute("MappingName") });
+                    Columns.Add(new GridTextColumn
+                    {
+                        MappingName = (string)element.Attribute("MappingName"),
+                        IsHidden = (bool?)element.Attribute("IsHidden") ?? false,
+                        Width = (double?)element.Attribute("Width") ?? double.NaN
+                    });
                 }
             }
             if (options.DeserializeFiltering)
@@ -466,6 +473,10 @@ namespace Syncfusion.UI.Xaml.Grid
                     Header = BuildHeader(column),
                     Visibility = column.IsHidden ? Visibility.Collapsed : Visibility.Visible
                 };
+                if (!double.IsNaN(column.Width))
+                {
+                    shown.Width = column.Width;
+                }
                 column.Shown = shown;
                 container.Columns.Add(shown);
             }
