@@ -184,7 +184,8 @@ namespace rensatro.Views.MainWindow.Controls
         }
 
         /// <summary>
-        /// Sets name and dates from the shared fields; false, with the error shown, when one is
+        /// Sets name and dates from the shared fields, and the status SCHEDULED so that eBay starts
+        /// the new promotion (a DRAFT never starts); false, with the error shown, when one is
         /// missing or the end is not after the start.
         /// </summary>
         private bool FillDetails(PromotionDetailsType promo)
@@ -199,6 +200,7 @@ namespace rensatro.Views.MainWindow.Controls
             promo.Name = TbName.Text.Trim();
             promo.StartDate = start;
             promo.EndDate = end;
+            promo.PromotionStatus = PromotionStatusCode.SCHEDULED;
             return true;
         }
 
