@@ -256,6 +256,12 @@ namespace rensatro.Views.Item.ManageItems
                 RensatroSourceItem.EbayItemType = await ItemService.GetEbayItemTypeCall(RensatroSourceItem.ItemID, true);
 
                 await SetRensatroItemValues(RensatroSourceItem, true);
+
+                // The reset re-enabled every field, so the locks of a listed item are set again.
+                if (IsHostedItemRevise)
+                {
+                    DisableInputFieldsForHostedItem();
+                }
             }
             catch (RensatroException wex)
             {
