@@ -7,6 +7,7 @@ using rensatro.Services.Data;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -247,6 +248,11 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         {
             if (LbxVariationSpecifics.SelectedItem is not ItemSpecificHelperType specific) return;
 
+            // The editor window edits the specific in place and signals a confirmed edit through
+            // its property change; the columns and pictures follow then.
+            specific.PropertyChanged -= EditedSpecific_PropertyChanged;
+            specific.PropertyChanged += EditedSpecific_PropertyChanged;
+
             // The name of a specific that rows already use stays fixed.
             ManageItemSpecificEvent?.Invoke(this, new ItemSpecificEventArgs
             {
@@ -255,7 +261,12 @@ namespace rensatro.Views.Item.ManageItems.UserControls
                 IsVariationSpecific = true,
                 DisableNameRevise = Variations.Any(x => x.VariationValues.ContainsKey(specific.Name))
             });
+        }
 
+        private void EditedSpecific_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            ((ItemSpecificHelperType)sender).PropertyChanged -= EditedSpecific_PropertyChanged;
+            BuildColumns();
             CheckAndUpdateVariationImages();
         }
 
