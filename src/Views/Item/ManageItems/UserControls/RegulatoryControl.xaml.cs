@@ -242,18 +242,22 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         }
 
         /// <summary>
-        /// A picture or PDF for the energy label (Tag "Label") or the product sheet ("Sheet"); it
-        /// is uploaded when the item is saved.
+        /// A picture for the energy label (Tag "Label") or the product sheet ("Sheet"); it is
+        /// uploaded through the picture upload when the item is saved, so no PDF is offered.
         /// </summary>
         private void SelectEnergyFile_Click(object sender, RoutedEventArgs e)
         {
             try
             {
-                string path = ManageData.SelectFile();
-                if (path == null)
+                var dialog = new Microsoft.Win32.OpenFileDialog
+                {
+                    Filter = "Image Files(*.BMP;*.JPG;*.GIF;*.PNG;*.TIF;*.JPEG,*.WEBP)|*.BMP;*.JPG;*.GIF;*.PNG;*.TIF;*.JPEG;*.WEBP"
+                };
+
+                if (dialog.ShowDialog() != true)
                     return;
 
-                var image = new Models.Images.ImageType(path, 0);
+                var image = new Models.Images.ImageType(dialog.FileName, 0);
 
                 if ((sender as FrameworkElement)?.Tag?.ToString() == "Label")
                     EnergyEfficiencyLabel = image;
