@@ -318,6 +318,8 @@ namespace rensatro.Views.Item.ManageItems
                 // available when the category change takes effect.
                 await LoadCategoryFeatures(CatalogProduct.PrimaryCategoryId);
                 GeneralTab.PrimaryCategoryID = CatalogProduct.PrimaryCategoryId;
+                // The categories come with the eBay details, which a new window is still loading.
+                await WaitForEbayDetails();
                 CategoryType category = ManageData.EbayDetails.GetCategoryById(CatalogProduct.PrimaryCategoryId);
                 if (category != null)
                 {

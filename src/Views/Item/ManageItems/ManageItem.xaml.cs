@@ -637,6 +637,14 @@ namespace rensatro.Views.Item.ManageItems
                     return;
                 }
 
+                // The loader looks the item's policies up in the tabs' policy lists, which the
+                // tabs fill while they initialise; they are filled (and loaded if need be) first.
+                if (this.UseBusinessPolicies)
+                {
+                    await this.ShippingTab.LoadPolicies(false);
+                    await this.ReturnTab.LoadPolicies(false);
+                }
+
                 await this.SetRensatroItemValues(item, false);
 
                 // Create a compare item type for further usage if finished

@@ -82,7 +82,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         /// holds new objects after a reload, so the chosen policy is found again by its ID; with
         /// setDefault the default is chosen when it is gone.
         /// </summary>
-        protected async Task LoadPolicies(bool setDefault)
+        public async Task LoadPolicies(bool setDefault)
         {
             if (!PolicyService.PoliciesLoaded)
                 await PolicyService.LoadPolicies();
