@@ -1,6 +1,7 @@
 // Stand-in for GongSolutions.Wpf.DragDrop's DragDrop attached properties: IsDragSource lets the items of an
 // ItemsControl be dragged, IsDropTarget routes WPF's own drag and drop events for those items to DropHandler.
-// Only drags started by IsDragSource reach the handler; other drags (files from outside) pass on untouched.
+// Only drags started by IsDragSource reach the handler; files dragged in from outside are accepted as a copy
+// and their drop is left to the element's own Drop event.
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -123,7 +124,17 @@ namespace GongSolutions.Wpf.DragDrop
 
         private static void Route(object sender, DragEventArgs e, Action<IDropTarget, IDropInfo> call)
         {
-            if (sender is not ItemsControl itemsControl || e.Data.GetData(DataFormat) is not DragInfo drag) return;
+            if (sender is not ItemsControl itemsControl) return;
+
+            if (e.Data.GetData(DataFormat) is not DragInfo drag)
+            {
+                if (e.RoutedEvent != UIElement.DropEvent && e.Data.GetDataPresent(DataFormats.FileDrop))
+                {
+                    e.Effects = e.AllowedEffects & DragDropEffects.Copy;
+                    e.Handled = true;
+                }
+                return;
+            }
 
             var handler = GetDropHandler(itemsControl);
             if (handler == null) return;
