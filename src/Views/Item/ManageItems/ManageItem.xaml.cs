@@ -639,10 +639,19 @@ namespace rensatro.Views.Item.ManageItems
 
                 // The loader looks the item's policies up in the tabs' policy lists, which the
                 // tabs fill while they initialise; they are filled (and loaded if need be) first.
+                // A failed load leaves them as the tabs have them: the loader then warns and
+                // takes the default policy, as before.
                 if (this.UseBusinessPolicies)
                 {
-                    await this.ShippingTab.LoadPolicies(false);
-                    await this.ReturnTab.LoadPolicies(false);
+                    try
+                    {
+                        await this.ShippingTab.LoadPolicies(false);
+                        await this.ReturnTab.LoadPolicies(false);
+                    }
+                    catch (Exception exception)
+                    {
+                        App.CaptureException(exception);
+                    }
                 }
 
                 await this.SetRensatroItemValues(item, false);
