@@ -46,6 +46,11 @@ namespace rensatro.Models
         public string Message { get; set; }
 
         /// <summary>
+        /// All of eBay's messages of the last upload's error.
+        /// </summary>
+        public List<string> Messages { get; set; }
+
+        /// <summary>
         /// When the program's own scheduler lists the item (UTC).
         /// </summary>
         public DateTime ScheduleTime { get; set; }

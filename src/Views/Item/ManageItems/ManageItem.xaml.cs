@@ -589,7 +589,7 @@ namespace rensatro.Views.Item.ManageItems
                         if (item.ProcessStatus == ProcessStatusCodeType.Error)
                         {
                             // Show the error message!
-                            await this.ShowDefaultMessage(ManageData.FindResource("error"), this.RensatroSourceItem.Message);
+                            await this.HandleErrorMessage(new RensatroErrorType { ErrorMessage = this.RensatroSourceItem.Message, Messages = this.RensatroSourceItem.Messages });
 
                             if (this.ItemStatus == ItemStatusCodeType.SyncQueue || this.ItemStatus == ItemStatusCodeType.SyncScheduled)
                             {

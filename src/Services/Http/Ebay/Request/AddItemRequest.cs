@@ -11,7 +11,8 @@ namespace rensatro.Services.Http.Ebay.Request;
 
 /// <summary>
 /// Trading AddItem: lists the item; the content is the RensatroItemType itself, as for
-/// VerifyAddItem.
+/// VerifyAddItem. With fixedPrice it goes as AddFixedPriceItem, the call for an item with
+/// variations.
 /// </summary>
 public class AddItemRequest : EbayApiRequest
 {
@@ -24,10 +25,10 @@ public class AddItemRequest : EbayApiRequest
         this.Context = context;
     }
 
-    public async Task<AddItemResponse> Execute(RensatroItemType item)
+    public async Task<AddItemResponse> Execute(RensatroItemType item, bool fixedPrice = false)
     {
         this.Item = item;
-        Context.SetApi(EbayAPICodeType.Trading, "AddItem");
+        Context.SetApi(EbayAPICodeType.Trading, fixedPrice ? "AddFixedPriceItem" : "AddItem");
         Context.Content = Item;
 
         this.ApiResponse = await this.RequestApi<AddItemResponse>();
