@@ -29,6 +29,7 @@ using rensatro.Models.Images;
 using rensatro.Models.Interfaces;
 using rensatro.Services;
 using rensatro.Services.Data;
+using rensatro.Services.Templates;
 using rensatro.Views.Item.ManageItems.ChildWindows;
 using rensatro.Views.Item.ManageItems.UserControls;
 using ICSharpCode.AvalonEdit;
@@ -1153,6 +1154,95 @@ namespace rensatro.Views.Item.ManageItems
         private void Cancel_Click(object sender, RoutedEventArgs e)
         {
             this.Close();
+        }
+
+        private async void CheckItem_Click(object sender, RoutedEventArgs e)
+        {
+            await this.SendItem(true);
+        }
+
+        private async void ListItem_Click(object sender, RoutedEventArgs e)
+        {
+            await this.SendItem(false);
+        }
+
+        /// <summary>
+        /// Builds the item for listing (its pictures and variation pictures go to eBay first and
+        /// every required field is checked) and sends it by its action through the queue's send
+        /// step; with checkOnly eBay only verifies it. eBay's errors are shown with all their
+        /// messages. A new listing whose engine description shows the item ID is revised with the
+        /// ID; the listed item is stored under its new status, and a local queue record it came
+        /// from leaves the queue.
+        /// </summary>
+        private async Task SendItem(bool checkOnly)
+        {
+            try
+            {
+                bool revise = this.ItemAction == ItemActionCodeType.Revise || this.ItemAction == ItemActionCodeType.PartialRevise;
+                // A revised listing keeps its list; a new one runs at once or is scheduled on eBay.
+                RensatroItemType item = await this.AssembleRensatroItemType(revise && this.RensatroSourceItem?.IsHostedOnEbay == true ? this.RensatroSourceItem.ItemStatus : ItemStatusCodeType.Active);
+                if (item == null)
+                {
+                    return;
+                }
+
+                item.Action = this.ItemAction;
+                this.FullScreenMessage(true, ManageData.FindResource(checkOnly ? "checkitem" : "listitem"));
+                await ItemUploadHandler.SendItem(item, checkOnly);
+
+                if (checkOnly)
+                {
+                    NotificationService.ShowWindowToast(WindowToastCodeType.ManageItemToast, ManageData.FindResource("itemsuccessfullyvalidated"), NotificationType.Success);
+                    return;
+                }
+
+                if (!revise && item.EbayItemType.ScheduleTime > DateTime.UtcNow)
+                {
+                    item.ItemStatus = ItemStatusCodeType.Scheduled;
+                }
+
+                item.SetItemId();
+                ItemService.SetItem(item);
+
+                // The item ID is known only now; the listing itself stands even if this revise fails.
+                if (!revise && this.DescriptionTab.TemplateEditor.NeedRevise())
+                {
+                    try
+                    {
+                        item = TemplateEngineHelper.UpdateTemplateEngineDescription(item);
+                        item.Action = ItemActionCodeType.Revise;
+                        await ItemUploadHandler.SendItem(item, false);
+                        ItemService.SetItem(item);
+                    }
+                    catch (RensatroException ex)
+                    {
+                        await this.HandleErrorMessage(ex.Error);
+                    }
+                }
+
+                if (this.ItemStatus == ItemStatusCodeType.Queue)
+                {
+                    ItemService.DeleteItems(new List<string> { this.RensatroSourceItem.ItemID }, this.ItemStatus);
+                }
+
+                this.ItemRevised = true;
+                this.DraftItemIsProcessed = this.IsDraftItem();
+                NotificationService.ShowWindowToast(WindowToastCodeType.MainToast, ManageData.FindResource("uploadsuccesstext"), NotificationType.Success);
+                this.CloseConfirmWindow();
+            }
+            catch (RensatroException ex)
+            {
+                await this.HandleErrorMessage(ex.Error);
+            }
+            catch (Exception ex)
+            {
+                NotificationService.ShowWindowToast(WindowToastCodeType.ManageItemToast, ManageData.FindResource("somethingwentwrong"), NotificationType.Error);
+                App.CaptureException(ex);
+            }
+            finally
+            {
+                this.FullScreenMessage(false);
+            }
         }
 
         /// <summary>
