@@ -10,6 +10,7 @@ using Syncfusion.UI.Xaml.Grid.Helpers;
 using Syncfusion.UI.Xaml.ScrollAxis;
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
@@ -265,6 +266,13 @@ namespace rensatro.Services.Utils
                 // markup column that is missing or has the wrong column type, at its markup index.
                 ManageData.Core.InitGridSettings(grid, type);
                 grid.Tag = new GridDetailsType(type);
+
+                // The list's node counts its rows from the start, before the grid is first shown.
+                if (grid.ItemsSource is INotifyCollectionChanged rows)
+                {
+                    rows.CollectionChanged += (s, e) => UpdateRecordCount(grid);
+                }
+                Application.Current.Dispatcher.InvokeAsync(() => UpdateRecordCount(grid));
 
                 // item grid special modificaiton
                 bool isItemGrid = false;

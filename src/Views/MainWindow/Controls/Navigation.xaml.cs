@@ -36,6 +36,11 @@ namespace rensatro.Views.MainWindow.Controls
 
         #region Counts
         /// <summary>
+        /// The header of each node that shows a count, as the markup gives it.
+        /// </summary>
+        private readonly Dictionary<TreeViewItem, object> CountHeaders = new();
+
+        /// <summary>
         /// Shows the number of rows the list of the grid type shows (as DataGridHelper.UpdateRecordCount
         /// wrote it) after the header of the list's node.
         /// </summary>
@@ -59,7 +64,8 @@ namespace rensatro.Views.MainWindow.Controls
 
             if (node != null)
             {
-                node.HeaderStringFormat = $"{{0}} ({count})";
+                CountHeaders.TryAdd(node, node.Header);
+                node.Header = $"{CountHeaders[node]} ({count})";
             }
         }
         #endregion
