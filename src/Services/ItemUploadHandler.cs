@@ -170,6 +170,10 @@ namespace rensatro.Services
                         if (!string.IsNullOrEmpty(relist.ItemID))
                         {
                             item.EbayItemType.ItemID = relist.ItemID;
+                            // The new listing's times, as an added listing gets them.
+                            item.EbayItemType.ListingDetails ??= new ListingDetailsType();
+                            item.EbayItemType.ListingDetails.StartTime = relist.StartTime;
+                            item.EbayItemType.ListingDetails.EndTime = relist.EndTime;
                         }
                     }
                     break;

@@ -441,9 +441,10 @@ public partial class UcManageItemTemplate : UserControl
                         Template = await GetHtml(isFinal: false), Name = result
                     };
 
-                    // Keeping the name of the template loaded from the list updates that template;
-                    // another name saves a new one.
-                    if (LoadedTemplate != null && LoadedTemplate.Name == result)
+                    // Keeping the name of the template loaded from the list updates that template
+                    // (in an editor of its kind); another name saves a new one.
+                    if (LoadedTemplate != null && LoadedTemplate.Name == result &&
+                        (SelectedEditor == TemplateEditorType.Engine) == (LoadedTemplate.TemplateType == TemplateCodeType.EngineTemplate))
                     {
                         LoadedTemplate.Template = template.Template;
                         await TemplateService.UpdateServerTemplate(LoadedTemplate);

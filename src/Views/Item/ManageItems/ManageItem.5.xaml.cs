@@ -1272,9 +1272,10 @@ namespace rensatro.Views.Item.ManageItems
 
                 if (ImageTab.VideoDetails != null)
                 {
-                    // A video still waiting on the video server is uploaded only for Local items, never in comp mode.
+                    // A video still waiting on the video server is uploaded for Local items and for a listing
+                    // (not for Sync items), never in comp mode.
                     // The response updates the tab, so the VideoID check below can see the new ID.
-                    if (!comp && source == ItemSourceCodeType.Local && ImageTab.VideoDetails.Status == VideoStatusCodeType.PENDING_UPLOAD && !string.IsNullOrWhiteSpace(ImageTab.VideoDetails.UploadPath))
+                    if (!comp && source != ItemSourceCodeType.Sync && ImageTab.VideoDetails.Status == VideoStatusCodeType.PENDING_UPLOAD && !string.IsNullOrWhiteSpace(ImageTab.VideoDetails.UploadPath))
                     {
                         FullScreenMessage(true, ManageData.FindResource("uploadingvideo"));
 

@@ -1217,6 +1217,15 @@ namespace rensatro.Views.Item.ManageItems
                 {
                     item.ItemStatus = ItemStatusCodeType.Scheduled;
                 }
+                else if (revise)
+                {
+                    // The revise changes what the editor holds; the listing's sales and times stay eBay's.
+                    ItemType listed = this.RensatroSourceItem.EbayItemType;
+                    item.EbayItemType.SellingStatus = listed.SellingStatus;
+                    item.EbayItemType.ListingDetails ??= new ListingDetailsType();
+                    item.EbayItemType.ListingDetails.StartTime = listed.ListingDetails?.StartTime ?? default;
+                    item.EbayItemType.ListingDetails.EndTime = listed.ListingDetails?.EndTime ?? default;
+                }
 
                 item.SetItemId();
                 ItemService.SetItem(item);
@@ -1240,6 +1249,11 @@ namespace rensatro.Views.Item.ManageItems
                 if (this.ItemStatus == ItemStatusCodeType.Queue)
                 {
                     ItemService.DeleteItems(new List<string> { this.RensatroSourceItem.ItemID }, this.ItemStatus);
+                }
+                else if (this.ItemStatus is ItemStatusCodeType.SyncQueue or ItemStatusCodeType.SyncScheduled)
+                {
+                    // Marked uploaded, as the queue marks its rows, so that the server does not list it again.
+                    await ItemService.PatchSyncItem(this.RensatroSourceItem.ItemID, new List<KeyValueType> { new KeyValueType("processStatus", ProcessStatusCodeType.Success) }, true);
                 }
 
                 this.ItemRevised = true;
