@@ -267,10 +267,11 @@ namespace rensatro.Services.Utils
                 ManageData.Core.InitGridSettings(grid, type);
                 grid.Tag = new GridDetailsType(type);
 
-                // The list's node counts its rows from the start, before the grid is first shown.
+                // The list's node counts its rows from the start, before the grid is first shown. The
+                // source changes under its lock on other threads too, so the count is queued, not waited for.
                 if (grid.ItemsSource is INotifyCollectionChanged rows)
                 {
-                    rows.CollectionChanged += (s, e) => UpdateRecordCount(grid);
+                    rows.CollectionChanged += (s, e) => Application.Current.Dispatcher.InvokeAsync(() => UpdateRecordCount(grid));
                 }
                 Application.Current.Dispatcher.InvokeAsync(() => UpdateRecordCount(grid));
 
