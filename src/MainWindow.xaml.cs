@@ -399,9 +399,9 @@ namespace rensatro
         {
             try
             {
-                ManageData.UserLogout();
-                // The logout keeps the old account's ID, name and tokens; the emptied account is shown.
+                // The account is emptied first, so the logout's settings save writes no account row back.
                 UserData.AccountInformation = new ConnectedAccountInformation();
+                ManageData.UserLogout();
                 ShowAccount();
                 await App.SignIn();
             }

@@ -1219,12 +1219,13 @@ namespace rensatro.Views.Item.ManageItems
                 }
                 else if (revise)
                 {
-                    // The revise changes what the editor holds; the listing's sales and times stay eBay's.
+                    // The revise changes what the editor holds; the listing's sales stay eBay's, and its
+                    // stored times fill in only where eBay's reply gave none.
                     ItemType listed = this.RensatroSourceItem.EbayItemType;
                     item.EbayItemType.SellingStatus = listed.SellingStatus;
-                    item.EbayItemType.ListingDetails ??= new ListingDetailsType();
-                    item.EbayItemType.ListingDetails.StartTime = listed.ListingDetails?.StartTime ?? default;
-                    item.EbayItemType.ListingDetails.EndTime = listed.ListingDetails?.EndTime ?? default;
+                    ListingDetailsType times = item.EbayItemType.ListingDetails ??= new ListingDetailsType();
+                    times.StartTime = times.StartTime == default ? listed.ListingDetails?.StartTime ?? default : times.StartTime;
+                    times.EndTime = times.EndTime == default ? listed.ListingDetails?.EndTime ?? default : times.EndTime;
                 }
 
                 item.SetItemId();
