@@ -211,7 +211,7 @@ namespace rensatro.Views.Order
                                         ShippingCodeType = temp.ShippingServiceOption,
                                         ShippingCost = shippingService.ShippingServiceCost?.Value ?? 0.0,
                                         ShippingAdditionalCost = shippingService.ShippingServiceAdditionalCost?.Value ?? 0.0,
-                                        Currency = tempOrder.EbayOrder.Total.CurrencyID.ToString()
+                                        Currency = tempOrder.EbayOrder.Total?.CurrencyID.ToString()
                                     };
                                     ShippingMethods.Add(item);
                                 }
@@ -238,7 +238,7 @@ namespace rensatro.Views.Order
                                         ShippingCost = shippingService.ShippingServiceCost?.Value ?? 0.0,
                                         ShippingAdditionalCost = shippingService.ShippingServiceAdditionalCost?.Value ?? 0.0,
                                         ShipToLocations = shippingService.ShipToLocation?.ToArray().ToList(),
-                                        Currency = tempOrder.EbayOrder.Total.CurrencyID.ToString()
+                                        Currency = tempOrder.EbayOrder.Total?.CurrencyID.ToString()
                                     };
                                     ShippingMethods.Add(item);
                                 }
@@ -371,7 +371,7 @@ namespace rensatro.Views.Order
 
                 foreach (var order in Orders)
                 {
-                    foreach (var transaction in order.EbayOrder.TransactionArray)
+                    foreach (var transaction in order.EbayOrder.TransactionArray ?? new List<TransactionType>())
                     {
                         createdOrder.TransactionArray.Add(new TransactionType()
                         {
@@ -383,8 +383,8 @@ namespace rensatro.Views.Order
                         });
                     }
 
-                    // The currency comes from the last order in Orders.
-                    createdOrder.Total.CurrencyID = order.EbayOrder.Total.CurrencyID;
+                    // The currency comes from the last order in Orders that has a total.
+                    createdOrder.Total.CurrencyID = order.EbayOrder.Total?.CurrencyID ?? createdOrder.Total.CurrencyID;
                 }
 
                 #region EbayOrder PaymentMethods

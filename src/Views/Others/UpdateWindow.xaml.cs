@@ -70,7 +70,7 @@ public partial class UpdateWindow : INotifyPropertyChanged {
             changeLog += "</head>";
             changeLog += "<body style=\"padding: 10px;\">";
 
-            updateInfo.Changelog.ForEach(clog => {
+            updateInfo.Changelog?.ForEach(clog => {
                 changeLog += $"<h2>Update {clog.Header}</h2>\n";
                 changeLog += clog.Body;
                 changeLog += "<hr style=\"margin: 20px 0 10px 0\">";
@@ -86,8 +86,9 @@ public partial class UpdateWindow : INotifyPropertyChanged {
             if (updateInfo.Required) {
                 BtnCancelUpdate.Visibility = Visibility.Collapsed;
             }
-        } catch (Exception) {
+        } catch (Exception ex) {
             // Forget the update and continue
+            App.CaptureException(ex);
         }
     }
 

@@ -48,8 +48,9 @@ namespace rensatro.Views.MainWindow.Controls
                     ManageData.FindResource("feedbacksyncsuccess"),
                     NotificationType.Success);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                App.CaptureException(ex);
             }
             finally
             {
@@ -71,8 +72,9 @@ namespace rensatro.Views.MainWindow.Controls
                 await ManageData.EbayDetails.GetServerEbayAccountData(AccountDataCodeType.GetFeedbackSummary,
                     true);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                App.CaptureException(ex);
             }
             finally
             {

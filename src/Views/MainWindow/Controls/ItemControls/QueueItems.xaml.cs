@@ -68,7 +68,7 @@ namespace rensatro.Views.MainWindow.Controls.ItemControls
 				dgListings.QueryColumnDragging += (_, e) =>
 				{
 					// No drag may start from the first three columns, and no column may be dropped
-					// at index 0 or 1.
+					// at index 0, 1 or 2.
 					switch (e.Reason)
 					{
 						case QueryColumnDraggingReason.DragStarting:
@@ -80,7 +80,7 @@ namespace rensatro.Views.MainWindow.Controls.ItemControls
 							break;
 						case QueryColumnDraggingReason.Dragging:
 						case QueryColumnDraggingReason.Dropping:
-							if (e.To < 2)
+							if (e.To < 3)
 							{
 								e.Cancel = true;
 							}
@@ -339,8 +339,9 @@ namespace rensatro.Views.MainWindow.Controls.ItemControls
 						break;
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				App.CaptureException(ex);
 			}
 		}
 
