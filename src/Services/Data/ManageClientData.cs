@@ -18,8 +18,8 @@ public class ManageClientData
         try
         {
             // Each returned account is written through UpdateConnectedAccount together with its
-            // site; any failure, including a missing nested Ebay field, is swallowed so the
-            // refresh never interrupts the caller.
+            // site; any failure, including a missing nested Ebay field, is reported and not
+            // rethrown, so the refresh never interrupts the caller.
             var (_, result) = await ApiClient.Get<List<AccountType>>("/v2/user/accounts");
             foreach (var newAccount in result)
             {
@@ -40,7 +40,7 @@ public class ManageClientData
         }
         catch (Exception e)
         {
-            // ignored
+            App.CaptureException(e);
         }
     }
     

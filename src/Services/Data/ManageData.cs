@@ -473,10 +473,17 @@ namespace rensatro.Services.Data;
         /// <param name="cancelText">The cancel text.</param>
         public static async Task<MessageDialogResult> ShowMessageDialogAsync(MetroWindow window, string title, string message, string affirmativeText = "OK", string cancelText = null)
         {
+            // Only one dialog at a time: if one is already open, the call returns Canceled
+            // without showing anything, and the preview stays as the open dialog left it.
+            if (window?.IsAnyDialogOpen == true)
+            {
+                return MessageDialogResult.Canceled;
+            }
+
             try
             {
                 // The HTML preview is hidden while the dialog is shown and restored in finally.
-                // This holds even on the early return or a failure.
+                // This holds even on a failure.
                 if (window == App.MainWindow)
                 {
                     App.MainWindow.HideHTMLPreview(true);
@@ -484,13 +491,6 @@ namespace rensatro.Services.Data;
                 else
                 {
                     (window as ManageItem)?.HideHTMLView(true);
-                }
-
-                // Only one dialog at a time: if one is already open, the call returns Canceled
-                // without showing anything.
-                if (window.IsAnyDialogOpen)
-                {
-                    return MessageDialogResult.Canceled;
                 }
 
                 var opt = new MetroDialogSettings

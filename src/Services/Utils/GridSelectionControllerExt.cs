@@ -95,7 +95,7 @@ namespace rensatro.Services.Utils
                     var record = this.GetSelectedRow(args);
                     if (record == null)
                     {
-                        base.ProcessPointerPressed(args, rowColumnIndex);
+                        base.ProcessPointerReleased(args, rowColumnIndex);
                         return;
                     }
                     // Ctrl toggles the row, but only the left button removes one, so

@@ -17,7 +17,7 @@ namespace rensatro.Services.Utils
             {
                 return 0;
             }
-            return obj.GetHashCode();
+            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(obj);
         }
     }
 }

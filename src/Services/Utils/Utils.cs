@@ -49,7 +49,8 @@ namespace rensatro.Services.Utils
         {
             try
             {
-                // This handler is attached on every load, before the base call.
+                // The grid reuses the editor, so the handler is removed before it is attached again on
+                // each load, before the base call.
                 var element = ((TextBox)this.CurrentCellRendererElement);
                 var column = this.DataGrid.Columns[GridIndexResolver.ResolveToGridVisibleColumnIndex(this.DataGrid, this.CurrentCellIndex.ColumnIndex)];
 
@@ -65,6 +66,7 @@ namespace rensatro.Services.Utils
                 }
 
                 element.BorderThickness = new Thickness(0, 0, 0, 0);
+                element.TextChanged -= Element_TextChanged;
                 element.TextChanged += Element_TextChanged;
                 TextBoxHelper.SetClearTextButton(element, true);
 
@@ -153,6 +155,7 @@ namespace rensatro.Services.Utils
         {
 
             var element = ((TextBox)this.CurrentCellRendererElement);
+            element.TextChanged -= Element_TextChanged;
             element.TextChanged += Element_TextChanged;
             element.BorderThickness = new Thickness(0, 0, 0, 0);
             TextBoxHelper.SetClearTextButton(element, true);

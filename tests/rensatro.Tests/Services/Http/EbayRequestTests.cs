@@ -143,6 +143,27 @@ namespace rensatro.Tests.Services.Http
         }
 
         [Fact]
+        public async Task EmptyRepliesGiveEmptyResponses()
+        {
+            using var backend = new LoopbackBackend();
+
+            var rates = await new GetRateTableRequest(Context()).Execute();
+            var preferences = await new GetStorePreferencesRequest(Context()).Execute();
+            var order = await new GetOrdersRequest(Context()).Execute("12-34");
+            var message = await new GetMyMessagesRequest(Context()).Execute("m1");
+            var payment = await new ManagePaymentProfileRequest(Context()) { BusinessPolicies = true }.Execute(new PaymentInfo(), CRUDCodeType.Create);
+            var returns = await new ManageReturnPolicyProfileRequest(Context()) { BusinessPolicies = true }.Execute(new ReturnPolicyInfo(), null, CRUDCodeType.Create);
+            var shipping = await new ManageShippingProfileRequest(Context()) { BusinessPolicies = true }.Execute(new ShippingPolicyInfo(), CRUDCodeType.Create);
+
+            Assert.False(rates.DomesticRateTable || rates.InternationalRateTable);
+            Assert.NotNull(preferences.StorePreferences);
+            Assert.False(order.OrderExists);
+            Assert.False(message.MessageExists);
+            backend.Last.AssertEbayCall("businesspolicies", "AddShippingProfile");
+            Assert.True(payment.Success && returns.Success && shipping.Success);
+        }
+
+        [Fact]
         public async Task PolicyChangesWithoutBusinessPoliciesGoToTheBackEnd()
         {
             using var backend = new LoopbackBackend().Reply("{\"returnPolicyId\":\"42\",\"name\":\"30 days\"}").Reply("");

@@ -66,7 +66,7 @@ namespace rensatro.Services.Http.Ebay.Request
                         break;
                 }
 
-                ApiResponse = await RequestApi<ManagePaymentProfileResponse>();
+                ApiResponse = await RequestApi<ManagePaymentProfileResponse>() ?? new ManagePaymentProfileResponse();
             }
             else
             {

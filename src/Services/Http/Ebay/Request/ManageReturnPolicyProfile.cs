@@ -68,7 +68,7 @@ namespace rensatro.Services.Http.Ebay.Request
                         break;
                 }
 
-                ApiResponse = await RequestApi<ManageReturnPolicyProfileResponse>();
+                ApiResponse = await RequestApi<ManageReturnPolicyProfileResponse>() ?? new ManageReturnPolicyProfileResponse();
             }
             else
             {

@@ -65,7 +65,7 @@ namespace rensatro.Services.Http.Ebay.Request
                         break;
                 }
 
-                ApiResponse = await RequestApi<ManageShippingProfileResponse>();
+                ApiResponse = await RequestApi<ManageShippingProfileResponse>() ?? new ManageShippingProfileResponse();
             }
             else
             {
