@@ -61,9 +61,8 @@ namespace rensatro.Models.Ebay
                 row.IsRead = this.Read;
                 row.Sender = this.Sender;
                 row.Replied = this.Replied;
-                // Throws when Folder is null; because of the catch, the Recipient line below is
-                // then skipped.
-                row.FolderID = this.Folder.FolderID;
+                // A null Folder leaves the row's folder as it was.
+                row.FolderID = this.Folder?.FolderID ?? row.FolderID;
                 row.Recipient = this.RecipientUserID;
             }
             catch (Exception) { }

@@ -266,7 +266,7 @@ namespace rensatro.Models.Shippinglabel
 		{ 
 			// Example: Company "Shop", FirstName "Ann", Street "Main St", StreetNumber "5" gives
 			// "[<shipping resource>] Shop Ann (Main St 5)". A null Company avoids a double space.
-			DisplayName = "[" + rensatro.Services.Data.ManageData.FindResource(AddressType == AddressCodeType.SHIPPING ? "shipping" : "return") + "] " + Company;
+			DisplayName = "[" + rensatro.Services.Data.ManageData.FindResource(AddressType == AddressCodeType.SHIPPING ? "shipping" : AddressType == AddressCodeType.INVOICE ? "invoice" : "return") + "] " + Company;
 			DisplayName += (Company == null) ? FirstName : " " + FirstName;
 			if(!String.IsNullOrEmpty(Street) || !String.IsNullOrEmpty(StreetNumber))
 				DisplayName += $" ({Street} {StreetNumber})";

@@ -94,7 +94,7 @@ namespace rensatro.Services.CSV
                                                 // A compatibility name that this row lacks writes an
                                                 // empty field, and only the first of several values
                                                 // is kept.
-                                                var nameValueListType = itemCompatibilityType.NameValueList.FirstOrDefault(x => x.Name == header);
+                                                var nameValueListType = itemCompatibilityType.NameValueList?.FirstOrDefault(x => x.Name == header);
                                                 csvWriter.WriteField(nameValueListType?.Value?.FirstOrDefault() ?? "");
                                                 break;
                                         }

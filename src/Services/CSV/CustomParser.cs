@@ -54,7 +54,7 @@ namespace rensatro.Services.CSV
                     Delimiter = ";",
                     BadDataFound = context => { },
                     MissingFieldFound = val => { },
-                    ReadingExceptionOccurred = ex => true,
+                    ReadingExceptionOccurred = ex => false,
                     HeaderValidated = null,
                     IgnoreBlankLines = true,
                 };
@@ -148,7 +148,7 @@ namespace rensatro.Services.CSV
                     Delimiter = ";",
                     BadDataFound = context => { },
                     MissingFieldFound = val => { },
-                    ReadingExceptionOccurred = ex => true,
+                    ReadingExceptionOccurred = ex => false,
                     HeaderValidated = null,
                     IgnoreBlankLines = true,
                 };
@@ -162,9 +162,11 @@ namespace rensatro.Services.CSV
 
                     while (reader.Read())
                     {
-                        // A missing article number makes this key null, and the dictionary calls
-                        // below throw on a null key.
+                        // A row without an article number belongs to no item and is skipped,
+                        // since the dictionary takes no null key.
                         var field = reader.GetField("Artikelnummer3")?.Trim();
+                        if (field == null)
+                            continue;
 
                         // Rows are grouped by article number, and repeated names within one
                         // article collect their values into a single specific.
@@ -247,7 +249,7 @@ namespace rensatro.Services.CSV
                     Delimiter = ";",
                     BadDataFound = context => { },
                     MissingFieldFound = val => { },
-                    ReadingExceptionOccurred = ex => true,
+                    ReadingExceptionOccurred = ex => false,
                     HeaderValidated = null,
                     IgnoreBlankLines = true,
                 };

@@ -18,8 +18,12 @@ namespace rensatro.Services.CSV
 
         public object? ConvertFromString(string text, IReaderRow row, MemberMapData memberMapData)
         {
-            // Parsing uses the current culture and does not use Format, so reading accepts any
-            // date the machine culture understands.
+            // A date in Format, the form ConvertToString writes, is read first; any other date
+            // the machine culture understands is accepted too.
+            if (!string.IsNullOrEmpty(Format) && DateTime.TryParseExact(text, Format, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime exact))
+            {
+                return exact;
+            }
             if (DateTime.TryParse(text, out DateTime result))
             {
                 return result;

@@ -8,7 +8,8 @@ namespace rensatro.Services.DB;
 public class CSVStore
 {
     /// <summary>
-    /// Any read or parse error returns an empty list, so one bad row hides all profiles.
+    /// Any read or parse error is reported and returns an empty list, so one bad row hides all
+    /// profiles.
     /// </summary>
     public List<RensatroCSVProfileType> GetProfiles()
     {
@@ -31,8 +32,9 @@ public class CSVStore
 
 			return res;
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            App.CaptureException(ex);
             return new List<RensatroCSVProfileType>();
         }
     }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using rensatro.Models.Ebay.Trading;
 using rensatro.Services.CSV;
 using Xunit;
@@ -41,6 +42,23 @@ namespace rensatro.Tests.Services.CSV
             Assert.Equal(new[] { BuyerPaymentMethodCodeType.PayPal }, (List<BuyerPaymentMethodCodeType>)methods.ConvertFromString("PayPal|Barter", null, null));
             Assert.Null(methods.ConvertFromString("", null, null));
             Assert.Null(new StringListConverter("|").ConvertFromString("", null, null));
+        }
+
+        [Fact]
+        public void DateWrittenInTheProfileFormatReadsBackOnAnotherCulture()
+        {
+            var converter = new DateTimeConverter("dd.MM.yyyy HH:mm:ss");
+            var date = new DateTime(2024, 4, 3, 10, 30, 0);
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("en-US");
+            try
+            {
+                Assert.Equal(date, converter.ConvertFromString(converter.ConvertToString(date, null, null), null, null));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 }

@@ -48,5 +48,19 @@ namespace rensatro.Tests.Services.CSV
             Assert.Null(items[1].KTypes);
             Assert.Null(items[1].PictureURL);
         }
+
+        [Fact]
+        public void SpecificsRowWithoutArticleNumberIsSkipped()
+        {
+            var itemData = TempFile("Artikelnummer3;Artikelname2\nA1;Brake pad\n");
+            var specifics = TempFile("Merkmalname;Merkmalwertname 1;Artikelnummer3\n" +
+                                     "Farbe;rot\n" +
+                                     "Farbe;blau;A1\n");
+            var parts = TempFile("Artikelnummer3;Attributwert\n");
+
+            var items = CustomParser.Combine7613(itemData, specifics, parts);
+
+            Assert.Equal(new[] { "blau" }, items[0].ItemSpecifics[2].Value);
+        }
     }
 }
