@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
 using rensatro.Services;
 
 namespace rensatro.Views.Controls;
@@ -63,14 +64,14 @@ public partial class HTMLEditorControl
 				case "ckeditor":
 					if (!html.Contains("<body") && !fromEngine)
 						html = "<html>\r\n<head>\r\n\t<title></title>\r\n</head>\r\n<body>@BODY@</body>\r\n</html>".Replace("@BODY@", html);
-					callMethod = "CKEDITOR.instances['editor1'].setData(String.raw`" + html.Replace("`", "") +
-					             "`, { internal: false, noSnapshot: false })";
+					callMethod = "CKEDITOR.instances['editor1'].setData(" + JsonConvert.SerializeObject(html) +
+					             ", { internal: false, noSnapshot: false })";
 					break;
 				case "ckeditor5":
-					callMethod = "setHtml(String.raw`" + html.Replace("`", "") + "`)";
+					callMethod = "setHtml(" + JsonConvert.SerializeObject(html) + ")";
 					break;
 				default:
-					callMethod = "tinyMCE.activeEditor.setContent(String.raw`" + html.Replace("`", "") + "`)";
+					callMethod = "tinyMCE.activeEditor.setContent(" + JsonConvert.SerializeObject(html) + ")";
 					break;
 			}
 
@@ -94,12 +95,7 @@ public partial class HTMLEditorControl
 		var html = await Browser.ExecuteScriptAsync(callMethod);
 		if (html != null)
 		{
-			html = html.Substring(1, html.Length - 2);
-			html = html.Replace("\\n", "");
-			html = html.Replace("\\t", "");
-			html = html.Replace("\\u003C", "<");
-			html = html.Replace("\\\"", "\"");
-			html = html.Replace("\\\\", "\\");
+			html = JsonConvert.DeserializeObject<string>(html);
 		}
 
 		if (!string.IsNullOrWhiteSpace(html) && SelectedEditor == "ckeditor")

@@ -42,36 +42,42 @@ public partial class WebViewControl
 		}
 		catch (WebView2RuntimeNotFoundException)
 		{
+			IsExecuting = false;
 			InstallWarning.Visibility = Visibility.Visible;
 			Progress.Visibility = Visibility.Visible;
 			return false;
 		}
 		catch (FileNotFoundException)
 		{
+			IsExecuting = false;
 			InstallWarning.Visibility = Visibility.Visible;
 			Progress.Visibility = Visibility.Visible;
 			return false;
 		}
 		catch (AggregateException)
 		{
+			IsExecuting = false;
 			InstallWarning.Visibility = Visibility.Visible;
 			Progress.Visibility = Visibility.Visible;
 			return false;
 		}
 		catch (NullReferenceException)
 		{
+			IsExecuting = false;
 			InstallWarning.Visibility = Visibility.Visible;
 			Progress.Visibility = Visibility.Visible;
 			return false;
 		}
 		catch (COMException)
 		{
+			IsExecuting = false;
 			InstallWarning.Visibility = Visibility.Visible;
 			Progress.Visibility = Visibility.Visible;
 			return false;
 		}
 		catch (Exception ex)
 		{
+			IsExecuting = false;
 			App.CaptureException(ex);
 			return false;
 		}
@@ -262,8 +268,16 @@ public partial class WebViewControl
 
 	private async void CoreWebView2_ProcessFailed(object sender, CoreWebView2ProcessFailedEventArgs e)
 	{
-		IsReady = false;
-		await InitWebView();
+		try
+		{
+			IsReady = false;
+			// The reinitialised view becomes ready again with the navigation that follows.
+			if (await InitWebView()) WebView?.Reload();
+		}
+		catch (Exception exception)
+		{
+			App.CaptureException(exception);
+		}
 	}
 
 	private void OpenWebViewRunTimeDownload_Click(object sender, RoutedEventArgs e)

@@ -230,8 +230,9 @@ namespace rensatro.Views.Item
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                App.CaptureException(ex);
             }
             finally
             {

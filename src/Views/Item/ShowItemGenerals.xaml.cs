@@ -30,7 +30,7 @@ namespace rensatro.Views.Item
         private async void ShowVariationsClicked(object sender, RoutedEventArgs e)
         {
             // Inside an async void handler, an uncaught exception would reach the dispatcher, so
-            // failures are swallowed here.
+            // failures are caught and logged here.
             try
             {
                 if (ParentWindow == null) return;
@@ -38,8 +38,9 @@ namespace rensatro.Views.Item
                     new VariationsChildWindow(ParentWindow.RensatroItem),
                     ChildWindowManager.OverlayFillBehavior.FullWindow);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                App.CaptureException(ex);
             }
         }
 

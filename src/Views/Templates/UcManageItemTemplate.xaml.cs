@@ -355,8 +355,7 @@ public partial class UcManageItemTemplate : UserControl
             if (CmbEditorSelection.SelectedIndex != 2 && SelectedEditor == TemplateEditorType.Engine)
             {
                 //Load current engine
-                if (string.IsNullOrEmpty(HTML))
-                    HTML = await GetHtml(isFinal:false) ?? string.Empty;
+                HTML = await GetHtml(isFinal:false) ?? string.Empty;
 
                 //ask if want to lose the template text
                 if (HTML.Contains("<!--rensatro_template-->") && thisWindow != null)
@@ -385,8 +384,9 @@ public partial class UcManageItemTemplate : UserControl
             SetHtml(HTML,true);
 
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            App.CaptureException(ex);
         }
     }
 
@@ -462,9 +462,11 @@ public partial class UcManageItemTemplate : UserControl
 
             manageItemWindow?.HideHTMLView(false);
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            App.CaptureException(ex);
             (Window.GetWindow(this) as ManageItem)?.HideHTMLView(false);
+            ManageData.ShowErrorMessage(Window.GetWindow(this) as MetroWindow, ex.Message);
         }
     }
 

@@ -198,13 +198,14 @@ namespace rensatro.Views.Item.ManageItems
                     VariationTab.UpdateImageTextBlock();
                 }
                 // Both flags are set only at the end. Any exception above leaves variations
-                // disabled, because the catch block swallows it.
+                // disabled; the catch block reports it and goes on.
                 VariationEnabled = true;
                 PriceFormatTab.VariationEnabled = true;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                NotificationService.ShowWindowToast(WindowToastCodeType.ManageItemToast, ManageData.FindResource("somethingwentwrong"), NotificationType.Error);
+                App.CaptureException(ex);
             }
         }
 

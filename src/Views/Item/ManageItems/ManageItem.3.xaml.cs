@@ -194,8 +194,12 @@ namespace rensatro.Views.Item.ManageItems
                     await Task.Run(() => ManageData.EbayDetails.InitEbayDetails());
                     ResetControls(true);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    NotificationService.ShowWindowToast(WindowToastCodeType.ManageItemToast,
+                                                        ManageData.FindResource("somethingwentwrong"),
+                                                        Notification.Wpf.NotificationType.Error);
+                    App.CaptureException(ex);
                 }
                 finally
                 {
@@ -297,6 +301,10 @@ namespace rensatro.Views.Item.ManageItems
             catch(Exception ex)
             {
                 FullScreenMessage(false);
+                NotificationService.ShowWindowToast(WindowToastCodeType.ManageItemToast,
+                                                    ManageData.FindResource("somethingwentwrong"),
+                                                    Notification.Wpf.NotificationType.Error);
+                App.CaptureException(ex);
             }
         }
 
@@ -433,6 +441,7 @@ namespace rensatro.Views.Item.ManageItems
             }
             catch (Exception ex)
             {
+                App.CaptureException(ex);
             }
         }
 
@@ -577,6 +586,7 @@ namespace rensatro.Views.Item.ManageItems
             catch (Exception ex)
             {
                 //Move on.
+                App.CaptureException(ex);
             }
         }
 

@@ -583,8 +583,8 @@ namespace rensatro.Views.Item.ManageItems
                     }
 
                     // ListingDetails, which holds the minimum and auto-accept prices, is attached
-                    // only when auto-decline is on and at least one of those prices is set.
-                    if (PriceFormatTab.BestOfferAutoDeclineEnabled == true)
+                    // when auto-decline or auto-accept is on and at least one of those prices is set.
+                    if (PriceFormatTab.BestOfferAutoDeclineEnabled == true || PriceFormatTab.BestOfferAutoAcceptEnabled == true)
                     {
                         if(listingDetails.BestOfferAutoAcceptPrice != null || listingDetails.MinimumBestOfferPrice != null)
                         {

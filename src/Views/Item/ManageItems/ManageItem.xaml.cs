@@ -570,9 +570,10 @@ namespace rensatro.Views.Item.ManageItems
                         {
                             item.EbayItemType = await ItemService.GetEbayItemTypeCall(item.ItemID, true);
                         }
-                        catch (Exception)
+                        catch (Exception) when (!this.IsHostedItemRevise)
                         {
-                            // ignored
+                            // ignored for a new item; a revise or relist fails the load below, as
+                            // its partial data must not be edited
                         }
 
                         this.FullScreenMessage(true, ManageData.FindResource("loadingitem"));

@@ -731,7 +731,10 @@ namespace rensatro.Views.Item.ManageItems.UserControls
                     LbxImages.SelectedIndex = 0;
             }
             catch (Exception ex)
-            { }
+            {
+                App.CaptureException(ex);
+                ShowToastNotification(ManageData.FindResource("somethingwentwrong"));
+            }
         }
 
         private void AddImage_MouseUp(object sender, MouseButtonEventArgs e)
