@@ -27,13 +27,13 @@ public partial class HTMLEditorControl
 			switch (SelectedEditor)
 			{
 				case "ckeditor":
-					url = $"http://services.rensatro.example/editors/ck.php?lang={SettingsHelper.Settings.GlobalSettings.AppLanguage}";
+					url = $"https://services.rensatro.example/editors/ck.php?lang={SettingsHelper.Settings.GlobalSettings.AppLanguage}";
 					break;
 				case "ckeditor5":
-					url = $"http://services.rensatro.example/editors/ck5.php?lang={SettingsHelper.Settings.GlobalSettings.AppLanguage}";
+					url = $"https://services.rensatro.example/editors/ck5.php?lang={SettingsHelper.Settings.GlobalSettings.AppLanguage}";
 					break;
 				default:
-					url = $"http://services.rensatro.example/editors/tinymce.php?lang={SettingsHelper.Settings.GlobalSettings.AppLanguage}";
+					url = $"https://services.rensatro.example/editors/tinymce.php?lang={SettingsHelper.Settings.GlobalSettings.AppLanguage}";
 					break;
 			}
 
