@@ -233,6 +233,7 @@ namespace rensatro.Views.Item
             catch (Exception ex)
             {
                 App.CaptureException(ex);
+                NotificationService.ShowWindowToast(WindowToastCodeType.SelectCategoryToast, ManageData.FindResource("somethingwentwrong"));
             }
             finally
             {

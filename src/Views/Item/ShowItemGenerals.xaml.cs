@@ -3,6 +3,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using rensatro.Services.Data;
 using rensatro.Views.Item.ManageItems.ChildWindows;
 
 namespace rensatro.Views.Item
@@ -41,6 +42,7 @@ namespace rensatro.Views.Item
             catch (Exception ex)
             {
                 App.CaptureException(ex);
+                ManageData.ShowErrorMessage(ParentWindow, ex.Message);
             }
         }
 

@@ -387,6 +387,7 @@ public partial class UcManageItemTemplate : UserControl
         catch (Exception ex)
         {
             App.CaptureException(ex);
+            ManageData.ShowErrorMessage(Window.GetWindow(this) as MetroWindow, ex.Message);
         }
     }
 

@@ -441,6 +441,9 @@ namespace rensatro.Views.Item.ManageItems
             }
             catch (Exception ex)
             {
+                NotificationService.ShowWindowToast(WindowToastCodeType.ManageItemToast,
+                                                    ManageData.FindResource("somethingwentwrong"),
+                                                    Notification.Wpf.NotificationType.Error);
                 App.CaptureException(ex);
             }
         }
@@ -585,7 +588,9 @@ namespace rensatro.Views.Item.ManageItems
             }
             catch (Exception ex)
             {
-                //Move on.
+                NotificationService.ShowWindowToast(WindowToastCodeType.ManageItemToast,
+                                                    ManageData.FindResource("somethingwentwrong"),
+                                                    Notification.Wpf.NotificationType.Error);
                 App.CaptureException(ex);
             }
         }

@@ -75,6 +75,9 @@ namespace rensatro.Views.MainWindow.Controls
             catch (Exception ex)
             {
                 App.CaptureException(ex);
+                NotificationService.ShowWindowToast(WindowToastCodeType.MainToast,
+                    ManageData.FindResource("somethingwentwrong"),
+                    NotificationType.Error);
             }
             finally
             {

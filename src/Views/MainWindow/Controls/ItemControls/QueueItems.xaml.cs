@@ -342,6 +342,7 @@ namespace rensatro.Views.MainWindow.Controls.ItemControls
 			catch (Exception ex)
 			{
 				App.CaptureException(ex);
+				ManageData.ShowErrorMessage(App.MainWindow, ex.Message);
 			}
 		}
 
