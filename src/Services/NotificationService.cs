@@ -33,10 +33,10 @@ namespace rensatro.Services
         }
 
         /// <summary>
-        /// Runs a job of a view; a back-end error shows its own text in the main window, any other
-        /// failure is reported and shown as a general error.
+        /// Runs a job of a view; a back-end error shows its own text in the target (the main window
+        /// unless given), any other failure is reported and shown as a general error.
         /// </summary>
-        public static async Task RunShowingErrors(Func<Task> job)
+        public static async Task RunShowingErrors(Func<Task> job, WindowToastCodeType target = WindowToastCodeType.MainToast)
         {
             try
             {
@@ -44,12 +44,12 @@ namespace rensatro.Services
             }
             catch (RensatroException ex)
             {
-                ShowWindowToast(WindowToastCodeType.MainToast, ex.Error.ErrorMessage, NotificationType.Error);
+                ShowWindowToast(target, ex.Error.ErrorMessage, NotificationType.Error);
             }
             catch (Exception ex)
             {
                 App.CaptureException(ex);
-                ShowWindowToast(WindowToastCodeType.MainToast, ManageData.FindResource("somethingwentwrong"), NotificationType.Error);
+                ShowWindowToast(target, ManageData.FindResource("somethingwentwrong"), NotificationType.Error);
             }
         }
 

@@ -11,7 +11,6 @@ using Notification.Wpf;
 using rensatro.Models;
 using rensatro.Models.Ebay.Account;
 using rensatro.Models.Events;
-using rensatro.Models.Exceptions;
 using rensatro.Services;
 using rensatro.Services.Data;
 using rensatro.Services.Http.Ebay.Request;
@@ -191,18 +190,12 @@ public partial class ManagePoliciesWindow : MetroWindow
 		{
 			GrdEdit.IsEnabled = false;
 			BtnReload.IsEnabled = false;
-			await change(new RequestContext(SettingsHelper.Settings.AccountSettings.SiteID, UserData.AccountInformation.AccountID));
-			await PolicyService.LoadPolicies();
-			InitPolicies();
-		}
-		catch (RensatroException ex)
-		{
-			NotificationService.ShowWindowToast(WindowToastCodeType.ManagePolicyToast, ex.Error.ErrorMessage, NotificationType.Error);
-		}
-		catch (Exception ex)
-		{
-			App.CaptureException(ex);
-			NotificationService.ShowWindowToast(WindowToastCodeType.ManagePolicyToast, ManageData.FindResource("somethingwentwrong"), NotificationType.Error);
+			await NotificationService.RunShowingErrors(async () =>
+			{
+				await change(new RequestContext(SettingsHelper.Settings.AccountSettings.SiteID, UserData.AccountInformation.AccountID));
+				await PolicyService.LoadPolicies();
+				InitPolicies();
+			}, WindowToastCodeType.ManagePolicyToast);
 		}
 		finally
 		{
