@@ -46,7 +46,7 @@ namespace rensatro.Services.Http.Ebay.Request
     {
         public FeedbackSummaryType FeedbackSummary { get; set; }
 
-        private int _feedbackScore { get; set; }
+        private int _feedbackScore;
     public int FeedbackScore
         {
             get { return _feedbackScore; }
