@@ -242,7 +242,7 @@ namespace rensatro.Services.Http.Ebay.Request
 
             // The first tuple element is discarded, so only the deserialised VideoDetailsType
             // reaches the caller.
-            var (_, uploadVideoResponse) = await ApiClient.SendRequest<VideoDetailsType>(new RequestResource(APIHostCodeType.MainAPI, "/v2/ebay/api/media/video/upload")
+            var (_, videoDetails) = await ApiClient.SendRequest<VideoDetailsType>(new RequestResource(APIHostCodeType.MainAPI, "/v2/ebay/api/media/video/upload")
             {
                 Method = HttpMethod.POST,
                 FileDetails = new FileContentDetails("video", "video"),
@@ -251,7 +251,7 @@ namespace rensatro.Services.Http.Ebay.Request
 
             ApiResponse = new UploadVideoResponse
             {
-                VideoDetails = uploadVideoResponse
+                VideoDetails = videoDetails
             };
 
             return ApiResponse;

@@ -22,8 +22,8 @@ namespace rensatro.Services.Http.Ebay.Request
             policy.MarketplaceId = SettingsHelper.Settings.AccountSettings.GetMarketBySite();
             Context.SetApi(EbayAPICodeType.Account, "UpdatePaymentPolicy");
             Context.Content = policy;
-            PaymentPolicyType policyType = await RequestApi<PaymentPolicyType>();
-            ApiResponse = new UpdatePaymentPolicyResponse { PaymentPolicy = policyType };
+            PaymentPolicyType updatedPolicy = await RequestApi<PaymentPolicyType>();
+            ApiResponse = new UpdatePaymentPolicyResponse { PaymentPolicy = updatedPolicy };
             return ApiResponse;
         }
     }
