@@ -4,8 +4,7 @@ using static rensatro.Services.Data.UserData;
 namespace rensatro.Services.Http.Ebay.Request
 {
     /// <summary>
-    /// Carries only a success flag; the shown code never sets it, so it stays false unless set
-    /// elsewhere.
+    /// Carries only a success flag, set once the call has gone through without an error.
     /// </summary>
     public class AddMemberMessageAAQToPartnerResponse : EbayApiResponse
     {
