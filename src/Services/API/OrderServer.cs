@@ -23,8 +23,7 @@ namespace rensatro.Services.API
 		/// </summary>
 		public RequestResource GetServerOrders(int lastUpdate, int limit, int skip)
 		{
-			var result = new RequestResource($"{APIPath}?s={skip}&l={limit}&la={lastUpdate}") { PreventMinimal = true };
-			return result;
+			return new RequestResource($"{APIPath}?s={skip}&l={limit}&la={lastUpdate}") { PreventMinimal = true };
 		}
 		/// <summary>
 		/// The delete is sent as a PATCH to /delete. Any exception is caught and reported as false,
@@ -64,7 +63,7 @@ namespace rensatro.Services.API
 					orderIds,
 					values
 				};
-				await ApiClient.Patch(APIPath??"", patchData);
+				await ApiClient.Patch(APIPath, patchData);
 			}
 			catch (Exception ex)
 			{
