@@ -34,9 +34,9 @@ namespace rensatro.Models.Ebay.Media {
     public void InitPath() {
       if (DocumentID == null) return;
       Path = "https://docs.ebay.com/document/" + DocumentID;
-      // The production host is assigned first and is replaced only when App.Production is exactly
-      // 0. Every other value of App.Production keeps the production link.
-      if (App.Production == 0) Path = "https://docs.sandbox.ebay.com/document/" + DocumentID;
+      // The production host is assigned first and is replaced only when App.Production is
+      // ProductionCode.DEV. Every other value of App.Production keeps the production link.
+      if (App.Production == ProductionCode.DEV) Path = "https://docs.sandbox.ebay.com/document/" + DocumentID;
     }
   }
   /// <summary>
