@@ -315,7 +315,7 @@ namespace rensatro.Models.Ebay.Account
     public class Region
     {
       /// <summary>
-      /// This is the student-readable name of the region that the items will be sold to.
+      /// This is the human-readable name of the region that the items will be sold to.
       /// </summary>
       public string RegionName { get; set; }
       /// <summary>
