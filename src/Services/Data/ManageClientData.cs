@@ -277,7 +277,7 @@ public class ManageClientData
         }
     }
 
-    public FolderData GetFolderData(AccountCodyType accountType)
+    public FolderData GetFolderData(AccountCodeType accountType)
     {
         try
         {
@@ -310,7 +310,7 @@ public class ManageClientData
         }
     }
 
-    public void SetFolderData(FolderData folderData, AccountCodyType accountType)
+    public void SetFolderData(FolderData folderData, AccountCodeType accountType)
     {
         try
         {

@@ -92,13 +92,13 @@ namespace rensatro.Views.MainWindow.Controls
         {
             FolderData.CustomItemFolders.ForEach(x => GetFolderNode(x.FolderType).Items.Remove(x));
 
-            FolderData = ManageData.Client.GetFolderData(AccountCodyType.CurrentAccount);
+            FolderData = ManageData.Client.GetFolderData(AccountCodeType.CurrentAccount);
             FolderData.CustomItemFolders.ForEach(x => GetFolderNode(x.FolderType).Items.Add(x));
         }
 
         public void SaveFolders()
         {
-            ManageData.Client.SetFolderData(FolderData, AccountCodyType.CurrentAccount);
+            ManageData.Client.SetFolderData(FolderData, AccountCodeType.CurrentAccount);
         }
 
         private async void NewFolder(CustomItemFolderType type)
