@@ -34,7 +34,7 @@ namespace rensatro.Models
         /// copies the variation SKU onto the item. Errors are swallowed, so processing stops
         /// silently at the first faulty transaction.
         /// </summary>
-        public void InitTansactionValues()
+        public void InitTransactionValues()
         {
             try
             {

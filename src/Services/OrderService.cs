@@ -206,7 +206,7 @@ namespace rensatro.Services
                 var converted = orders.Select(x =>
                 {
                     var order = new RensatroOrderType(x);
-                    order.InitTansactionValues();
+                    order.InitTransactionValues();
                     return order;
                 }).ToList();
 

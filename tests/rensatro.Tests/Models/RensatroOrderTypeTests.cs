@@ -43,7 +43,7 @@ namespace rensatro.Tests.Models
         {
             var order = Order();
 
-            order.InitTansactionValues();
+            order.InitTransactionValues();
 
             Assert.Equal(30, order.EbayOrder.TransactionArray[0].TotalPrice.Value);
             Assert.Equal(CurrencyCodeType.EUR, order.EbayOrder.TransactionArray[0].TotalPrice.CurrencyID);
