@@ -281,7 +281,7 @@ namespace rensatro.Models.Shippinglabel
             if (DisplayName == " ( )") DisplayName = "";
 		}
 
-		public void SetEbayAddress(Ebay.AddressType address, bool setAddressAddtion)
+		public void SetEbayAddress(Ebay.AddressType address, bool setAddressAddition)
 		{
 			// The raw lines are copied first. If no rule below applies, they stay unsplit.
 			Street = address.Street1;
@@ -291,12 +291,12 @@ namespace rensatro.Models.Shippinglabel
 			// is passed as a possible post number.
 			if (IsPackstationOrPostfiliale(address.Street1))
             {
-                SetPackstationOrPostfilale(address.Street1, address.Street2);
+                SetPackstationOrPostfiliale(address.Street1, address.Street2);
                 return;
             }
 			if (IsPackstationOrPostfiliale(address.Street2))
 			{
-				SetPackstationOrPostfilale(address.Street2, address.Street1);
+				SetPackstationOrPostfiliale(address.Street2, address.Street1);
 				return;
 			}
 
@@ -328,7 +328,7 @@ namespace rensatro.Models.Shippinglabel
             else
                 return;
             
-			if (setAddressAddtion)
+			if (setAddressAddition)
                 AddressAddition = secondValue;
             else
                 FirstName = secondValue;
@@ -339,7 +339,7 @@ namespace rensatro.Models.Shippinglabel
         /// A value of five or more digits goes into FirstName. The first digit run of id becomes
         /// StreetNumber: "Packstation 123" gives Street "Packstation" and StreetNumber "123".
         /// </summary>
-        private void SetPackstationOrPostfilale(String id, String postNumber)
+        private void SetPackstationOrPostfiliale(String id, String postNumber)
         {
 			if (IsPostNumber(postNumber))
 			{
