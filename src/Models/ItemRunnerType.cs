@@ -41,14 +41,7 @@ namespace rensatro.Models
         public int UserID { get; set; }
         public int AccountID { get; set; }
         public List<string> ItemIds { get; set; }
-        /// <summary>
-        /// When AllItems is set, ItemIds is presumably not the item selection; the shown code does
-        /// not say.
-        /// </summary>
         public bool AllItems { get; set; }
-        /// <summary>
-        /// The unit of the delay is not fixed by this code.
-        /// </summary>
         public int DelayTimer { get; set; }
 
         public ItemRunnerConfigType()
