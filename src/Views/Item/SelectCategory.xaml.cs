@@ -224,7 +224,7 @@ namespace rensatro.Views.Item
                         };
 
                         this.TvCategories.Items.Add(Node);
-                        // Registered under a letter-only name so GetCategorieByParentID can find
+                        // Registered under a letter-only name so GetCategoriesByParentID can find
                         // parents by id with FindName.
                         this.TvCategories.RegisterName(this.ConvertIntKeyToChars(category.CategoryID.ToString()), Node);
                     }
@@ -331,10 +331,10 @@ namespace rensatro.Views.Item
         }
 
         /// <summary>
-        /// Get the TreeItems for a CategorieParentID.
+        /// Get the TreeItems for a CategoryParentID.
         /// </summary>
         /// <param name="item">The current TreeViewItem.</param>
-        private void GetCategorieByParentID(TreeViewItem item)
+        private void GetCategoriesByParentID(TreeViewItem item)
         {
             try
             {
@@ -632,7 +632,7 @@ namespace rensatro.Views.Item
                 {
                     if (Item.Items?.Count == 0)
                     {
-                        this.GetCategorieByParentID(Item);
+                        this.GetCategoriesByParentID(Item);
                     }
                 }
 

@@ -108,7 +108,7 @@ namespace rensatro.Views.Item
         /// <summary>
         /// Shows the item's description as the buyer sees it.
         /// </summary>
-        public void ShowItemDescrption()
+        public void ShowItemDescription()
         {
             try
             {

@@ -64,7 +64,7 @@ namespace rensatro.Views.Item
         private void ShowItemDescriptionClicked(object sender, RoutedEventArgs e)
         {
             if (ParentWindow == null) return;
-            ParentWindow.ShowItemDescrption();
+            ParentWindow.ShowItemDescription();
         }
 
         private void ResetErrorMessages_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)

@@ -261,8 +261,8 @@ namespace rensatro.Views.Item.ManageItems
                         {
                             if (ItemCondition != null)
                             {
-                                var condtnionItem = ItemCondition.ItemConditions?.FirstOrDefault(x => x.ConditionId == item.ConditionID.ToString());
-                                if (condtnionItem != null)
+                                var conditionItem = ItemCondition.ItemConditions?.FirstOrDefault(x => x.ConditionId == item.ConditionID.ToString());
+                                if (conditionItem != null)
                                 {
                                     foreach (var descriptor in item.ConditionDescriptors.ConditionDescriptor)
                                     {
@@ -270,7 +270,7 @@ namespace rensatro.Views.Item.ManageItems
                                         // condition definitions, then shown as an item specific
                                         // named after the descriptor. Only the first value id of a
                                         // descriptor is resolved to a display name.
-                                        var condition = condtnionItem.ConditionDescriptors?.FirstOrDefault(x => x.ConditionDescriptorId == descriptor.Name);
+                                        var condition = conditionItem.ConditionDescriptors?.FirstOrDefault(x => x.ConditionDescriptorId == descriptor.Name);
                                         if (condition != null)
                                         {
                                             var values = condition.ConditionDescriptorValues?.Where(x => x.ConditionDescriptorValueId == descriptor.Value.FirstOrDefault())

@@ -210,7 +210,7 @@ namespace rensatro.Views.Item.ManageItems
         }
 
 
-        public void InitPartsCompatibilityListType(ItemCompatibilityListType compatibilties)
+        public void InitPartsCompatibilityListType(ItemCompatibilityListType compatibilities)
         {
             try
             {
@@ -220,7 +220,7 @@ namespace rensatro.Views.Item.ManageItems
                 {
                     InitPartsCompatibilityView(null);
                 }
-                PartsCompatibilityTab.SetCompatibilities(compatibilties);
+                PartsCompatibilityTab.SetCompatibilities(compatibilities);
             }
             catch (Exception)
             {

@@ -158,7 +158,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         /// Does not apply MaxImageCount; callers that need the limit check the count before
         /// calling. An image whose bitmap cannot be built is skipped.
         /// </summary>
-        public void AddImage(string source, bool chechRotation = true)
+        public void AddImage(string source, bool checkRotation = true)
         {
             try
             {
@@ -167,7 +167,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
                 if (img.BitmapImageSource == null)
                     return;
 
-                if (chechRotation)
+                if (checkRotation)
                 {
                     // The stored orientation is applied once on add so the image is displayed
                     // upright.
@@ -199,8 +199,8 @@ namespace rensatro.Views.Item.ManageItems.UserControls
         /// Adds images to the collection if it's possible
         /// </summary>
         /// <param name="images"></param>
-        ///<param name="chechRotation">Check the orientation of the image (relevant for jpeg images)</param>
-        public void AddImages(List<string> images, bool chechRotation = true)
+        ///<param name="checkRotation">Check the orientation of the image (relevant for jpeg images)</param>
+        public void AddImages(List<string> images, bool checkRotation = true)
         {
             try
             {
@@ -209,7 +209,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
 
                 foreach (var imgPath in images)
                 {
-                    AddImage(imgPath, chechRotation);
+                    AddImage(imgPath, checkRotation);
                 }
 
                 if (LbxImages.SelectedIndex == -1 && Images.Any())
@@ -542,7 +542,7 @@ namespace rensatro.Views.Item.ManageItems.UserControls
             LbxImages.SelectedIndex = selIndex > -1 ? selIndex : Images.Count - 1;
         }
 
-        private void ChangeImageRigth_Click(object sender, RoutedEventArgs e)
+        private void ChangeImageRight_Click(object sender, RoutedEventArgs e)
         {
             var selIndex = LbxImages.SelectedIndex + 1;
 
