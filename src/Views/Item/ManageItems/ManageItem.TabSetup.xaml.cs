@@ -473,7 +473,7 @@ namespace rensatro.Views.Item.ManageItems
                     CategoryId = categoryId,
                     ItemId = RensatroSourceItem?.EbayItemType?.ItemID ?? ManageData.GenerateUniqueID()
                 };
-                PartsCompatibilityTab.ReviseNotesEvent += OpenPartsCompatibilitySetNodesChildView;
+                PartsCompatibilityTab.ReviseNotesEvent += OpenPartsCompatibilitySetNotesChildView;
                 PartsCompatibilityTab.ImportKTypeEvent += OpenPartsCompatibilityKTypeImportsChildView;
                 PartsCompatibilityTab.ShowToastNotificationEvent += ShowToastNotificationEvent;
                 PartsCompatibilityTab.RemoveSelectionEvent += OpenPartsCompatibilityDeleteMessageChildView;

@@ -1088,7 +1088,7 @@ namespace rensatro.Views.Item.ManageItems
             }
         }
 
-        private async void OpenPartsCompatibilitySetNodesChildView(object sender, EventArgs e)
+        private async void OpenPartsCompatibilitySetNotesChildView(object sender, EventArgs e)
         {
             try
             {
