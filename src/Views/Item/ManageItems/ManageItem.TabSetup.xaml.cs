@@ -210,7 +210,7 @@ namespace rensatro.Views.Item.ManageItems
         }
 
 
-        public void InitPartsCompatibilityListType(ItemCompatibilityListType compatibilties)
+        public void InitPartsCompatibilityListType(ItemCompatibilityListType compatibilities)
         {
             try
             {
@@ -220,7 +220,7 @@ namespace rensatro.Views.Item.ManageItems
                 {
                     InitPartsCompatibilityView(null);
                 }
-                PartsCompatibilityTab.SetCompatibilities(compatibilties);
+                PartsCompatibilityTab.SetCompatibilities(compatibilities);
             }
             catch (Exception)
             {
@@ -473,7 +473,7 @@ namespace rensatro.Views.Item.ManageItems
                     CategoryId = categoryId,
                     ItemId = RensatroSourceItem?.EbayItemType?.ItemID ?? ManageData.GenerateUniqueID()
                 };
-                PartsCompatibilityTab.ReviseNotesEvent += OpenPartsCompatibilitySetNodesChildView;
+                PartsCompatibilityTab.ReviseNotesEvent += OpenPartsCompatibilitySetNotesChildView;
                 PartsCompatibilityTab.ImportKTypeEvent += OpenPartsCompatibilityKTypeImportsChildView;
                 PartsCompatibilityTab.ShowToastNotificationEvent += ShowToastNotificationEvent;
                 PartsCompatibilityTab.RemoveSelectionEvent += OpenPartsCompatibilityDeleteMessageChildView;
