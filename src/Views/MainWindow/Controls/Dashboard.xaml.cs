@@ -223,16 +223,16 @@ namespace rensatro.Views.MainWindow.Controls
                 if (SettingsHelper.Settings.GlobalSettings.DarkMode)
                 {
                     var paint = new SolidColorPaint(SKColors.White);
-                    ((Axis)YAxis).NamePaint = paint;
-                    ((Axis)YAxis).LabelsPaint = paint;
-                    ((Axis)XAxis).LabelsPaint = paint;
+                    YAxis.NamePaint = paint;
+                    YAxis.LabelsPaint = paint;
+                    XAxis.LabelsPaint = paint;
                 }
                 else
                 {
                     var paint = new SolidColorPaint(SKColors.Black);
-                    ((Axis)YAxis).NamePaint = paint;
-                    ((Axis)YAxis).LabelsPaint = paint;
-                    ((Axis)XAxis).LabelsPaint = paint;
+                    YAxis.NamePaint = paint;
+                    YAxis.LabelsPaint = paint;
+                    XAxis.LabelsPaint = paint;
                 }
             }
             catch (Exception)
