@@ -36,7 +36,7 @@ namespace rensatro.Views.MainWindow.ChildWindows
 
                 // The same resource string serves as both the title and the heading of the
                 // messages dialog.
-                await ManageData.ShowChildWindowAsync(App.MainWindow, new ShowMessagesChildWindow(result.Logs, (string)ManageData.FindResource("csvlogs"), (string)ManageData.FindResource("csvlogs")));
+                await ManageData.ShowChildWindowAsync(App.MainWindow, new ShowMessagesChildWindow(result.Logs, ManageData.FindResource("csvlogs"), ManageData.FindResource("csvlogs")));
             }
             catch (Exception exc)
             {
@@ -59,7 +59,7 @@ namespace rensatro.Views.MainWindow.ChildWindows
                 if (DgLogs.SelectedItem is not CSVLogType result)
                     return;
 
-                await ManageData.ShowChildWindowAsync(App.MainWindow, new ShowMessagesChildWindow(result.Logs, (string)ManageData.FindResource("csvlogs"), (string)ManageData.FindResource("csvlogs")));
+                await ManageData.ShowChildWindowAsync(App.MainWindow, new ShowMessagesChildWindow(result.Logs, ManageData.FindResource("csvlogs"), ManageData.FindResource("csvlogs")));
             }
             catch (Exception exc)
             {
