@@ -293,7 +293,7 @@ namespace rensatro
                 _ = NotificationService.RunShowingErrors(() => ItemService.SynchronizeSyncItems(true));
             }
 
-            DashboardView.Transistiondispatcher?.Stop();
+            DashboardView.TransitionTimer?.Stop();
             CreateAccountPanels();
             MainWindow_Loaded(this, null);
             MainContent.Content = DashboardView;

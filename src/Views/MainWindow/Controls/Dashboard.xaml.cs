@@ -61,7 +61,7 @@ namespace rensatro.Views.MainWindow.Controls
 
         public int Ticker { get; set; }
 
-        public DispatcherTimer Transistiondispatcher { get; set; }
+        public DispatcherTimer TransitionTimer { get; set; }
 
        
 
@@ -153,9 +153,9 @@ namespace rensatro.Views.MainWindow.Controls
                 // This constructor overload starts the timer at once. The null check stops
                 // repeated calls from starting a second timer that would double the rotation
                 // speed.
-                if (Transistiondispatcher == null)
+                if (TransitionTimer == null)
                 {
-                    Transistiondispatcher = new DispatcherTimer(TimeSpan.FromSeconds(2), DispatcherPriority.Normal,
+                    TransitionTimer = new DispatcherTimer(TimeSpan.FromSeconds(2), DispatcherPriority.Normal,
                         Tick, Dispatcher);
                 }
 
