@@ -528,7 +528,7 @@ namespace rensatro.Views.MainWindow.Controls
                 // The tile opens the awaiting-shipment node under Orders rather than the full
                 // order list.
                 App.MainWindow.Navigation.TviOrders.IsExpanded = true;
-                App.MainWindow.Navigation.tviOrdersAwaitingShipment.IsSelected = true;
+                App.MainWindow.Navigation.TviOrdersAwaitingShipment.IsSelected = true;
             }), Array.Empty<object>());
         }
 
