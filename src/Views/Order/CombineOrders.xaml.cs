@@ -394,11 +394,11 @@ namespace rensatro.Views.Order
                 {
                     createdOrder.PaymentMethods = new List<rensatro.Models.Ebay.Trading.BuyerPaymentMethodCodeType>();
 
-                    foreach (AbstractCheckBoxHelper sPayPalGrid in PaymentMethods)
+                    foreach (AbstractCheckBoxHelper paymentMethod in PaymentMethods)
                     {
-                        if (sPayPalGrid.IsChecked == true)
+                        if (paymentMethod.IsChecked == true)
                         {
-                            createdOrder.PaymentMethods.Add((rensatro.Models.Ebay.Trading.BuyerPaymentMethodCodeType)sPayPalGrid.TagCodeType);
+                            createdOrder.PaymentMethods.Add((rensatro.Models.Ebay.Trading.BuyerPaymentMethodCodeType)paymentMethod.TagCodeType);
                         }
                     }
                 }
@@ -480,8 +480,8 @@ namespace rensatro.Views.Order
                 }
                 #endregion
 
-                var ctx = new AddOrderRequest(new RequestContext(SettingsHelper.Settings.AccountSettings.SiteID, UserData.AccountInformation.AccountID));
-                var response = await ctx.Execute(createdOrder);
+                var request = new AddOrderRequest(new RequestContext(SettingsHelper.Settings.AccountSettings.SiteID, UserData.AccountInformation.AccountID));
+                var response = await request.Execute(createdOrder);
 
                 // The response's ID and time are copied onto the request object, which is then
                 // stored locally. The stored order holds only the fields built here.
@@ -525,11 +525,11 @@ namespace rensatro.Views.Order
                 // The sender's DataContext is the grid row's transaction.
                 var transaction = (TransactionType)txtBox.DataContext;
 
-                string iSingleItemID = transaction.Item.ItemID;
+                string itemId = transaction.Item.ItemID;
 
                 // Without a local copy, a stub holding only the item ID is opened with download
                 // enabled.
-                var item = ItemService.GetLocalItem(iSingleItemID) ?? new RensatroItemType(new ItemType { ItemID = iSingleItemID });
+                var item = ItemService.GetLocalItem(itemId) ?? new RensatroItemType(new ItemType { ItemID = itemId });
 
                 // Queued so the item window opens after this mouse handler returns.
                 await Dispatcher.BeginInvoke(new Action(() =>
@@ -640,9 +640,8 @@ namespace rensatro.Views.Order
 
                 Clipboard.SetDataObject(sB.ToString());
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                _ = ex;
                 // Any exception here shows the generic text, not its own message.
                 await ShowDefaultMessage(ManageData.FindResource("error"), ManageData.FindResource("somethingwentwrong"));
             }
