@@ -455,7 +455,7 @@ namespace rensatro.Views.MainWindow.Controls
         }
 
         /// <summary>
-        /// src holds no settings window to open, so the entry is shown disabled.
+        /// The program has no settings window to open from here, so the entry is shown disabled.
         /// </summary>
         public static MenuItem OpenSettingsButton()
         {
