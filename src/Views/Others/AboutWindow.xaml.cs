@@ -19,7 +19,7 @@ namespace rensatro.Views.Others
         public ObservableCollection<LibraryType> Libraries { get; set; }
         public AboutWindow()
         {
-            // Initialize Komponen
+            // Initialize components
             // ---------------------------------------------------------
             InitializeComponent();
             // If the assembly has no version, the interpolation yields an empty string.
