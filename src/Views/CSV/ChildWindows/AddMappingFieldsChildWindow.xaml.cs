@@ -36,8 +36,8 @@ public partial class AddMappingFieldsChildWindow
 	{
 		try
 		{
-			if (sender is not FrameworkElement tag) return;
-			var check = tag.Tag.ToString() == "Checked";
+			if (sender is not FrameworkElement element) return;
+			var check = element.Tag.ToString() == "Checked";
 			DgMappingFields.View.BeginInit(false);
 			foreach (var item in DgMappingFields.SelectedItems) (item as CSVMappingType).IsChecked = check;
 			DgMappingFields.View.EndInit();
@@ -51,8 +51,8 @@ public partial class AddMappingFieldsChildWindow
 	{
 		try
 		{
-			if (sender is not FrameworkElement tag) return;
-			var check = tag.Tag.ToString() == "Checked";
+			if (sender is not FrameworkElement element) return;
+			var check = element.Tag.ToString() == "Checked";
 			DgMappingFields.View.BeginInit(false);
 			foreach (var item in MappingFields) item.IsChecked = check;
 			DgMappingFields.View.EndInit();
