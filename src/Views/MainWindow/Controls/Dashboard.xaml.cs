@@ -487,9 +487,9 @@ namespace rensatro.Views.MainWindow.Controls
         private void ShowOrder_ContextClick(object sender, RoutedEventArgs e)
         {
             // The menu item's DataContext must be an order row. Otherwise the click does nothing.
-            if (sender is FrameworkElement mi && mi.DataContext is OrderRowType selectedOut)
+            if (sender is FrameworkElement mi && mi.DataContext is OrderRowType order)
             {
-                App.MainWindow.Orders.ShowOrder(selectedOut);
+                App.MainWindow.Orders.ShowOrder(order);
             }
         }
 
