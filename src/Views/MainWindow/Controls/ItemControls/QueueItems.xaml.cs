@@ -856,8 +856,7 @@ namespace rensatro.Views.MainWindow.Controls.ItemControls
 		{
 			try
 			{
-				object dr = ((MenuItem)sender).DataContext;
-				if (dr is not ItemRowType row)
+				if (((MenuItem)sender).DataContext is not ItemRowType row)
 				{
 					return;
 				}
