@@ -61,7 +61,7 @@ namespace rensatro.Views.MainWindow.Controls
 
         public int Ticker { get; set; }
 
-        public DispatcherTimer Transistiondispatcher { get; set; }
+        public DispatcherTimer TransitionTimer { get; set; }
 
        
 
@@ -153,9 +153,9 @@ namespace rensatro.Views.MainWindow.Controls
                 // This constructor overload starts the timer at once. The null check stops
                 // repeated calls from starting a second timer that would double the rotation
                 // speed.
-                if (Transistiondispatcher == null)
+                if (TransitionTimer == null)
                 {
-                    Transistiondispatcher = new DispatcherTimer(TimeSpan.FromSeconds(2), DispatcherPriority.Normal,
+                    TransitionTimer = new DispatcherTimer(TimeSpan.FromSeconds(2), DispatcherPriority.Normal,
                         Tick, Dispatcher);
                 }
 
@@ -223,16 +223,16 @@ namespace rensatro.Views.MainWindow.Controls
                 if (SettingsHelper.Settings.GlobalSettings.DarkMode)
                 {
                     var paint = new SolidColorPaint(SKColors.White);
-                    ((Axis)YAxis).NamePaint = paint;
-                    ((Axis)YAxis).LabelsPaint = paint;
-                    ((Axis)XAxis).LabelsPaint = paint;
+                    YAxis.NamePaint = paint;
+                    YAxis.LabelsPaint = paint;
+                    XAxis.LabelsPaint = paint;
                 }
                 else
                 {
                     var paint = new SolidColorPaint(SKColors.Black);
-                    ((Axis)YAxis).NamePaint = paint;
-                    ((Axis)YAxis).LabelsPaint = paint;
-                    ((Axis)XAxis).LabelsPaint = paint;
+                    YAxis.NamePaint = paint;
+                    YAxis.LabelsPaint = paint;
+                    XAxis.LabelsPaint = paint;
                 }
             }
             catch (Exception)
@@ -487,9 +487,9 @@ namespace rensatro.Views.MainWindow.Controls
         private void ShowOrder_ContextClick(object sender, RoutedEventArgs e)
         {
             // The menu item's DataContext must be an order row. Otherwise the click does nothing.
-            if (sender is FrameworkElement mi && mi.DataContext is OrderRowType selectedOut)
+            if (sender is FrameworkElement mi && mi.DataContext is OrderRowType order)
             {
-                App.MainWindow.Orders.ShowOrder(selectedOut);
+                App.MainWindow.Orders.ShowOrder(order);
             }
         }
 
@@ -528,7 +528,7 @@ namespace rensatro.Views.MainWindow.Controls
                 // The tile opens the awaiting-shipment node under Orders rather than the full
                 // order list.
                 App.MainWindow.Navigation.TviOrders.IsExpanded = true;
-                App.MainWindow.Navigation.tviOrdersAwaitingShipment.IsSelected = true;
+                App.MainWindow.Navigation.TviOrdersAwaitingShipment.IsSelected = true;
             }), Array.Empty<object>());
         }
 
