@@ -483,7 +483,7 @@ namespace rensatro.Views.Order
                 var request = new AddOrderRequest(new RequestContext(SettingsHelper.Settings.AccountSettings.SiteID, UserData.AccountInformation.AccountID));
                 var response = await request.Execute(createdOrder);
 
-                // The response's ID and time are copied onto the request object, which is then
+                // The response's ID and time are copied onto the order that was sent, which is then
                 // stored locally. The stored order holds only the fields built here.
                 createdOrder.OrderID = response.OrderID;
                 createdOrder.CreatedTime = response.CreatedTime;
