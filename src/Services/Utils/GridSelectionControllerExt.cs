@@ -197,9 +197,9 @@ namespace rensatro.Services.Utils
                 }
                 if (startRowIndex > endRowIndex)
                 {
-                    int num = startRowIndex;
+                    int swap = startRowIndex;
                     startRowIndex = endRowIndex;
-                    endRowIndex = num;
+                    endRowIndex = swap;
                 }
                 if (this.DataGrid.SelectionMode == GridSelectionMode.None || this.DataGrid.SelectionMode == GridSelectionMode.Single)
                 {
@@ -207,17 +207,15 @@ namespace rensatro.Services.Utils
                 }
                 // SelectedIndex and SelectedItem are set only when nothing was selected
                 // beforehand.
-                bool flag = this.SelectedRows.Any();
+                bool hadSelection = this.SelectedRows.Any();
                 this.SuspendUpdates();
-
-                int num2 = startRowIndex;
 
                 // SelectedItems is rebuilt from the range alone. Rows already in SelectedRows are
                 // not added twice.
                 datagrid.SelectedItems.Clear();
                 var selectedRowIndices = datagrid.SelectionController.SelectedRows.Select(rowinfo => rowinfo.RowIndex).ToList();
 
-                for (int i = num2; i <= endRowIndex; i++)
+                for (int i = startRowIndex; i <= endRowIndex; i++)
                 {
                     object recordAtRowIndex = SelectionHelper.GetRecordAtRowIndex(this.DataGrid, i);
                     if (!selectedRowIndices.Contains(i))
@@ -234,7 +232,7 @@ namespace rensatro.Services.Utils
 
                 }
 
-                if (!flag)
+                if (!hadSelection)
                 {
                     this.DataGrid.SelectedIndex = (this.SelectedRows.Count > 0) ? GridIndexResolver.ResolveToRecordIndex(this.DataGrid, this.SelectedRows[0].RowIndex) : -1;
                     this.DataGrid.SelectedItem = (this.DataGrid.SelectedItems.Count > 0) ? this.DataGrid.SelectedItems[0] : null;
