@@ -130,16 +130,16 @@ namespace rensatro.Services.Utils
                 VisualContainer container = GridHelper.GetVisualContainer(grid);
                 // The click point is mapped to a cell in container coordinates, so a click outside
                 // any cell gives an empty index.
-                RowColumnIndex index2 = container.PointToCellRowColumnIndex(e.GetPosition(container), false);
-                if (index2.IsEmpty) { return default(T); }
+                RowColumnIndex rowColumnIndex = container.PointToCellRowColumnIndex(e.GetPosition(container), false);
+                if (rowColumnIndex.IsEmpty) { return default(T); }
 
                 #region For Column Index
-                int colindex = GridIndexResolver.ResolveToGridVisibleColumnIndex(grid, index2.ColumnIndex);
+                int colindex = GridIndexResolver.ResolveToGridVisibleColumnIndex(grid, rowColumnIndex.ColumnIndex);
                 if (colindex < 0 || colindex >= grid.Columns.Count) { return default(T); }
                 #endregion
 
                 #region For RowIndex
-                int rowindex = GridIndexResolver.ResolveToRecordIndex(grid, index2.RowIndex);
+                int rowindex = GridIndexResolver.ResolveToRecordIndex(grid, rowColumnIndex.RowIndex);
                 // A negative record index means the click was on a header, filter row or other
                 // non-record row.
                 if (rowindex < 0) { return default(T); }
