@@ -28,7 +28,7 @@ public partial class App : Application
         /// <summary>
         /// Flag read elsewhere to decide whether exception capture is active.
         /// </summary>
-        public static bool ExceptionCaptureACtive { get; set; }
+        public static bool ExceptionCaptureActive { get; set; }
 
         public const string ApplicationName = "rensatro";
         public static ProductionCode Production { get; set; } = ProductionCode.PRODUCTION;
@@ -52,7 +52,7 @@ public partial class App : Application
         public static void CaptureException(Exception ex)
         {
             Debug.WriteLine(ex);
-            if (ExceptionCaptureACtive)
+            if (ExceptionCaptureActive)
             {
                 SentrySdk.CaptureException(ex);
             }
@@ -61,7 +61,7 @@ public partial class App : Application
         protected override void OnStartup(StartupEventArgs e)
         {
             base.OnStartup(e);
-            ExceptionCaptureACtive = true;
+            ExceptionCaptureActive = true;
             DispatcherUnhandledException += (s, args) => CaptureException(args.Exception);
 
             LoadStoredData();
