@@ -662,16 +662,16 @@ namespace rensatro.Services.Data;
                 {
                     using (SqliteConnection rensatro = Database.NewConnection(DataBaseCodeType.Rensatro))
                     {
-                        using (SqliteCommand getIDCommand = rensatro.CreateCommand())
+                        using (SqliteCommand command = rensatro.CreateCommand())
                         {
                             // Foreign keys are switched on for this connection so that deleting
                             // users also applies the schema's foreign-key actions. The row with
                             // user ID '0' is kept.
-                            getIDCommand.CommandText = "PRAGMA foreign_keys=ON;";
-                            getIDCommand.ExecuteNonQuery();
+                            command.CommandText = "PRAGMA foreign_keys=ON;";
+                            command.ExecuteNonQuery();
 
-                            getIDCommand.CommandText = "DELETE FROM user WHERE user_id != '0';";
-                            getIDCommand.ExecuteNonQuery();
+                            command.CommandText = "DELETE FROM user WHERE user_id != '0';";
+                            command.ExecuteNonQuery();
                             SentrySdk.ConfigureScope(scope =>
                             {
                                 scope.UnsetTag("user-id");
