@@ -303,8 +303,8 @@ namespace rensatro.Services
 
         #region Server
 
-        // The back-end's routes for sync items are not in the first commit; these follow its /v2
-        // pattern, one for each first-commit caller: GET /v2/items/sync/{id} (ManageItem opens a
+        // The back-end's routes for sync items follow its /v2 pattern, one for each caller:
+        // GET /v2/items/sync/{id} (ManageItem opens a
         // sync item), PATCH /v2/items/sync/{id} with KeyValueType changes (ManageItem clears an
         // error) and GET /v2/items/sync?since= (SyncItemsDashboard reloads the items changed since
         // UserInformation.SyncItemsTimestamp); ManageItem and the grids' copy store sync items with
