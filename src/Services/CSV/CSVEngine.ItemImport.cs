@@ -661,21 +661,21 @@ public static partial class CSVEngine {
                 }
                 // The same cell is read again as a list, so one column can carry several values
                 // for one specific name.
-                List<string> caseProtection = csv.GetField<List<string>>(header);
+                List<string> values = csv.GetField<List<string>>(header);
 
                 // Combining only happens when the setting is on and there are more than 30 values.
                 // Exactly 30 values still produce a single entry.
-                if (SettingsHelper.Settings.ImportExportSettings.CsvCombineItemSpecifics && caseProtection.Count > 30) {
+                if (SettingsHelper.Settings.ImportExportSettings.CsvCombineItemSpecifics && values.Count > 30) {
                     // The name is the header with the leading prefix removed: with prefix "IS_",
                     // the header "IS_Size" becomes "Size" and "IS_IS_X" becomes "IS_X".
-                    item.ItemSpecifics.AddRange(CombineItemSpecifics(header.Substring(profile.ItemSpecificPrefix.Length), caseProtection));
+                    item.ItemSpecifics.AddRange(CombineItemSpecifics(header.Substring(profile.ItemSpecificPrefix.Length), values));
                 }
                 else {
                     // Each prefixed header adds one entry. Two headers that reduce to the same
                     // name produce two entries with that name.
                     item.ItemSpecifics.Add(new NameValueListType {
                         Name = header.Substring(profile.ItemSpecificPrefix.Length),
-                        Value = caseProtection
+                        Value = values
                     });
                 }
             }
