@@ -263,8 +263,7 @@ namespace rensatro.Services.Utils
                     return null;
                 }
 
-                var row = GridHelper.GetRowGenerator(this.DataGrid).Items.FirstOrDefault(x => x.RowIndex == rowIndex.RowIndex);
-                return row;
+                return GridHelper.GetRowGenerator(this.DataGrid).Items.FirstOrDefault(x => x.RowIndex == rowIndex.RowIndex);
             }
             catch (Exception)
             {
