@@ -318,8 +318,8 @@ public class ManageClientData
 
             using var connection = Database.NewConnection(DataBaseCodeType.Data);
             using var command = connection.CreateCommand();
-            // INSERT OR REPLACE overwrites an existing row for the account, going by the conflict
-            // constraint in the folder table's schema, which the code does not show; the VALUES
+            // INSERT OR REPLACE overwrites an existing row for the account, going by the folder
+            // table's primary key account_id (Database.DataSchema); the VALUES
             // order must match the table's column order.
             command.CommandText = @"INSERT OR REPLACE INTO folder VALUES (@AccountID, @FolderData, @FolderMapping);";
 
