@@ -198,7 +198,7 @@ namespace rensatro.Services.Utils
                     return;
                 }
 
-                var window = new CsvExport(itemIDs, specificType, gridType.GetItemStatus()) { Owner = (Window)App.MainWindow };
+                var window = new CsvExport(itemIDs, specificType, gridType.GetItemStatus()) { Owner = App.MainWindow };
                 window.ShowDialog();
             }
             catch (Exception ex) { App.CaptureException(ex); }

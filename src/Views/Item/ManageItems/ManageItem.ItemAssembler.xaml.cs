@@ -778,7 +778,7 @@ namespace rensatro.Views.Item.ManageItems
                                                     // variation value instead of being listed as URLs.
                                                     if (SettingsHelper.Settings.ImportExportSettings.ManageLocalImages)
                                                     {
-                                                        ImageStorageType imageStorageType = new((await ImageService.GetCompressedImage(image.Source.ToString()).ConfigureAwait(true) as byte[]))
+                                                        ImageStorageType imageStorageType = new(await ImageService.GetCompressedImage(image.Source.ToString()).ConfigureAwait(true))
                                                         {
                                                             Order = i,
                                                             Name = image.Name,
@@ -1179,7 +1179,7 @@ namespace rensatro.Views.Item.ManageItems
                                     {
                                         if (saveImages)
                                         {
-                                            ImageStorageType imageStorageType = new((byte[])await ImageService.GetCompressedImage(image.Source.ToString()).ConfigureAwait(true))
+                                            ImageStorageType imageStorageType = new(await ImageService.GetCompressedImage(image.Source.ToString()).ConfigureAwait(true))
                                             {
                                                 Order = i,
                                                 Name = image.Name
